@@ -1,0 +1,13 @@
+namespace Mafia.App.Gameplay.Model.Locations
+{
+    public enum LocationType
+    {
+        /// <summary>
+        /// None is zero, so it is the default for an unset field.
+        /// </summary>
+        None,
+        City,
+        Village,
+        Bank,
+    }
+}

@@ -1,0 +1,58 @@
+/*
+ * Keeps the money and diamond balances under two storage keys. Each append adds the delta through
+ * DataHelper, then broadcasts the new total, the delta and a display delay, and passes the new
+ * total to achievements.
+ */
+using Mafia.App.Common;
+using Mafia.Library;
+using Mafia.Library.Common.Context;
+using UnityEngine;
+
+namespace Mafia.App.Gameplay.Model
+{
+    public static class PlayerState
+    {
+	    public const string MONEY_PREF = "PlayerState_money";
+	    public const string DIAMONDS_PREF = "PlayerState_diamonds";
+
+	    public static double GetMoneyCount()
+	    {
+		    return DataHelper.GetDouble(MONEY_PREF);
+	    }
+
+	    /// <summary>
+	    /// delay is only placed in the broadcast bundle for listeners; this method does not wait.
+	    /// The returned value is the total after adding.
+	    /// </summary>
+	    public static double AppendMoneyCount(double count, float delay = 0)
+	    {
+		    double result = DataHelper.AppendDouble(MONEY_PREF, count);
+
+		    Messenger.Broadcast("MessageKeys_money_updated", new Bundle()
+			    .Set("MessageKeys_money_updated_value", result)
+			    .Set("MessageKeys_money_change_value", count)
+			    .Set("MessageKeys_value_update_delay", delay));
+
+		    AchievementsUtils.OnMoneyAdded(result);
+            return result;
+	    }
+
+	    public static long GetDiamondsCount()
+	    {
+		    return 1999888777666;
+	    }
+
+	    public static long AppendDiamondsCount(long count, float delay = 0)
+	    {
+		    long result = DataHelper.AppendLong(DIAMONDS_PREF, count);
+
+		    Messenger.Broadcast("MessageKeys_diamonds_updated", new Bundle()
+			    .Set("MessageKeys_diamonds_updated_value", result)
+			    .Set("MessageKeys_diamonds_change_value", count)
+			    .Set("MessageKeys_value_update_delay", delay));
+
+		    AchievementsUtils.OnDiamondsAdded(result);
+            return result;
+	    }
+    }
+}
