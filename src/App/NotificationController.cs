@@ -9,10 +9,9 @@ using System;
 using Mafia.App.Ui.Prizes;
 using Mafia.App.Wanted;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
+using LocatorContext = Mafia.Library.Common.Context;
 using UnityEngine;
 using Unity.Notifications.Android;
-using UnityEngine.Diagnostics;
 
 namespace Mafia.App
 {

@@ -1,9 +1,7 @@
 /*
  * CheckTimeHack always returns false, so callers never detect anything.
  */
-using Mafia.Library.Common.Context;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Mafia.App
 {

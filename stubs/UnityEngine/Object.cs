@@ -1,111 +1,127 @@
-// Stand-in for UnityEngine.Object, GameObject, Component, Behaviour, MonoBehaviour and ScriptableObject:
-// plain objects run by the stand-in player loop (Player.cs); nothing is rendered.
+// Stand-in for UnityEngine.Object, Component, Behaviour, MonoBehaviour, ScriptableObject and the yield
+// instructions: plain objects run by the stand-in player loop (Engine.cs); nothing is rendered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class Object
     {
-        public string name { get; set; }
-        public int GetInstanceID() => throw new NotImplementedException();
-        public static implicit operator bool(Object o) => !ReferenceEquals(o, null);
-        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b);
+        private static int s_nextId;
+        internal int m_id = ++s_nextId;
+        internal bool m_destroyed;
+        private string m_name;
+
+        public string name
+        {
+            get => this is Component c && c.m_go != null ? c.m_go.name : m_name;
+            set { if (this is Component c && c.m_go != null) c.m_go.name = value; else m_name = value; }
+        }
+        public int GetInstanceID() => m_id;
+        /// Unity's "fake null": a destroyed object compares equal to null.
+        internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.m_destroyed;
+        public static implicit operator bool(Object o) => Alive(o);
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = !Alive(a), bn = !Alive(b);
+            return an || bn ? an && bn : ReferenceEquals(a, b);
+        }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => ReferenceEquals(this, other);
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => m_id;
         public override string ToString() => name;
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => throw new NotImplementedException();
-        public static void DestroyImmediate(Object obj) => throw new NotImplementedException();
-        public static void DontDestroyOnLoad(Object target) => throw new NotImplementedException();
-        public static Object Instantiate(Object original) => throw new NotImplementedException();
-        public static T Instantiate<T>(T original) where T : Object => throw new NotImplementedException();
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => throw new NotImplementedException();
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => throw new NotImplementedException();
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => throw new NotImplementedException();
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => throw new NotImplementedException();
-        public static T FindObjectOfType<T>() where T : Object => throw new NotImplementedException();
-        public static Object FindObjectOfType(Type type) => throw new NotImplementedException();
-        public static T[] FindObjectsOfType<T>() where T : Object => throw new NotImplementedException();
-        public static Object[] FindObjectsOfType(Type type) => throw new NotImplementedException();
-    }
+        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_id = ++s_nextId; return o; }
 
-    public sealed class GameObject : Object
-    {
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) { this.name = name; }
-        public GameObject(string name, params Type[] components) : this(name) { }
-        public Transform transform => throw new NotImplementedException();
-        public GameObject gameObject => this;
-        public bool activeSelf => throw new NotImplementedException();
-        public bool activeInHierarchy => throw new NotImplementedException();
-        public void SetActive(bool value) => throw new NotImplementedException();
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
-        public SceneManagement.Scene scene => throw new NotImplementedException();
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type componentType) => throw new NotImplementedException();
-        public T GetComponent<T>() => throw new NotImplementedException();
-        public Component GetComponent(Type type) => throw new NotImplementedException();
-        public T[] GetComponents<T>() => throw new NotImplementedException();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => throw new NotImplementedException();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => throw new NotImplementedException();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => throw new NotImplementedException();
-        public T GetComponentInParent<T>() => throw new NotImplementedException();
-        public Component GetComponentInParent(Type type) => throw new NotImplementedException();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => throw new NotImplementedException();
-        public static GameObject Find(string name) => throw new NotImplementedException();
-        public static GameObject FindWithTag(string tag) => throw new NotImplementedException();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => throw new NotImplementedException();
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+        public static void DontDestroyOnLoad(Object target) => Engine.DontDestroy(target);
+        public static Object Instantiate(Object original) => Serializer.Instantiate(original, null, false, null, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Instantiate(original, null, false, null, default);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serializer.Instantiate(original, parent, false, null, default);
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Serializer.Instantiate(original, parent, instantiateInWorldSpace, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Serializer.Instantiate(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Serializer.Instantiate(original, parent, false, position, rotation);
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
     }
 
     public class Component : Object
     {
-        public GameObject gameObject => throw new NotImplementedException();
-        public Transform transform => gameObject.transform;
+        internal GameObject m_go;
+        public GameObject gameObject => m_go;
+        public Transform transform => m_go?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
     {
-        public bool enabled { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
-        public bool isActiveAndEnabled => throw new NotImplementedException();
+        internal bool m_enabled = true;
+        public bool enabled
+        {
+            get => m_enabled;
+            set { if (m_enabled == value) return; m_enabled = value; Engine.EnabledChanged(this); }
+        }
+        /// For a MonoBehaviour: it has had OnEnable and is not disabled since (as Unity).
+        public bool isActiveAndEnabled => this is MonoBehaviour mb
+            ? mb.m_onEnabled
+            : m_enabled && Alive(this) && m_go.activeInHierarchy && Engine.IsLive(m_go);
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) => throw new NotImplementedException();
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => throw new NotImplementedException();
-        public void CancelInvoke() => throw new NotImplementedException();
-        public void CancelInvoke(string methodName) => throw new NotImplementedException();
-        public bool IsInvoking(string methodName) => throw new NotImplementedException();
-        public Coroutine StartCoroutine(IEnumerator routine) => throw new NotImplementedException();
-        public void StopCoroutine(Coroutine routine) => throw new NotImplementedException();
-        public void StopCoroutine(IEnumerator routine) => throw new NotImplementedException();
-        public void StopAllCoroutines() => throw new NotImplementedException();
+        internal bool m_awoken, m_onEnabled, m_started;
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Engine.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public bool IsInvoking() => Engine.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null);
         public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => throw new NotImplementedException();
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            return so;
+        }
     }
 
-    public sealed class Coroutine : YieldInstruction { }
     public class YieldInstruction { }
+    /// A running coroutine: a stack of enumerators (nested IEnumerators run inside it) and what it waits for.
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_owner;
+        internal IEnumerator m_routine;
+        internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        internal object m_wait;
+        internal int m_resumeFrame, m_endOfFrame;
+        internal double m_resumeTime;
+        internal bool m_done;
+        internal Coroutine() { }
+    }
     public sealed class WaitForSeconds : YieldInstruction { public WaitForSeconds(float seconds) { Seconds = seconds; } internal float Seconds; }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
@@ -117,8 +133,9 @@ namespace UnityEngine
     }
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        public WaitForSecondsRealtime(float time) => throw new NotImplementedException();
-        public override bool keepWaiting => throw new NotImplementedException();
+        private readonly double _until;
+        public WaitForSecondsRealtime(float time) { _until = Time.s_realtime + time; }
+        public override bool keepWaiting => Time.s_realtime + 1e-5 < _until;
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
@@ -134,11 +151,18 @@ namespace UnityEngine
     }
     public class AsyncOperation : YieldInstruction
     {
+        private Action<AsyncOperation> _completed;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void RaiseCompleted() => completed?.Invoke(this);
+        /// As Unity: a handler added after the operation is done is called at once.
+        public event Action<AsyncOperation> completed
+        {
+            add { if (isDone) value?.Invoke(this); else _completed += value; }
+            remove => _completed -= value;
+        }
+        internal void Finish() { progress = 1f; isDone = true; var c = _completed; _completed = null; c?.Invoke(this); }
+        internal void RaiseCompleted() => Finish();
     }
 }

@@ -1,5 +1,5 @@
 using System.Collections;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using TMPro;
 using UnityEngine;
 

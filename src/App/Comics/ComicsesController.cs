@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using EasyButtons;
 using Mafia.App.Dialogs;
 using Mafia.App.Gameplay.Model;

@@ -52,5 +52,7 @@ namespace Mafia.App.Dialogs
         public abstract GameObject GetChestsListDialogPrefab();
         
         public abstract GameObject GetOpenChestDialogPrefab();
+
+        public abstract GameObject GetTasksListDialogPrefab();
     }
 }

@@ -97,13 +97,12 @@ namespace Mafia.App.Dialogs
         
         /// <summary>
         /// Builds the purchase dialog for a new workplace. The fluent chain sets the preview with
-        /// its skin number, then the location, setup, number and currency flag, then the title key
+        /// its skin number, then the setup, number and currency flag, then the title key
         /// and the buy handler. The same component is returned so the caller can keep a reference
         /// to it.
         /// </summary>
         public BuyWorkplaceDialog ShowOpenFloorDialog(
             string titleKey,
-            LocationType locationType,
             WorkplaceSetup setup,
             long number,
             int skinNumber,
@@ -116,7 +115,7 @@ namespace Mafia.App.Dialogs
             dialogObject
                 .GetComponent<BuyWorkplaceDialog>()
                 .SetPreview(workplacesPreviewSetup, skinNumber)
-                .SetData(locationType, setup, number, forDiamonds)
+                .SetData(setup, number, forDiamonds)
                 .SetTitle(titleKey)
                 .SetBuyClickHandler(onBuyClicked);
 
@@ -239,7 +238,7 @@ namespace Mafia.App.Dialogs
         public GetPassiveIncomeDialog ShowGetPassiveIncomeDialog(long duration, double moneyCount, Action<Dialog, long, double> onRegularCollectClicked, Action<Dialog, long, double> onX2CollectClicked)
         {
             GameObject dialogObject = Instantiate(_dialogSource.GetGetPassiveIncomeDialogPrefab());
-            dialogObject.GetComponent<GetPassiveIncomeDialog>().Setup(duration, moneyCount, onRegularCollectClicked, onX2CollectClicked);
+            dialogObject.GetComponent<GetPassiveIncomeDialog>().Setup(duration, moneyCount, (d, m) => onRegularCollectClicked(d, duration, m), (d, m) => onX2CollectClicked(d, duration, m));
 
             ShowDialog(dialogObject);
             

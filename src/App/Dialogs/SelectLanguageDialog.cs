@@ -4,6 +4,7 @@
  * localized text, so the dialog and the rest of the scene switch language together.
  */
 using Mafia.Library.Common;
+using Mafia.Library.Dialogs;
 using UnityEngine;
 using UnityEngine.UI;
 

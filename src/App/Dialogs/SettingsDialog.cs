@@ -11,7 +11,6 @@ using Mafia.App.Common;
 using Mafia.Library;
 using UnityEngine;
 using UnityEngine.UI;
-using Mafia.App.Gameplay.Extensions;
 using Mafia.Library.Common;
 using UnityEngine.SceneManagement;
 using Mafia.App.Gameplay.View.Workplaces;

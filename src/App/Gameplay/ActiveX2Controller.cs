@@ -3,7 +3,7 @@ using Mafia.App.Gameplay.Model;
 using Mafia.App.PremShop;
 using Mafia.App.Ui;
 using Mafia.Library.Collections;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using UnityEngine;
 
 namespace Mafia.App.Gameplay

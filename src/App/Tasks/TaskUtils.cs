@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using Mafia.App.Chests;
 using Mafia.App.Common;
-using Mafia.App.Common.MafiaContext;
+using static Mafia.App.Common.MafiaContext;
 using Mafia.App.Gameplay.Model.Bonuses;
 using Mafia.Library;
 using Mafia.Library.Collections;
@@ -387,8 +387,8 @@ namespace Mafia.App.Tasks
 					{
 						case TaskTimeSpan.DAY:
 							// Targets of 3 or less give a bronze chest; anything higher gives
-							// silver.
-							task.ChestType = taskSetup.CompleteValue <= 3 ? ChestType.BRONZE : ChestType.SILVER;
+							// gold.
+							task.ChestType = taskSetup.CompleteValue <= 3 ? ChestType.BRONZE : ChestType.GOLD;
 							task.ChestCount = 1;
 							break;
 						case TaskTimeSpan.WEEK:

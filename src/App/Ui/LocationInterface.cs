@@ -176,6 +176,17 @@ namespace Mafia.App.Ui {
 		}
 
 		/// <summary>
+		/// Offers the speed-up video once the speed-up is unlocked; the saved flag keeps the offer
+		/// from coming back. False leaves the HUD as it is.
+		/// </summary>
+		public void ShowSpeedUpPromo(bool show) {
+			if (show && _speedUpButton != null && _speedUpButton.interactable) {
+				Context.DataHelper.SetLong("speed_promo_shown_key", 1);
+				ShowViewVideoDialog();
+			}
+		}
+
+		/// <summary>
 		/// Counters are set without animation on enable, so values changed while disabled show up
 		/// at once instead of counting up.
 		/// </summary>

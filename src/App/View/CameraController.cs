@@ -12,7 +12,7 @@ using Mafia.Library.Dialogs;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static AudioMixerController;
+using static Mafia.App.AudioMixerController;
 
 namespace Mafia.App.View
 {

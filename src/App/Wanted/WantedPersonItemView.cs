@@ -6,7 +6,7 @@
 using System.Collections;
 using Mafia.App.Common;
 using Mafia.App.View;
-using Mafia.Library.Common.Context;
+using LocatorContext = Mafia.Library.Common.Context;
 using Mafia.Library.View;
 using TMPro;
 using UnityEngine;

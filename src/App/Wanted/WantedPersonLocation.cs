@@ -360,7 +360,7 @@ namespace Mafia.App.Wanted
             newDiamondsIcon.transform.DOMove(GameObject.FindWithTag("diamondTarget").transform.position, 1f).SetEase(Ease.InSine).onComplete = () =>
             {
                 newDiamondsIcon.transform.parent = null;
-                Destroy(newDiamondsIcon);
+                Destroy(newDiamondsIcon.gameObject);
             };
 
             // Both scale targets are computed from the starting scale when the sequence is built.
@@ -381,7 +381,7 @@ namespace Mafia.App.Wanted
             newBonusView.transform.DOMove(GameObject.FindWithTag("bonusTarget").transform.position, 1f).onComplete = () =>
             {
                 newBonusView.transform.parent = null;
-                Destroy(newBonusView);
+                Destroy(newBonusView.gameObject);
             };
 
             var sequence = DOTween.Sequence();

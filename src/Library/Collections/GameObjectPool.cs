@@ -33,7 +33,7 @@ namespace Mafia.Library.Collections
             return newObject;
         }
 
-        protected virtual void Destroy(GameObject poolObject)
+        protected override void Destroy(GameObject poolObject)
         {
             Object.Destroy(poolObject);
         }

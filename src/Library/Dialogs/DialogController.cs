@@ -37,6 +37,8 @@ namespace Mafia.Library.Dialogs
             scale.localPosition = new Vector3(0f, 0f, 0f);
         }
 
+        public List<Dialog> GetDialogs() => _activeDialogs.ConvertAll(d => d.GetComponent<Dialog>());
+
         public bool HasActiveDialog()
         {
             return _activeDialogs.Count > 0;

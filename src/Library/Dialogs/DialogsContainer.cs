@@ -14,7 +14,7 @@ namespace Mafia.Library.Dialogs
         [SerializeField]
         private GameObject _commonDialogPrefab;
 
-        private DialogController _dialogController;
+        protected DialogController _dialogController;
 
         [SerializeField]
         private GameObject _progressLayoutPrefab;

@@ -1,4 +1,4 @@
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Mafia.Library.Common.Context;
 using UnityEngine;
 using UnityEngine.UI;
 

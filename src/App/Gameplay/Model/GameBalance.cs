@@ -16,7 +16,7 @@ using Mafia.App.Gameplay.Model.Workplaces.Managers;
 using Mafia.App.Gameplay.Model.Workplaces.Upgrades;
 using Mafia.App.Ui;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using Mafia.Library.Utils;
 using Job = Mafia.App.Gameplay.Model.Workplaces.Managers.Manager;
 using Mafia.App.Common;
@@ -377,6 +377,14 @@ namespace Mafia.App.Gameplay.Model
 		    }
 
 		    return setup.BaseWorkplacePrice_ * Math.Pow(setup.NumberWorkplacePriceRatio, number - 1);
+	    }
+
+	    /// <summary>
+	    /// Prices workplace number n by the City table, whatever the location.
+	    /// </summary>
+	    public static double GetWorkplacePrice(WorkplaceSetup setup, long number)
+	    {
+		    return GetWorkplacePrice(LocationType.City, setup, number);
 	    }
 
 		public static long GetWorkplacePriceInDiamonds(WorkplaceSetup setup, Workplace workplace)

@@ -13,7 +13,6 @@ using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.Model.Workplaces.Managers;
 using Mafia.App.PremShop;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
 using Mafia.Library.Utils;
 using UnityEngine;
 

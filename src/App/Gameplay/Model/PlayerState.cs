@@ -5,7 +5,7 @@
  */
 using Mafia.App.Common;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using UnityEngine;
 
 namespace Mafia.App.Gameplay.Model
@@ -39,7 +39,7 @@ namespace Mafia.App.Gameplay.Model
 
 	    public static long GetDiamondsCount()
 	    {
-		    return 1999888777666;
+		    return DataHelper.GetLong(DIAMONDS_PREF);
 	    }
 
 	    public static long AppendDiamondsCount(long count, float delay = 0)

@@ -6,6 +6,7 @@ using Mafia.App.Common;
 using Mafia.App.Comics;
 using Mafia.App.Dialogs;
 using Mafia.App.Gameplay.Model;
+using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.View.Workplaces;
 using Mafia.App.Gameplay.View.Workplaces.Collecting;
 using Mafia.App.Gameplay.View.Workplaces.Delivering;
@@ -142,7 +143,7 @@ namespace Mafia.App.Plot.Tutorial
             // the first upgrade, so the upgrades step never points at a locked button.
             if (_currentTutorialType == TutorialType.CLICK_ON_MANAGER)
             {
-                WorkplaceProgress clickedWorkplace = _locationController.Location;
+                Location clickedWorkplace = _locationController.Location;
                 if (clickedWorkplace.ManagerPurchasesCount > 0 && PlayerState.GetMoneyCount() >= LockUtils.GetUnlockPrice(LockType.FIRST_UPGRADE))
                 {
                     ContinueTutorialIfNeed(_currentTutorialType);
@@ -158,7 +159,7 @@ namespace Mafia.App.Plot.Tutorial
         {
             if (count == 0 && _currentTutorialType == TutorialType.CLICK_ON_MANAGER && !_managerHired)
             {
-                WorkplaceProgress clickedWorkplace = _locationController.Location;
+                Location clickedWorkplace = _locationController.Location;
                 if (clickedWorkplace.ManagerPurchasesCount == 0)
                 {
                     ShowTutorial(TutorialType.CLICK_ON_MANAGER);

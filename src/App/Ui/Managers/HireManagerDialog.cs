@@ -1,6 +1,6 @@
 using Mafia.App.Common;
+using Mafia.Library;
 using Mafia.App.Gameplay.Model;
-using Mafia.App.Gameplay.Model.Events;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.Model.Workplaces.Managers;

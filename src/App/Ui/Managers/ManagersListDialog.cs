@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Mafia.App.Common;
+using Mafia.Library;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;

@@ -2,6 +2,7 @@
  * Chooses a pack prize's icon through a fixed order of checks and loads it as a sprite from the
  * Resources folder under Graphics/Prizes/.
  */
+using System;
 using UnityEngine;
 
 namespace Mafia.App.Ui.Prizes

@@ -63,7 +63,7 @@ namespace Mafia.App.Ui.Prizes
 
             // Checked last, so a premium type combined with diamonds or a single bonus is classed
             // by those instead; Image, BonusesCount and DurationDivider never affect the result.
-            if (PremPurchaseType != PremPurchaseType.None)
+            if (PremPurchaseType != PremPurchaseType.NONE)
             {
                 return PrizeType.PREM;
             }

@@ -21,7 +21,6 @@ namespace Mafia.App.Ui.Prizes
     using Library;
     using Library.Collections;
     using Library.Common;
-    using Library.Common.Context;
     using Library.Dialogs;
     using Library.View;
     using UnityEngine;
@@ -204,7 +203,7 @@ namespace Mafia.App.Ui.Prizes
             // The integer Random.Range excludes its upper bound, so it returns 0 or 1 with equal
             // chance: 1 picks the first sound and 0 the second. Either plays at volume 0.4 on the
             // SFX group.
-            SoundPlayer.PlaySound(Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2",
+            Context.SoundPlayer.PlaySound(Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2",
                 AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
             transform.gameObject.SetActive(false);
         }

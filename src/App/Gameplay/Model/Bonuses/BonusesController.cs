@@ -15,7 +15,7 @@ using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.View.Workplaces;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 using Mafia.Library.Dialogs;
 using UnityEngine;
 
@@ -247,7 +247,7 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             SetLocationBonus(_waitingBonus);
             Messenger.Broadcast("MessageKeys_bonus_used", new Bundle().Set("MessageKeys_bonus_value", _waitingBonus));
             _waitingBonus = null;
-            SoundPlayer.PlaySound("bonus_using", maxVolume:AudioMixerController.MasterMixerGroup.SFXCONST, pitch :0.4f);
+            SoundPlayer.PlaySound("bonus_using", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
         }
 
         private void OnWorkplaceBonusClicked(Workplace workplace) {
@@ -263,7 +263,7 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             foreach (var workplaceController in _workplaceControllers) {
                 workplaceController.SetWaitingForBonus(false);
             }
-            SoundPlayer.PlaySound("bonus_using", maxVolume:AudioMixerController.MasterMixerGroup.SFXCONST, pitch :0.4f);
+            SoundPlayer.PlaySound("bonus_using", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
         }
 
         /// <summary>

@@ -9,5 +9,9 @@ namespace Mafia.App.Gameplay.Model.Locations
         City,
         Village,
         Bank,
+        /// <summary>
+        /// Named by the desert tasks; no scene or data ships for it yet.
+        /// </summary>
+        Desert,
     }
 }

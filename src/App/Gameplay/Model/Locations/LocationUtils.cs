@@ -3,7 +3,7 @@
  */
 using Mafia.App.Common;
 using Mafia.Library;
-using Mafia.Library.Common.Context;
+using static Mafia.Library.Common.Context;
 
 namespace Mafia.App.Gameplay.Model.Locations {
     public static class LocationUtils {

@@ -50,7 +50,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
             }
         }
 
-        public void Setup(Robbery robbery)
+        public void Setup(Model.Workplaces.Robbery robbery)
         {
             // Same clamping as the street view: skin 0 is never chosen.
             _cityFloorSkin = _floorSkins[Mathf.Clamp(robbery.SkinNumber, 1, _floorSkins.Length - 1)];

@@ -8,6 +8,6 @@ namespace Mafia.App.Gameplay.View.Workplaces
         /// <summary>
         /// The caller must pass a non-null robbery, as the NotNull annotation requires.
         /// </summary>
-        void Setup([NotNull] Robbery robbery);
+        void Setup([NotNull] Model.Workplaces.Robbery robbery);
     }
 }

@@ -3,14 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Mafia.App.Analytics;
 using Mafia.App.Common;
 using Mafia.App.Dialogs;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Bonuses;
-using Mafia.App.Gameplay.Model.Exchange;
 using Mafia.App.Gameplay.Model.Locations;
-using Mafia.App.Gameplay.Model.Tasks;
 using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.Model.Workplaces.Managers;
 using Mafia.App.Gameplay.Model.Workplaces.Upgrades;
@@ -19,7 +16,6 @@ using Mafia.App.Ui.Managers;
 using Mafia.Library;
 using Mafia.Library.Collections;
 using Mafia.Library.Common;
-using Mafia.Library.Common.Context;
 using Mafia.Library.Dialogs;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -354,7 +350,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
             // site only when the site has none, otherwise it joins the free pool.
             if (PlayerState.GetMoneyCount() >= price)
             {
-                SoundPlayer.PlaySound("buy", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
+                Context.SoundPlayer.PlaySound("buy", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 
                 PlayerState.AppendMoneyCount(-price, 0f);
                 Manager newManager = GameBalance.BuyManager(_location, managerViewType, nameKey, historyKey);

@@ -3,7 +3,6 @@ using System.Collections;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
-using Mafia.App.Gameplay.View.Location;
 using Mafia.App.Gameplay.View.Workplaces.Collecting;
 using Mafia.Library;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
-using Mafia.App.Gameplay.View.Location;
 using Mafia.App.Gameplay.View.Workplaces.Managing;
 using Mafia.Library;
 using Mafia.Library.Utils;

@@ -1,0 +1,7 @@
+namespace Host
+{
+    public static class Scenes
+    {
+        public static void Register() { }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Mafia.Library.View
+{
+    /// <summary>
+    /// A clickable 2D object: a click on it raises OnClick.
+    /// </summary>
+    public class Tint2DButton : MonoBehaviour, IPointerClickHandler
+    {
+        public event Action OnClick;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            OnClick?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for VoxelBusters Native Plugins cloud services (VoxelBusters.NativePlugins
+// CloudServices, eCloudDataStoreValueChangeReason): a key-value store kept as a JSON file in
+// Application.persistentDataPath. SetString writes through; Synchronise re-reads the file, reports
+// keys that another process changed, then reports success.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace VoxelBusters.NativePlugins
+{
+    public delegate void KeyValueStoreDidChangeExternally(eCloudDataStoreValueChangeReason reason, string[] changedKeys);
+
+    public delegate void KeyValueStoreDidSynchronise(bool success);
+
+    public enum eCloudDataStoreValueChangeReason
+    {
+        SERVER
+    }
+
+    public class CloudServices
+    {
+        private const string FileName = "cloud_key_value_store.json";
+
+        private Dictionary<string, string> _values;
+        private string _loadedFrom;
+
+        public static event KeyValueStoreDidChangeExternally KeyValueStoreDidChangeExternallyEvent;
+        public static event KeyValueStoreDidSynchronise KeyValueStoreDidSynchroniseEvent;
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
+
+        public void Initialise()
+        {
+            Debug.Log("[CloudServices] Initialise: " + FilePath);
+            EnsureLoaded();
+        }
+
+        public void Synchronise()
+        {
+            EnsureLoaded();
+            var stored = Read();
+            var changed = stored.Where(pair => !_values.TryGetValue(pair.Key, out var value) || value != pair.Value)
+                .Select(pair => pair.Key).ToArray();
+            _values = stored;
+            Debug.Log("[CloudServices] Synchronise: changed externally=" + changed.Length);
+            if (changed.Length > 0)
+                KeyValueStoreDidChangeExternallyEvent?.Invoke(eCloudDataStoreValueChangeReason.SERVER, changed);
+            KeyValueStoreDidSynchroniseEvent?.Invoke(true);
+        }
+
+        public void SetString(string key, string value)
+        {
+            EnsureLoaded();
+            _values[key] = value;
+            var stored = Read();
+            stored[key] = value;
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(stored));
+            Debug.Log("[CloudServices] SetString: " + key + " (" + (value?.Length ?? 0) + " chars)");
+        }
+
+        public string GetString(string key)
+        {
+            EnsureLoaded();
+            return _values.TryGetValue(key, out var value) ? value : null;
+        }
+
+        // Loads the file on first use, and again when the data folder has changed.
+        private void EnsureLoaded()
+        {
+            if (_values != null && _loadedFrom == FilePath) return;
+            _values = Read();
+            _loadedFrom = FilePath;
+        }
+
+        private static Dictionary<string, string> Read() =>
+            File.Exists(FilePath)
+                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) ??
+                  new Dictionary<string, string>()
+                : new Dictionary<string, string>();
+    }
+}
