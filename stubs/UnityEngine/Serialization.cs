@@ -291,6 +291,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 var name = token.Type == JTokenType.String ? (string)token : FieldObjectName(field);
+                if (Resources.s_prefabs.ContainsKey(name)) return Resources.Load(name, type); // a registered prefab
                 if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return TemplateFor(name, type);
                 return Placeholder(type, name);
             }
