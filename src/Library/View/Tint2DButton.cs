@@ -5,8 +5,9 @@ using UnityEngine.EventSystems;
 namespace Mafia.Library.View
 {
     /// <summary>
-    /// A clickable 2D object: a click on it raises OnClick.
+    /// A clickable 2D sprite: a click on it raises OnClick.
     /// </summary>
+    [RequireComponent(typeof(SpriteRenderer), typeof(Collider2D))]
     public class Tint2DButton : MonoBehaviour, IPointerClickHandler
     {
         public event Action OnClick;
