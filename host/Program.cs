@@ -1,6 +1,7 @@
 // The start: does the Unity player's part. It registers the game's scenes (Scenes.cs), loads scene 0
 // and runs frames, taking commands from standard input or a file:
 //   wait <seconds>   let game time pass        click <path>   click a button or a 2D object
+//   drag <path> <to> swipe an object onto another's position
 //   pause / resume   app to background / back  screen         print the active objects with texts
 //   quit
 using System;
@@ -59,6 +60,11 @@ namespace Host
                     Console.WriteLine(target != null && Player.Click(target) ? "clicked " + arg : "no active object to click at " + arg);
                     Player.Frame();
                     break;
+                case "drag":
+                    var ends = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    Console.WriteLine(ends.Length == 2 && Player.Drag(Player.Find(ends[0]), Player.Find(ends[1].Trim())) ? "dragged " + arg : "no active objects to drag at " + arg);
+                    Player.Frame();
+                    break;
                 case "pause":
                     Player.Pause(true);
                     break;
@@ -72,7 +78,7 @@ namespace Host
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("commands: wait <seconds> | click <path> | pause | resume | screen | quit");
+                    Console.WriteLine("commands: wait <seconds> | click <path> | drag <path> <to-path> | pause | resume | screen | quit");
                     break;
             }
             return true;

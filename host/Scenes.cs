@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using Mafia.App;
 using Mafia.App.Buttons;
+using Mafia.App.Chests;
 using Mafia.App.Comics;
 using Mafia.App.Common;
 using Mafia.App.Dialogs;
@@ -22,7 +23,10 @@ using Mafia.App.Gameplay.View.Workplaces.Delivering;
 using Mafia.App.Gameplay.View.Workplaces.Robbery;
 using Mafia.App.Plot.Locks;
 using Mafia.App.Plot.Tutorial;
+using Mafia.App.PremShop;
+using Mafia.App.PremShop.View;
 using Mafia.App.Tasks;
+using Mafia.App.Tasks.View;
 using Mafia.App.Ui;
 using Mafia.App.Ui.Prizes;
 using Mafia.App.View;
@@ -54,6 +58,8 @@ namespace Host
         public static void Register()
         {
             Player.SetExecutionOrder(typeof(Context), -100);
+            // The daily-prize check at start counts the floors that the location spawns in its Start.
+            Player.SetExecutionOrder(typeof(GameController), 1);
             RegisterDialogs();
             Player.RegisterScene("LogoScene", 0, Logo);
             Player.RegisterScene("MainScene", 1, () => Location(LocationType.City));
@@ -78,6 +84,15 @@ namespace Host
             Player.RegisterPrefab("Dialogs/dialog_rate_game", typeof(ThreeButtonDialog));
             Player.RegisterPrefab("Dialogs/dialog_language_settings", typeof(SelectLanguageDialog));
             Player.RegisterPrefab("Dialogs/dialog_view_video", typeof(ViewVideoDialogController));
+            var video = Resources.Load<ViewVideoDialogController>("Dialogs/dialog_view_video");
+            Player.SetField(video, "_playButton", video._positiveButton);
+            // The prize calendar's tiles, one template a prize kind (diamonds, bonus, premium, pack).
+            Player.SetField(Resources.Load<DailyPrizesDialog>("Dialogs/dialog_daily_prizes").GetComponentInChildren<TypedListView>(true), "_itemPrefabs",
+                new[] { "diamonds", "bonus", "prem", "pack" }.Select(n => Player.Prefab(n, typeof(DailyPrizeListItemView))).ToArray());
+            // The prize dialog's flying bonus shows the bonus, its flying chest the chest.
+            var prizes = Resources.Load<GetPrizeDialog>("Dialogs/dialog_get_prize").GetComponentInChildren<PrizesView>(true);
+            Player.SetField(prizes, "_bonusItem", Part(prizes.gameObject, "bonus", typeof(BonusUiViewSmall)));
+            Player.SetField(prizes, "_chestItem", Part(prizes.gameObject, "chest", typeof(PackPrizeView)));
             Player.RegisterPrefab("Dialogs/dialog_no_money", typeof(ThreeButtonDialog));
             Player.RegisterPrefab("Dialogs/dialog_settings", typeof(SettingsDialog));
             Player.RegisterPrefab("Dialogs/dialog_wanted_persons_list", typeof(WantedPersonsListDialog));
@@ -88,7 +103,7 @@ namespace Host
             Player.RegisterPrefab("Dialogs/dialog_chests_list", typeof(Mafia.App.Chests.ChestsListDialog));
             Player.RegisterPrefab("Dialogs/dialog_chest_opened", typeof(Mafia.App.Chests.OpenChestDialog));
             Player.RegisterPrefab("Dialogs/dialog_tasks", typeof(Mafia.App.Tasks.View.TasksListDialog));
-            // The language dialog's flag shows one picture a locale.
+            // The language and settings dialogs' flag shows one picture a locale.
             var language = (GameObject)Resources.Load("Dialogs/dialog_language_settings", typeof(GameObject));
             var flags = new[] { "en", "ru" }.Select(locale =>
             {
@@ -97,7 +112,120 @@ namespace Host
                 Player.SetField(data, "_sprite", Resources.Load<Sprite>("flag_" + locale));
                 return data;
             }).ToArray();
-            foreach (var image in language.GetComponentsInChildren<LocalizedImage>(true)) Player.SetField(image, "_imageDatas", flags);
+            var settings = (GameObject)Resources.Load("Dialogs/dialog_settings", typeof(GameObject));
+            foreach (var image in language.GetComponentsInChildren<LocalizedImage>(true).Concat(settings.GetComponentsInChildren<LocalizedImage>(true)))
+                Player.SetField(image, "_imageDatas", flags);
+            // The volume sliders run over the mixer's decibels.
+            foreach (var slider in settings.GetComponentsInChildren<Slider>(true)) { Player.SetField(slider, "m_MinValue", -80f); Player.SetField(slider, "m_MaxValue", 0f); }
+            Player.SetField(language.transform.Find("txtTitle").GetComponent<LocalizedText>(), "_key", "language_dialog_title");
+            ListDialogs();
+            // The wanted persons list: a card for each of the five targets.
+            var wantedList = Resources.Load<WantedPersonsListDialog>("Dialogs/dialog_wanted_persons_list");
+            Player.SetField(wantedList, "_views", Enumerable.Range(0, 5).Select(i => Part(wantedList.gameObject, "person" + i, typeof(WantedPersonItemView)).GetComponent<WantedPersonItemView>()).ToArray());
+            ManagerAndBonusDialogs();
+            // The upgrade dialog: its step toggles form a group, it tints its price's TextMeshPro text, and flies copies of its moving diamond.
+            var upgrades = Resources.Load<BuyUpgradesDialog>("Dialogs/dialog_buy_upgrades");
+            var steps = Part(upgrades.gameObject, "steps", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (var toggle in upgrades.GetComponentsInChildren<Toggle>(true)) toggle.group = steps;
+            Player.SetField(upgrades, "_priceText", Part(upgrades.gameObject, "price", typeof(LocalizedText), typeof(TextMeshProUGUI)).GetComponent<LocalizedText>());
+            Player.SetField(upgrades, "_diamond", Part(upgrades.gameObject, "movingDiamond", typeof(Image), typeof(Mafia.App.Gameplay.View.Components.GameMovingObject)));
+            // The stats list's view types: a title and a row for delivering, for collecting, then for the robberies.
+            Player.SetField(Resources.Load<Mafia.App.Ui.Stats.StatsDialog>("Dialogs/dialog_stats").GetComponentInChildren<OptimizedTypedListView>(true), "_itemPrefabs",
+                new[] { typeof(Mafia.App.Ui.Stats.StatsTitleView), typeof(Mafia.App.Ui.Stats.DeliveringStatsView), typeof(Mafia.App.Ui.Stats.StatsTitleView),
+                    typeof(Mafia.App.Ui.Stats.CollectingStatsView), typeof(Mafia.App.Ui.Stats.StatsTitleView), typeof(Mafia.App.Ui.Stats.RobberyStatsView) }
+                    .Select((t, i) => Player.Prefab(t.Name + i, t)).ToArray());
+        }
+
+        /// The rows and item templates that the chests, premium shop and tasks dialogs carry.
+        private static void ListDialogs()
+        {
+            // The chests list: a row a chest type. The opened chest: a view a chest type, with a slot
+            // for each item a chest holds (4 at most, ChestsSetup) and inactive item templates.
+            var chests = Resources.Load<ChestsListDialog>("Dialogs/dialog_chests_list").gameObject;
+            var opened = Resources.Load<OpenChestDialog>("Dialogs/dialog_chest_opened");
+            UnityEngine.Object.DestroyImmediate(opened.GetComponentInChildren<OpenChestView>(true).gameObject);
+            foreach (var type in new[] { ChestType.BRONZE, ChestType.GOLD, ChestType.PLATINUM })
+            {
+                var row = Part(chests, type.ToString(), typeof(ChestListItemView)).GetComponent<ChestListItemView>();
+                Player.SetField(row, "_type", type);
+                Player.SetField(row, "_bonusPackImages", Enumerable.Range(0, 3).Select(i => Part(row.gameObject, "bonusPackImage", typeof(Image)).GetComponent<Image>()).ToArray());
+                var view = Part(opened.gameObject, type + "Chest", typeof(OpenChestView)).GetComponent<OpenChestView>();
+                Player.SetField(view, "_chestType", type);
+                Player.SetField(view, "_chestItemFinishAnchors", Enumerable.Range(0, 4).Select(i => (RectTransform)Part(view.gameObject, "slot" + i).transform).ToArray());
+                foreach (var (field, component) in new[] { ("_moneyItem", typeof(LocalizedText)), ("_diamondsItem", typeof(LocalizedText)), ("_bonusItem", typeof(BonusUiViewSmall)), ("_bonusSetItem", typeof(ChestBonusSetView)) })
+                {
+                    var item = Part(view.gameObject, field.Substring(1), component);
+                    item.SetActive(false);
+                    Player.SetField(view, field, item);
+                }
+                Player.SetField(opened, "_" + type.ToString().ToLower() + "ChestView", view);
+            }
+
+            // The premium shop: a row a purchase type. Its info dialog: the description list, in a
+            // scroll view, with the first row's template and the others'.
+            var shop = Resources.Load<PremPurchasesListDialog>("Dialogs/dialog_prem_shop").gameObject;
+            foreach (PremPurchaseType type in Enum.GetValues(typeof(PremPurchaseType)))
+                if (type != PremPurchaseType.NONE)
+                    Player.SetField(Part(shop, type.ToString(), typeof(PremPurchaseListItemView)).GetComponent<PremPurchaseListItemView>(), "_type", type);
+            var info = Resources.Load<PremPurchaseInfoDialog>("Dialogs/dialog_prem_info");
+            var descriptions = Part(Part(Part(info.gameObject, "scroll"), "viewport"), "descriptions", typeof(TypedListView)).GetComponent<TypedListView>();
+            Player.SetField(descriptions, "_itemPrefabs", new[] { "firstDescription", "description" }.Select(n => Player.Prefab(n, typeof(PremPurchaseDescriptionItemView))).ToArray());
+            Player.SetField(info, "_descriptionsList", descriptions);
+
+            // The tasks list: a tab button a period; the list's templates of a task whose reward is
+            // untaken, a taken one, and the set's summary row; the point markers are a list on the
+            // points object.
+            var tasks = Resources.Load<TasksListDialog>("Dialogs/dialog_tasks");
+            UnityEngine.Object.DestroyImmediate(tasks.GetComponentInChildren<TasksListHeaderButton>(true).gameObject);
+            foreach (var tab in new[] { "_dailyButton", "_weeklyButton", "_eternalButton" })
+                Player.SetField(tasks, tab, Part(tasks.gameObject, tab.Substring(1), typeof(Button), typeof(Image), typeof(TasksListHeaderButton)).GetComponent<TasksListHeaderButton>());
+            var rows = new[] { typeof(ActiveTaskListItemView), typeof(TaskListItemView), typeof(AllTasksCompleteListItemView) }.Select(t => Player.Prefab(t.Name, t)).ToArray();
+            foreach (var points in rows.SelectMany(r => r.GetComponentsInChildren<TaskPoints>(true)))
+                Player.SetField(points.gameObject.AddComponent<ListView>(), "_itemPrefab", Player.Prefab("point"));
+            foreach (var prizes in rows.SelectMany(r => r.GetComponentsInChildren<PrizesView>(true)))
+            {
+                Player.SetField(prizes, "_bonusItem", Player.Prefab("bonusItem", typeof(BonusUiViewSmall)));
+                Player.SetField(prizes, "_chestItem", Player.Prefab("chestItem", typeof(PackPrizeView)));
+            }
+            Player.SetField(tasks.GetComponentInChildren<OptimizedTypedListView>(true), "_itemPrefabs", rows);
+        }
+
+        /// The item templates of the managers list, the bonuses list and the bonus shop (a header, a row
+        /// of 3 bonuses, a header, a row of 3 bonus sets; each cell with the bonus that flies off on a buy).
+        private static void ManagerAndBonusDialogs()
+        {
+            Player.SetField(Resources.Load<Mafia.App.Ui.Managers.ManagersListDialog>("Dialogs/dialog_managers_list").GetComponentInChildren<OptimizedTypedListView>(true),
+                "_itemPrefabs", new[] { Player.Prefab("manager", typeof(Mafia.App.Ui.Managers.UnassignedManagerListItemView)) });
+            Player.SetField(Resources.Load<Mafia.App.Ui.Bonuses.BonusesDialog>("Dialogs/dialog_bonuses").GetComponentInChildren<ListView>(true),
+                "_itemPrefab", Player.Prefab("bonus", typeof(Mafia.App.Ui.Bonuses.BonusListItemView)));
+            GameObject Row(string name, Type row, Type cell)
+            {
+                var template = Player.Prefab(name, row);
+                var cells = Enumerable.Range(0, 3).Select(i =>
+                {
+                    var view = Part(template, "cell" + i, cell);
+                    var item = Part(view, "bonusItem", typeof(BonusUiViewSmall));
+                    item.SetActive(false);
+                    Player.SetField(view.GetComponent(cell), "_bonusItem", item);
+                    return view.GetComponent(cell);
+                }).ToArray();
+                var array = Array.CreateInstance(cell, 3);
+                Array.Copy(cells, array, 3);
+                Player.SetField(template.GetComponent(row), "_views", array);
+                return template;
+            }
+            Player.SetField(Resources.Load<Mafia.App.Ui.Shop.ShopDialog>("Dialogs/dialog_shop").GetComponentInChildren<OptimizedTypedListView>(true), "_itemPrefabs", new[]
+            {
+                Player.Prefab("bonusesHeader"), Row("bonuses", typeof(Mafia.App.Ui.Shop.ShopBonusRowItemView), typeof(Mafia.App.Ui.Shop.ShopBonusListItemView)),
+                Player.Prefab("setsHeader"), Row("sets", typeof(Mafia.App.Ui.Shop.ShopBonusSetRowItemView), typeof(Mafia.App.Ui.Shop.ShopBonusSetListItemView)),
+            });
+        }
+
+        private static GameObject Part(GameObject parent, string name, params Type[] components)
+        {
+            var part = Player.Prefab(name, components);
+            part.transform.SetParent(parent.transform);
+            return part;
         }
 
         /// Scene 0: the splash, with the inactive Context object that it starts.
@@ -150,14 +278,30 @@ namespace Host
                 new GameObject("BlockedFloors", typeof(BankBlockedFloorsController));
             }
             Player.SetField(location, "_robberyPrefab", robbery.GetComponent<RobberyController>());
+            // The bonus views' apply buttons carry the tag that BonusesController's tap test looks for.
+            Player.SetField(location.GetComponent<BonusesController>(), "_locationBonusView", BonusView(location.gameObject));
+            Player.SetField(delivering.GetComponent<DeliveringController>(), "_bonusView", BonusView(delivering));
+            Player.SetField(collecting.GetComponent<CollectingController>(), "_bonusView", BonusView(collecting));
+            robbery.transform.Find("bonusView/applyButton").gameObject.tag = "BonusButton";
 
-            new GameObject("BuyWorkplace", typeof(BuyWorkplaceView), typeof(SwipeOptionButton), typeof(SpriteRenderer), typeof(BoxCollider2D));
+            // The buy button swipes sideways within its parent: onto the coin price (left) or the gem price (right).
+            var buy = new GameObject("BuyWorkplace", typeof(BuyWorkplaceView));
+            var swipe = Child("button", buy.transform, typeof(SwipeOptionButton), typeof(SpriteRenderer), typeof(BoxCollider2D));
+            swipe.layer = LayerMask.NameToLayer("UpperUi");
+            Player.SetField(swipe.GetComponent<SwipeOptionButton>(), "_leftPositionX", -1f);
+            Player.SetField(swipe.GetComponent<SwipeOptionButton>(), "_rightPositionX", 1f);
+            foreach (var (field, x) in new[] { ("_moneyPriceText", -2f), ("_diamondsPriceText", 2f) })
+            {
+                var price = Child(field.Substring(1), buy.transform, typeof(TextMeshPro));
+                price.transform.localPosition = new Vector3(x, 0, 0);
+                Player.SetField(buy.GetComponent<BuyWorkplaceView>(), field, price.GetComponent<TextMeshPro>());
+            }
             new GameObject("IncomeEffect", typeof(IncomeMoneyEffectController));
             new GameObject("Tasks", typeof(TaskController));
             new GameObject("Locks", typeof(LockController));
-            Comics(type == LocationType.City ? new[] { ComicsType.PRE_START_1, ComicsType.PRE_START_2, ComicsType.START, ComicsType.HAPPY_END, ComicsType.MEET_BOSS, ComicsType.MEET_GOVERNOR_MAP_ACCESS, ComicsType.SCIENTIST_SPEED_UP_ACCESS }
+            Comics((type == LocationType.City ? new[] { ComicsType.PRE_START_1, ComicsType.PRE_START_2, ComicsType.START, ComicsType.HAPPY_END, ComicsType.MEET_BOSS }
                 : type == LocationType.Village ? new[] { ComicsType.VILLAGE_GET_1, ComicsType.VILLAGE_GET_2, ComicsType.VILLAGE_10TH_STREET_TASK }
-                : new ComicsType[0]);
+                : new[] { ComicsType.BANK_ROBBERY }).Concat(LockComics).ToArray());
             var work = new GameObject("BackgroundWork", typeof(BackgroundWorkController)).GetComponent<BackgroundWorkController>();
             Player.SetField(work, "_locationType", type);
             if (type == LocationType.City)
@@ -165,6 +309,7 @@ namespace Host
                 var tutorial = new GameObject("Tutorial", typeof(TutorialsController)).GetComponent<TutorialsController>();
                 var view = Player.Prefab("TutorialView", typeof(TutorialView), typeof(BoxCollider2D));
                 var hand = new GameObject("Hand", typeof(Physics2DClickDetector), typeof(BoxCollider2D));
+                view.layer = hand.layer = LayerMask.NameToLayer("Tutorial");
                 hand.transform.SetParent(view.transform);
                 Player.SetField(view.GetComponent<TutorialView>(), "_handParent", hand);
                 Player.SetField(tutorial, "_tutorialView", view.GetComponent<TutorialView>());
@@ -174,8 +319,18 @@ namespace Host
 
             var hud = Child("Interface", canvas.transform, typeof(LocationInterface));
             Child("TasksButton", hud.transform, typeof(Button), typeof(Image), typeof(YoYoEffect), typeof(TaskPulseButton));
-            Child("MapButton", hud.transform, typeof(Button), typeof(Image), typeof(LoadSceneButton));
+            var mapButton = Child("MapButton", hud.transform, typeof(Button), typeof(Image), typeof(LoadSceneButton), typeof(YoYoEffect));
+            mapButton.tag = "LocationButton";
+            mapButton.GetComponent<YoYoEffect>().enabled = false;
             Child("ShopButton", hud.transform, typeof(YoYoEffect)).tag = "ShopButton";
+            // The features that the City's robberies open: their buttons carry a lock.
+            Player.SetField(mapButton.AddComponent<LockButton>(), "_lockType", LockType.MAP);
+            foreach (var (field, lockType) in new[] { ("_speedUpButton", LockType.SPEED_UP), ("_wantedPersonsButton", LockType.WANTED_PERSONS), ("_chestsButton", LockType.CHESTS) })
+            {
+                var button = Child(field.Substring(1), hud.transform, typeof(Button), typeof(Image), typeof(LockButton));
+                Player.SetField(button.GetComponent<LockButton>(), "_lockType", lockType);
+                Player.SetField(hud.GetComponent<LocationInterface>(), field, button.GetComponent<Button>());
+            }
         }
 
         /// The map: a marker for each location, and the hunt's.
@@ -186,9 +341,10 @@ namespace Host
             Marker("Village", Village, LocationType.Village);
             Marker("Bank", "BankScene", LocationType.Bank);
             var wanted = Marker("Wanted", "WantedScene", LocationType.None);
+            Player.SetField(wanted.AddComponent<MapMarkerLock>(), "_lockType", LockType.WANTED_PERSONS);
             var notification = new GameObject("WantedNotification", typeof(WantedNotificationController));
             Player.SetField(notification.GetComponent<WantedNotificationController>(), "_locationButton", wanted.GetComponent<LocationButton>());
-            Comics(ComicsType.WANTED_PERSONS_ACCESS);
+            Comics(LockComics.Append(ComicsType.WANTED_PERSONS_ACCESS).ToArray());
             Player.SetField(new GameObject("BackgroundWork", typeof(BackgroundWorkController)).GetComponent<BackgroundWorkController>(), "_locationType", LocationType.None);
         }
 
@@ -196,8 +352,26 @@ namespace Host
         private static void Wanted()
         {
             Common(out var canvas);
-            new GameObject("WantedPerson", typeof(WantedPersonLocation));
-            Child("WantedList", canvas.transform, typeof(Button), typeof(Image)).tag = "wantedList";
+            var hunt = new GameObject("WantedPerson", typeof(WantedPersonLocation)).GetComponent<WantedPersonLocation>();
+            var list = Child("WantedList", canvas.transform, typeof(Button), typeof(Image));
+            list.tag = "wantedList";
+            // The list button opens the list and is greyed while a reward waits; the reward's diamond and bonus pulse then.
+            Player.SetField(hunt, "_openListButton", list.GetComponent<Button>());
+            Player.SetField(hunt, "_wantedListButton", list.GetComponent<Button>());
+            var person = Child("personParent", hunt.transform, typeof(Image));
+            Player.SetField(hunt, "_personParent", person.GetComponent<Image>());
+            Player.SetField(hunt, "_faceImage", Child("faceImage", person.transform, typeof(Image)).GetComponent<Image>());
+            Player.SetField(hunt, "_diamondIcon", Child("diamondIcon", person.transform, typeof(Image), typeof(YoYoEffect)).GetComponent<Image>());
+            foreach (var text in new[] { "_diamondsRewardText", "_bonusesCountRewardText" })
+                Player.SetField(hunt, text, Child(text.Substring(1), person.transform, typeof(Text), typeof(LocalizedText)).GetComponent<LocalizedText>());
+            Player.SetField(hunt, "_bonusView", Child("bonusView", person.transform, typeof(BonusUiViewSmall), typeof(YoYoEffect)).GetComponent<BonusUiViewSmall>());
+            foreach (var yoyo in person.GetComponentsInChildren<YoYoEffect>()) yoyo.enabled = false;
+            Player.SetField(hunt, "_parallacses", new[] { 1f, 3f }.Select(speed =>
+            {
+                var layer = Child("Parallax", null, typeof(ParallacsSpeedController)).GetComponent<ParallacsSpeedController>();
+                Player.SetField(layer, "_speed", speed);
+                return layer;
+            }).ToArray());
             Child("MapButton", canvas.transform, typeof(Button), typeof(Image), typeof(LoadSceneButton));
             Player.SetField(new GameObject("BackgroundWork", typeof(BackgroundWorkController)).GetComponent<BackgroundWorkController>(), "_locationType", LocationType.None);
         }
@@ -227,6 +401,9 @@ namespace Host
             return marker;
         }
 
+        /// The comics that a removed lock opens, in any scene.
+        private static readonly ComicsType[] LockComics = { ComicsType.MEET_GOVERNOR_MAP_ACCESS, ComicsType.SCIENTIST_SPEED_UP_ACCESS, ComicsType.CHESTS };
+
         private static void Comics(params ComicsType[] types)
         {
             var comicses = types.Select(type =>
@@ -236,6 +413,15 @@ namespace Host
                 return comics;
             }).ToArray();
             Player.SetField(new GameObject("Comics", typeof(ComicsesController)).GetComponent<ComicsesController>(), "_comicses", comicses);
+        }
+
+        private static BonusView BonusView(GameObject parent)
+        {
+            var view = Child("bonusView", parent.transform, typeof(BonusView)).GetComponent<BonusView>();
+            var apply = Child("applyButton", view.transform, typeof(Tint2DButton));
+            apply.tag = "BonusButton";
+            Player.SetField(view, "_applyButton", apply.GetComponent<Tint2DButton>());
+            return view;
         }
 
         private static GameObject Worker(string name, Type controller) =>

@@ -257,7 +257,9 @@ namespace DG.Tweening
                 var tw = it.tween;
                 if (tw.killed || !tw.started && (!forward || b < it.time)) continue;
                 if (tw.target is UnityEngine.Object o && o == null) continue;
-                tw.MoveTo(b - it.time, callbacks);
+                // Float rounding of the item's start may leave it a hair short of its end: snap to it.
+                float local = b - it.time;
+                tw.MoveTo(Math.Abs(local - tw.FullDuration) < 1e-4f ? tw.FullDuration : local, callbacks);
             }
         }
 

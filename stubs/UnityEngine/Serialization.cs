@@ -177,12 +177,12 @@ namespace UnityEngine
             }
             return NewChild(type, name, ctx);
         }
-        /// Engine pieces that a scene gives each field its own object: UI, TextMeshPro, Spine, renderers, colliders, audio.
+        /// Engine pieces that a scene gives each field its own object: UI, TextMeshPro, Spine, the library's widgets, renderers, colliders, audio.
         private static bool IsPerField(Type t)
         {
             if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t)) return true;
             var ns = t.Namespace ?? "";
-            if (ns.StartsWith("UnityEngine.UI") || ns.StartsWith("TMPro") || ns.StartsWith("Spine")) return true;
+            if (ns.StartsWith("UnityEngine.UI") || ns.StartsWith("TMPro") || ns.StartsWith("Spine") || ns == "Mafia.Library.View") return true;
             for (var b = t; b != null; b = b.BaseType)
                 if (b.FullName == "UnityEngine.Renderer" || b.FullName == "UnityEngine.SpriteRenderer" || b.FullName == "UnityEngine.Collider2D"
                     || b.FullName == "UnityEngine.AudioSource" || b.FullName == "UnityEngine.Animation") return true;

@@ -33,8 +33,9 @@ namespace VoxelBusters.NativePlugins
     {
         /// Set only by tests; the game and the host never set it. When true, purchases are paid
         /// (they end PURCHASED, verification NOT_CHECKED) and a restore returns the products bought
-        /// in this process.
-        public static bool TestPurchasesPaid { get; set; }
+        /// while it stays set (setting it back forgets them, so one test's purchases don't reach the next).
+        public static bool TestPurchasesPaid { get => _paid; set { _paid = value; if (!value) Bought.Clear(); } }
+        private static bool _paid;
 
         private static readonly List<string> Bought = new List<string>();
 

@@ -8,7 +8,7 @@ using Xunit;
 namespace Mafia.Tests
 {
     [Collection("engine")]
-    public class DataHelperTests
+    public class DataHelperTests : System.IDisposable
     {
         private readonly string _data = Path.Combine(Path.GetTempPath(), "mafia-tests-" + Path.GetRandomFileName());
 
@@ -18,6 +18,12 @@ namespace Mafia.Tests
             Player.Reset();
             Player.DataPath = _data;
             return new GameObject("Context").AddComponent<MafiaDataHelper>();
+        }
+
+        public void Dispose()
+        {
+            Player.Reset();
+            Directory.Delete(_data, true);
         }
 
         [Fact]

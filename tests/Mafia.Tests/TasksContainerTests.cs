@@ -10,15 +10,14 @@ namespace Mafia.Tests
         [Theory]
         [InlineData(TaskTimeSpan.DAY)]
         [InlineData(TaskTimeSpan.WEEK)]
-        public void PeriodSetupsAreOfThatSpanWithFiveTypesAndFoundByNumber(TaskTimeSpan span)
+        public void PeriodSetupsAreOfThatSpanWithFiveTypes(TaskTimeSpan span)
         {
             var setups = TasksContainer.Get(span);
             Assert.All(setups, s => Assert.Equal(span, s.TimeSpan));
-            Assert.All(setups, s => Assert.Same(s, TasksContainer.Get(new Task { SetupNumber = s.Number })));
             Assert.True(setups.Select(s => s.Type).Distinct().Count() >= 5);
         }
 
-        /// The eternal track walks each group in order: one type, eternal, by rising target; no number twice.
+        /// The eternal track walks each group in order: one type, eternal, by rising target; a task finds its setup by number.
         [Fact]
         public void EternalGroupsHoldOneTypeInRisingOrder()
         {
@@ -28,8 +27,7 @@ namespace Mafia.Tests
                 Assert.Equal(pair.Value.OrderBy(s => s.CompleteValue).Select(s => s.Number), pair.Value.Select(s => s.Number));
             }
             Assert.Equal(TasksContainer.Get(TaskTimeSpan.ETERNAL).Count, TasksContainer.GroupedEternalTasks.Values.Sum(l => l.Count));
-            var all = TasksContainer.GetAll().Select(s => s.Number).ToList();
-            Assert.Equal(all.Count, all.Distinct().Count());
+            Assert.All(TasksContainer.GetAll(), s => Assert.Same(s, TasksContainer.Get(new Task { SetupNumber = s.Number })));
         }
     }
 }

@@ -207,6 +207,7 @@ namespace Mafia.App.Chests
             // The chest is removed from the player's stock only after every reward has been
             // stored.
             ChestUtils.AddChests(chestType, -1);
+            Messenger.Broadcast("MessageKeys_chest_opened");
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace Mafia.App.Comics
         public static void SetComicsShown(ComicsType type, bool shown)
         {
             DataHelper.SetLong(COMICS_SHOWN_PREF_PREFIX + type, shown ? 1 : 0);
+            if (shown) Mafia.Library.Messenger.Broadcast("MessageKeys_comics_shown");
         }
     }
 }

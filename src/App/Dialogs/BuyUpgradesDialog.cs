@@ -274,7 +274,7 @@ namespace Mafia.App.Dialogs
             // The diamond count is rebuilt from scratch each time the selected step changes.
             _resultDiamonds = 0;
             var specialLvls =
-                SpecialUpgradesContainer.Get(_workplace, _workplace.Level, _workplace.Level + _upgradeInfo.LevelsCount)
+                SpecialUpgradesContainer.Get(_workplace, _workplace.Level + 1, _workplace.Level + _upgradeInfo.LevelsCount)
                     .ToArray();
 
             if (specialLvls.Count() == 0)
@@ -304,7 +304,7 @@ namespace Mafia.App.Dialogs
                                ((float)nextInfo.Level - (float)prevWithDiamondsLevel);
 
                 var removeTimes = Enumerable.Count(
-                    SpecialUpgradesContainer.Get(_workplace, _workplace.Level,
+                    SpecialUpgradesContainer.Get(_workplace, _workplace.Level + 1,
                         _workplace.Level + _upgradeInfo.LevelsCount));
 
                 // A whole-number result means the purchase lands exactly on an interval boundary,
@@ -482,7 +482,7 @@ namespace Mafia.App.Dialogs
                 SpecialUpgradesContainer.GetPrevWithDiamonds(_workplace)?.Level ?? 0;
 
             var specialLvls =
-                SpecialUpgradesContainer.Get(_workplace, _workplace.Level,
+                SpecialUpgradesContainer.Get(_workplace, _workplace.Level + 1,
                     _workplace.Level + _upgradeInfo.LevelsCount);
 
             _withSpecialLvl = false;

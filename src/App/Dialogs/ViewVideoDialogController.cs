@@ -34,6 +34,7 @@ namespace Mafia.App.Dialogs
         private void Start()
         {
             base.Start();
+            UpdateProgress();
         }
 
 

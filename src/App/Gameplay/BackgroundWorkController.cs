@@ -174,6 +174,7 @@ namespace Mafia.App.Gameplay
             while (enabled)
             {
                 yield return new WaitForSeconds(PASSIVE_INCOME_INTERVAL_SEC);
+                Mafia.Library.Messenger.Broadcast("MessageKeys_active_time_passed", new Mafia.Library.Bundle().Set(MessageKeys.DURATION_VALUE, (double) PASSIVE_INCOME_INTERVAL_SEC));
                 
                 // Ticks are compared with bonus StartTime + Duration, so those values have to be
                 // UTC ticks as well.

@@ -232,8 +232,9 @@ namespace Mafia.App.Tasks
         private void OnDiamondsChanged(Bundle bundle)
         {
             var diamondsChange = bundle.Get<long>("MessageKeys_diamonds_change_value");
-            // Only gains count; a negative change from spending is ignored.
-            if (diamondsChange > 0)
+            // Only gains count; a negative change from spending is ignored, and so is a credit with
+            // a negative delay, which its prize or chest dialog announces again when it hides.
+            if (diamondsChange > 0 && bundle.Get<float>("MessageKeys_value_update_delay") >= 0)
                 UpdateTasks(TaskType.EARN_DIAMONDS, diamondsChange);
         }
 
@@ -279,8 +280,8 @@ namespace Mafia.App.Tasks
         private void OnMoneyChanged(Bundle bundle)
         {
             var moneyChange = bundle.Get<double>("MessageKeys_money_change_value");
-            // Only positive money changes count toward EARN_MONEY.
-            if (moneyChange > 0)
+            // Only positive money changes count toward EARN_MONEY (once: see OnDiamondsChanged).
+            if (moneyChange > 0 && bundle.Get<float>("MessageKeys_value_update_delay") >= 0)
                 UpdateTasks(TaskType.EARN_MONEY, moneyChange);
         }
 

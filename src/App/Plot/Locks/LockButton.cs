@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Mafia.App.Plot.Locks
@@ -7,7 +8,7 @@ namespace Mafia.App.Plot.Locks
     /// Greys out a button and all of its child images and texts until its lock opens.
     /// </summary>
     [RequireComponent(typeof(Button))]
-    public class LockButton : LockView
+    public class LockButton : LockView, IPointerClickHandler
     {
         [SerializeField] private Color _lockedColor = Color.white;
 
@@ -38,6 +39,11 @@ namespace Mafia.App.Plot.Locks
             {
                 text.color = unlocked ? _unlockedColor : _lockedColor;
             }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            OnClick();
         }
     }
 }

@@ -41,9 +41,8 @@ namespace Mafia.App.Ui.Prizes
             // Times must be updated before reading the day, since a broken streak resets the
             // counter to 0.
             DailyPrizeUtils.UpdatePrizeTimes();
-            // The streak wraps around the list; with 7 prizes, streak day 8 gives 1. A result of 0
-            // matches no item whose Day starts at 1.
-            _prizeDay = DailyPrizeUtils.GetPrizeDay() % _prizes.Count;
+            // The streak wraps around the list; with 7 prizes, streak day 8 gives 1 and day 7 gives 7.
+            _prizeDay = (DailyPrizeUtils.GetPrizeDay() - 1) % _prizes.Count + 1;
             // No prize is due or no item matches that day, leaving the collect button disabled.
             _actualItem = DailyPrizeUtils.HasPrize() ? _prizes.FirstOrDefault(item => item.Day == _prizeDay) : null;
             _collectButton.interactable = _actualItem != null;
@@ -59,7 +58,11 @@ namespace Mafia.App.Ui.Prizes
                 "GetDailyPrizeDialog_title",
                 "ok",
                 _actualItem,
-                DailyPrizeUtils.OnPrizeCollected
+                () =>
+                {
+                    DailyPrizeUtils.OnPrizeCollected();
+                    Library.Messenger.Broadcast("MessageKeys_daily_prize_collected", new Library.Bundle().Set("MessageKeys_daily_prize_value", _actualItem));
+                }
             );
             
             Hide();

@@ -52,7 +52,7 @@ namespace Mafia.App.Ui.Shop {
 			Vector2 bonusPos = transform.position;
 			Bonus bonus = new Bonus(bonusData);
 			GameObject bonusObject = Instantiate(_bonusItem, transform.parent);
-			bonusObject.GetComponentInChildren<BonusUiViewSmall>().Setup(bonus);
+			bonusObject.GetComponentInChildren<BonusUiViewSmall>(true).Setup(bonus);
 			bonusObject.SetActive(true);
 			bonusObject.transform.position = bonusPos;
 			bonusObject.transform.DOScale(0, 0f);

@@ -77,6 +77,7 @@ namespace Mafia.App.Ui.Shop {
 			if (PlayerState.GetDiamondsCount() >= bonusData.DiamondsPrice) {
 				PlayerState.AppendDiamondsCount(-bonusData.DiamondsPrice);
 				MafiaContext.DataHelper.Set(new Bonus(bonusData));
+				Mafia.Library.Messenger.Broadcast("MessageKeys_bonus_purchased");
                 Context.SoundPlayer.PlaySound(UnityEngine.Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 			} else {
 				MafiaDialogsContainer mafiaDialogsContainer = FindObjectOfType<MafiaDialogsContainer>();
@@ -101,6 +102,7 @@ namespace Mafia.App.Ui.Shop {
 				for (int i = 0; i < setData.BonusSetItem3.Quantity; i++) {
 					MafiaContext.DataHelper.Set(new Bonus(bonusData3));
 				}
+				Mafia.Library.Messenger.Broadcast("MessageKeys_bonus_purchased");
                 Context.SoundPlayer.PlaySound(UnityEngine.Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 			} else {
 				MafiaDialogsContainer mafiaDialogsContainer = FindObjectOfType<MafiaDialogsContainer>();

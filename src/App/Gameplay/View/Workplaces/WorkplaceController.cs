@@ -255,8 +255,8 @@ namespace Mafia.App.Gameplay.View.Workplaces {
                                                              _workplace,
                                                              upgradeInfo.LevelsCount,
                                                              upgradeInfo.Price);
-                // Listeners get the upgraded workplace under the workplace key in the bundle.
-                Messenger.Broadcast("MessageKeys_upgrade_purchased", new Bundle().Set("MessageKeys_workplace_value", _workplace));
+                // Listeners get the upgraded workplace and the bought upgrade in the bundle.
+                Messenger.Broadcast("MessageKeys_upgrade_purchased", new Bundle().Set("MessageKeys_workplace_value", _workplace).Set("MessageKeys_upgrade_info_value", upgradeInfo));
             }
             else
             {

@@ -90,6 +90,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
             Model.PlayerState.AppendMoneyCount(moveValue);
             _location.TotalIncomes += moveValue;
             MafiaContext.DataHelper.Set(_location);
+            Messenger.Broadcast("MessageKeys_active_income_collected", new Bundle().Set("MessageKeys_money_change_value", moveValue));
             
             _x2Controller.OnDeliveringBagDropped(moveValue);
         }
