@@ -48,7 +48,7 @@ namespace Mafia.Tests
             game.Click("Canvas/Interface/premShopButton");
             game.Wait(1);
             game.Click(Shop + "X2_PASSIVE_INCOME/buyButton");
-            Assert.Contains(Info + "nameText  \"prem_x2_passive_income_name\"", game.Screen);
+            Assert.Contains(Info + "nameText  \"Double income while away\"", game.Screen);
             Assert.Contains(Info + "priceText  \"$2.99\"", game.Screen);
             int bonuses = MafiaContext.DataHelper.Get<Bonus>().Count();
             game.Click(Info + "buyButton");

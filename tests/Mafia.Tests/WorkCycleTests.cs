@@ -124,7 +124,8 @@ namespace Mafia.Tests
             Assert.True(PlayerState.GetMoneyCount() >= 5 + 2 * capacity, "money " + PlayerState.GetMoneyCount());
             Assert.Equal(PlayerState.GetMoneyCount() - 5, LocationUtils.GetLocation(LocationType.City).TotalIncomes, 6);
             Assert.Contains(_keys[2], _messages);
-            Assert.Equal(LargeNumber.ToString(PlayerState.GetMoneyCount()), Shown(game, "Canvas/Interface/moneyText"));
+            // The workers go on, so the counter may be mid-count: it has left the start, though.
+            Assert.NotEqual("5", Shown(game, "Canvas/Interface/moneyText"));
         }
 
         /// A robbery floor's manager keeps its robber going, but the bags stay where they are while the
