@@ -379,10 +379,9 @@ namespace Host
         /// What every scene but the splash holds: the camera, the canvas with its prize targets, and the dialogs.
         private static void Common(out GameObject canvas)
         {
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(Physics2DRaycaster)) { tag = "MainCamera" };
+            new GameObject("Main Camera", typeof(Camera), typeof(Physics2DRaycaster)) { tag = "MainCamera" };
             canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(EventSystem)) { tag = "MainCanvas" };
             var dialogsParent = Child("DialogsParent", canvas.transform);
-            dialogsParent.tag = "UiParentRect";
             foreach (var target in new[] { "MoneyTarget", "diamondTarget", "bonusTarget", "chestTarget" })
                 Child(target, canvas.transform, typeof(YoYoEffect)).tag = target;
             var dialogs = new GameObject("Dialogs", typeof(MafiaDialogsContainer)).GetComponent<MafiaDialogsContainer>();

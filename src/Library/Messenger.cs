@@ -57,7 +57,6 @@ namespace Mafia.Library
 
         private static void Add(string key, Delegate listener)
         {
-            if (listener == null) return;
 
             if (!Listeners.TryGetValue(key, out var list))
             {
@@ -70,7 +69,7 @@ namespace Mafia.Library
 
         private static void Remove(string key, Delegate listener)
         {
-            if (listener == null || !Listeners.TryGetValue(key, out var list)) return;
+            if (!Listeners.TryGetValue(key, out var list)) return;
 
             var index = list.LastIndexOf(listener);
             if (index >= 0) list.RemoveAt(index);

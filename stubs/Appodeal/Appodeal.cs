@@ -10,7 +10,7 @@ namespace AppodealAds.Unity.Api
     {
         public const int BANNER = 4;
         public const int BANNER_BOTTOM = 8;
-        public const int NON_SKIPPABLE_VIDEO = 128;
+        internal const int NON_SKIPPABLE_VIDEO = 128;
 
         private static int _loaded;
         private static INonSkippableVideoAdListener _videoListener;

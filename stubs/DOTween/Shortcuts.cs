@@ -19,21 +19,21 @@ namespace DG.Tweening
         internal static TweenerCore<Vector3, Vector3, VectorOptions> Vector(object target, float duration, Func<Action<float>> setup) =>
             new TweenerCore<Vector3, Vector3, VectorOptions>(target, duration, setup);
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, duration, () =>
             {
                 var start = target.position;
                 return k => target.position = Vector3.LerpUnclamped(start, endValue, k);
             });
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration) =>
             Vector(target, duration, () =>
             {
                 float start = target.position.x;
                 return k => { var p = target.position; p.x = Lerp(start, endValue, k); target.position = p; };
             });
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration) =>
             Vector(target, duration, () =>
             {
                 float start = target.position.y;
@@ -56,7 +56,7 @@ namespace DG.Tweening
             });
 
         /// Turns by the shortest way to these euler angles.
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration) =>
             new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, duration, () =>
             {
                 var start = target.rotation.eulerAngles;
@@ -65,7 +65,7 @@ namespace DG.Tweening
             });
 
         /// numJumps hops of this height on the way to endValue; the sequence's target is the transform.
-        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             var jump = Vector(target, duration, () =>
             {
@@ -84,8 +84,7 @@ namespace DG.Tweening
 
         /// Moves through the waypoints at constant speed; OnWaypointChange(i) fires as waypoint i is
         /// reached either way (0 at the start when the transform is already there).
-        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static TweenerCore<Vector3, Path, PathOptions> DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear)
         {
             var waypoints = (Vector3[])path.Clone();
             TweenerCore<Vector3, Path, PathOptions> tween = null;
@@ -104,7 +103,7 @@ namespace DG.Tweening
                 return k => target.orthographicSize = Lerp(start, endValue, k);
             });
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
 
         public static int DOPause(this Component target)
         {
@@ -120,14 +119,14 @@ namespace DG.Tweening
 
     public static class DOTweenModuleUI
     {
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
+        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
             new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration, () =>
             {
                 var start = target.anchoredPosition;
                 return k => target.anchoredPosition = start + (endValue - start) * k;
             });
 
-        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false) =>
+        public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration) =>
             new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration, () =>
             {
                 float start = target.anchoredPosition.x;

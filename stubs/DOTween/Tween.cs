@@ -11,11 +11,9 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InCirc, OutExpo }
+    public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, OutExpo }
     public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear }
-    public enum PathMode { Full3D = 1 }
-    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -118,9 +116,7 @@ namespace DG.Tweening
                 case Ease.InSine: return 1f - (float)Math.Cos(x * Math.PI / 2);
                 case Ease.OutSine: return (float)Math.Sin(x * Math.PI / 2);
                 case Ease.InOutSine: return -((float)Math.Cos(Math.PI * x) - 1f) / 2f;
-                case Ease.InQuad: return x * x;
                 case Ease.OutQuad: return 1f - (1f - x) * (1f - x);
-                case Ease.InCirc: return 1f - (float)Math.Sqrt(Math.Max(0f, 1f - x * x));
                 case Ease.OutExpo: return x >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * x);
                 default: return x;
             }

@@ -14,7 +14,7 @@ namespace Spine
             Duration = duration;
         }
 
-        public string Name { get; }
+        internal string Name { get; }
         public float Duration { get; }
     }
 
@@ -35,7 +35,7 @@ namespace Spine
 
         public EventData Data { get; }
         /// Seconds from the animation's start at which the event is keyed.
-        public float Time { get; }
+        internal float Time { get; }
     }
 
     public class TrackEntry

@@ -38,13 +38,11 @@ namespace Spine
         public string Name { get; }
     }
 
-    /// A list whose items can be indexed and enumerated.
+    /// A list whose items can be enumerated.
     public class ExposedList<T> : IEnumerable<T>
     {
         private readonly List<T> _items = new List<T>();
 
-        public int Count => _items.Count;
-        public T this[int index] => _items[index];
         internal void Add(T item) => _items.Add(item);
         public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

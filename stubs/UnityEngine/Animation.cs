@@ -2,7 +2,7 @@
 // state advances in game time (Time.time) by its speed; a blank clip lasts 1 s; nothing is drawn.
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Once = 1, Loop = 2 }
 
     public class AnimationClip : Object
     {
@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public float speed { get => m_Speed; set { Sync(); m_Speed = value; } }
         public float time { get { Sync(); return m_Time; } set { Sync(); m_Time = value; } }
-        public float length => clip.length;
+        internal float length => clip.length;
         internal bool playing { get { Sync(); return m_Playing; } set { Sync(); m_Playing = value; } }
 
         /// Brings the time up to now; a clip that does not loop stops at its end and rewinds.
@@ -50,7 +50,6 @@ namespace UnityEngine
             set => m_Animation = value;
         }
         public WrapMode wrapMode { get => m_WrapMode; set => m_WrapMode = value; }
-        public bool isPlaying => m_State != null && m_State.playing;
 
         /// The state of the clip with this name, or null.
         public AnimationState this[string clipName] => clip != null && clip.name == clipName ? State() : null;

@@ -34,7 +34,7 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
+        internal const int SystemSetting = -2;
     }
 
     public static class QualitySettings

@@ -12,10 +12,10 @@ namespace UnityEngine
     internal static class Engine
     {
         internal sealed class SceneInfo { public string Name; public int BuildIndex; public Action Build; }
-        private sealed class InvokeEntry { public MonoBehaviour Target; public string Method; public double At, Repeat; }
+        private sealed class InvokeEntry { public MonoBehaviour Target; public string Method; public double At; }
 
         internal static readonly List<GameObject> s_objects = new List<GameObject>(); // every undestroyed object, templates too
-        internal static SceneState s_active = new SceneState("", -1) { Loaded = true };
+        internal static SceneState s_active = new SceneState("", -1);
         internal static readonly List<SceneInfo> s_scenes = new List<SceneInfo>();
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>(); // awoken, in order
         private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -108,7 +108,7 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             foreach (var c in go.m_components.ToArray())
-                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutine(mb, null, null); }
+                if (c is MonoBehaviour mb) { Disable(mb); StopCoroutine(mb, null); }
             foreach (var child in go.m_transform.m_children.ToArray())
                 if (child.m_go.m_active) Deactivate(child.m_go);
         }
@@ -196,7 +196,7 @@ namespace UnityEngine
         private static void Forget(MonoBehaviour mb, bool sendOnDestroy)
         {
             mb.m_onEnabled = false;
-            StopCoroutine(mb, null, null);
+            StopCoroutine(mb, null);
             CancelInvoke(mb, null);
             if (sendOnDestroy && mb.m_awoken && !mb.m_destroyed) Send(mb, "OnDestroy");
         }
@@ -221,22 +221,20 @@ namespace UnityEngine
         }
 
         // ---- invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
             if (Method(mb.GetType(), method, 0) == null) { Debug.LogError($"Trying to Invoke method: {mb.GetType().Name}.{method} couldn't be called."); return; }
-            s_invokes.Add(new InvokeEntry { Target = mb, Method = method, At = Time.s_time + Math.Max(0, time), Repeat = repeat });
+            s_invokes.Add(new InvokeEntry { Target = mb, Method = method, At = Time.s_time + Math.Max(0, time) });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method) =>
             s_invokes.RemoveAll(e => e.Target == (object)mb && (method == null || e.Method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            s_invokes.Any(e => e.Target == (object)mb && (method == null || e.Method == method));
         private static void RunInvokes()
         {
             foreach (var e in s_invokes.Where(e => e.At <= Time.s_time + 1e-5).OrderBy(e => e.At).ToArray())
             {
                 if (!s_invokes.Contains(e)) continue; // cancelled by an earlier one
                 if (!Object.Alive(e.Target)) { s_invokes.Remove(e); continue; }
-                if (e.Repeat > 0) e.At += e.Repeat; else s_invokes.Remove(e);
+                s_invokes.Remove(e);
                 try { Method(e.Target.GetType(), e.Method, 0).Invoke(e.Target, null); }
                 catch (TargetInvocationException ex) { LogException(ex.InnerException ?? ex); }
             }
@@ -251,16 +249,16 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{mb.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = mb, m_routine = routine };
+            var co = new Coroutine { m_owner = mb };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Step(co);
             return co;
         }
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co, IEnumerator routine)
+        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co)
         {
             foreach (var c in s_coroutines)
-                if (c.m_owner == (object)mb && (co == null && routine == null || c == co || c.m_routine == routine)) c.m_done = true;
+                if (c.m_owner == (object)mb && (co == null || c == co)) c.m_done = true;
             s_coroutines.RemoveAll(c => c.m_done);
         }
         /// Runs the coroutine until it yields something to wait for (nested IEnumerators run inside it).
@@ -322,9 +320,7 @@ namespace UnityEngine
         {
             Time.s_frameCount++;
             double dt = Player.FrameDuration;
-            Time.s_unscaledDelta = dt;
             Time.s_unscaledTime += dt;
-            Time.s_realtime += dt;
             Time.s_delta = dt * Time.timeScale;
             Time.s_time += Time.s_delta;
             s_inFrame = true;
@@ -388,9 +384,6 @@ namespace UnityEngine
             var old = s_active;
             foreach (var go in s_objects.ToArray())
                 if (!go.m_destroyed && go.m_transform.m_parent == null && go.m_owner == old) DestroyNow(go);
-            bool wasScene = old.Loaded && old.BuildIndex >= 0; // not the empty scene before the first load
-            old.Loaded = false;
-            if (wasScene) try { SceneManager.RaiseSceneUnloaded(new Scene { m_state = old }); } catch (Exception e) { LogException(e); }
 
             var scene = new SceneState(info.Name, info.BuildIndex);
             s_active = scene;
@@ -404,7 +397,6 @@ namespace UnityEngine
                 Serializer.FillScene(placed);
             }
             finally { s_building = null; s_suspend--; }
-            scene.Loaded = true;
             Activate(s_objects.Where(r => !r.m_destroyed && r.m_transform.m_parent == null && r.m_owner == scene).ToArray());
             try { SceneManager.RaiseSceneLoaded(new Scene { m_state = scene }); } catch (Exception e) { LogException(e); }
         }
@@ -424,14 +416,13 @@ namespace UnityEngine
             s_timedDestroy.Clear();
             s_scenes.Clear();
             s_order.Clear();
-            s_active = new SceneState("", -1) { Loaded = true };
+            s_active = new SceneState("", -1);
             s_suspend = s_templateDepth = 0;
             s_building = null;
             Time.Reset();
             Input.Reset();
             SceneManager.ClearHandlers();
             Application.ClearHandlers();
-            EventSystems.EventSystem.current = null;
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool m_active = true;
         internal SceneManagement.SceneState m_owner; // read on roots only (see Owner)
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -30,7 +29,6 @@ namespace UnityEngine
         internal SceneManagement.SceneState Owner => m_transform.root.m_go.m_owner;
         public Transform transform => m_transform;
         public GameObject gameObject => this;
-        public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy);
         public void SetActive(bool value)
         {
@@ -41,8 +39,6 @@ namespace UnityEngine
         }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
-        public SceneManagement.Scene scene => new SceneManagement.Scene { m_state = Owner };
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type componentType)
@@ -58,7 +54,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var r in new[] { req.m_Type0, req.m_Type1 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             Component comp;
             try { comp = (Component)Activator.CreateInstance(type, true); }
@@ -71,8 +67,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in m_components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => m_components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => m_components.Where(type.IsInstanceOfType).ToArray();
+        internal T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
 
         /// This object and its descendants, depth first (inactive ones only if asked).
         internal IEnumerable<GameObject> Tree(bool includeInactive)
@@ -88,28 +83,12 @@ namespace UnityEngine
                 if (includeInactive || t.m_go.activeInHierarchy) yield return t.m_go;
         }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            Tree(includeInactive).SelectMany(g => g.m_components).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.m_components).OfType<T>().ToArray();
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+        internal T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
         public Component GetComponentInParent(Type type) => Ancestry(false).SelectMany(g => g.m_components).FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestry(includeInactive).SelectMany(g => g.m_components).OfType<T>().ToArray();
+        internal T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestry(includeInactive).SelectMany(g => g.m_components).OfType<T>().ToArray();
 
-        /// The first active object with this name (a "a/b" path walks down from an object named "a").
-        public static GameObject Find(string name)
-        {
-            var parts = name.Trim('/').Split('/');
-            foreach (var go in Engine.LiveObjects(false).Where(g => g.name == parts[0]))
-            {
-                Transform t = go.m_transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
-                    t = t.m_children.FirstOrDefault(c => c.name == parts[i] && c.m_go.activeInHierarchy);
-                if (t != null) return t.m_go;
-            }
-            return null;
-        }
         public static GameObject FindWithTag(string tag) => Engine.LiveObjects(false).FirstOrDefault(g => g.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects(false).Where(g => g.tag == tag).ToArray();
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0 = 323 }
+    public enum KeyCode { R = 114 }
 
     public static class Input
     {
@@ -16,10 +16,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => button == 0 && s_phase == 2;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_phase == 3;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static int touchCount => 0;
-        public static bool anyKeyDown => s_phase == 2;
 
         /// The object under the pointer while a click's press lasts (for the raycasts).
         internal static GameObject PressedTarget => s_phase != 0 && Object.Alive(s_target) && s_target.activeInHierarchy ? s_target : null;
@@ -44,7 +40,6 @@ namespace UnityEngine
             [0] = "Default", [1] = "TransparentFX", [2] = "Ignore Raycast", [4] = "Water", [5] = "UI", [8] = "Tutorial", [9] = "UpperUi",
         };
         private int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         public static int NameToLayer(string layerName)
@@ -52,48 +47,32 @@ namespace UnityEngine
             foreach (var p in s_names) if (p.Value == layerName) return p.Key;
             return -1;
         }
-        public static string LayerToName(int layer) => s_names.TryGetValue(layer, out var n) ? n : "";
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
     }
 
     public struct Ray
     {
         public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
+        internal Ray(Vector3 origin) { this.origin = origin; }
     }
 
-    public abstract class Collider2D : Behaviour
-    {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-    }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-    }
+    public abstract class Collider2D : Behaviour { }
+    public class BoxCollider2D : Collider2D { }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        internal const int DefaultRaycastLayers = ~(1 << 2);
         /// Hits the enabled Collider2D of the object that a click is pressing, whatever the ray (the stand-in has no geometry).
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
             var collider = PressedCollider();
-            if (collider == null || (layerMask & 1 << collider.gameObject.layer) == 0) return default;
-            return new RaycastHit2D { collider = collider, point = collider.transform.position };
+            if (collider == null || (DefaultRaycastLayers & 1 << collider.gameObject.layer) == 0) return default;
+            return new RaycastHit2D { collider = collider };
         }
         internal static Collider2D PressedCollider() => Input.PressedTarget?.GetComponents<Collider2D>().FirstOrDefault(c => c.enabled);
     }

@@ -1,19 +1,17 @@
 // Stand-in for UnityEngine's rendering components and art assets: Renderer, SpriteRenderer, Sprite,
-// Material, Texture, Camera, Canvas and RenderMode. They keep the values the game sets; nothing is drawn,
-// and sprites, materials and textures are blank placeholders.
+// Material, Camera, Canvas and RenderMode. They keep the values the game sets; nothing is drawn,
+// and sprites and materials are blank placeholders.
 namespace UnityEngine
 {
     public class Sprite : Object { }
-
-    public class Texture : Object { }
 
     public class Material : Object
     {
         [SerializeField] private Vector2 m_MainTextureOffset;
 
-        public Material() { }
+        internal Material() { }
         /// A copy of the source material.
-        public Material(Material source) { name = source.name; m_MainTextureOffset = source.m_MainTextureOffset; }
+        internal Material(Material source) { name = source.name; m_MainTextureOffset = source.m_MainTextureOffset; }
         public Vector2 mainTextureOffset { get => m_MainTextureOffset; set => m_MainTextureOffset = value; }
     }
 
@@ -72,10 +70,10 @@ namespace UnityEngine
 
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(position, Vector3.forward);
+        public Ray ScreenPointToRay(Vector3 position) => new Ray(position);
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { WorldSpace = 2 }
 
     public class Canvas : Behaviour
     {

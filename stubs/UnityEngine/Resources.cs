@@ -11,11 +11,9 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly byte[] _bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset() : this(Array.Empty<byte>()) { }
         internal TextAsset(byte[] bytes) { _bytes = bytes; }
         public string text => Encoding.UTF8.GetString(_bytes);
-        public byte[] bytes => _bytes;
         public override string ToString() => text;
     }
 
@@ -29,7 +27,6 @@ namespace UnityEngine
         private static string File(string path, params string[] extensions) =>
             extensions.Select(e => Path.Combine(Player.ResourcesPath, path + e)).FirstOrDefault(System.IO.File.Exists);
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -66,7 +63,6 @@ namespace UnityEngine
             return go;
         }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindObjects(typeof(T), true).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindObjects(type, true).ToArray();
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
 }

@@ -306,7 +306,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation)
+        internal static Object Instantiate(Object original, Transform parent, bool worldStays)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var source = original as GameObject ?? (original as Component)?.m_go;
@@ -334,7 +334,6 @@ namespace UnityEngine
                     Engine.SetParent(t, parent, worldStays);
                     if (worldStays) t.localScale = Transform.Divide(scale, parent.lossyScale);
                 }
-                if (position.HasValue) { t.position = position.Value; t.rotation = rotation; }
             }
             finally { Engine.s_suspend--; }
             if (Engine.s_suspend == 0 && Engine.IsLive(clone) && clone.activeInHierarchy) Engine.Activate(clone);
@@ -369,9 +368,7 @@ namespace UnityEngine
         private static void CopyTransform(RectTransform from, RectTransform to)
         {
             to.localPosition = from.localPosition; to.localScale = from.localScale;
-            to.rotation = from.rotation; to.localRotation = from.localRotation;
-            to.sizeDelta = from.sizeDelta; to.anchorMin = from.anchorMin; to.anchorMax = from.anchorMax;
-            to.pivot = from.pivot; to.offsetMin = from.offsetMin; to.offsetMax = from.offsetMax;
+            to.rotation = from.rotation; to.sizeDelta = from.sizeDelta;
         }
         /// Copies the serialized fields (for the engine's own classes, every field Unity would keep), pointing references into the clone.
         private static void CopyFields(object from, object to, Dictionary<object, object> map, int depth)

@@ -87,7 +87,7 @@ namespace VoxelBusters.NativePlugins
 
     public class BillingProduct
     {
-        public BillingProduct(string productIdentifier)
+        internal BillingProduct(string productIdentifier)
         {
             ProductIdentifier = productIdentifier;
         }

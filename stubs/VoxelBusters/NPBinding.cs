@@ -7,5 +7,4 @@ public static class NPBinding
     public static Billing Billing { get; } = new Billing();
     public static CloudServices CloudServices { get; } = new CloudServices();
     public static GameServices GameServices { get; } = new GameServices();
-    public static Utility Utility { get; } = new Utility();
 }

@@ -1,5 +1,5 @@
 // Stand-in for the VoxelBusters Native Plugins settings (VoxelBusters.NativePlugins.NPSettings):
-// the billing products and the rate-my-app message.
+// the billing products.
 using System;
 using System.Linq;
 
@@ -25,21 +25,9 @@ namespace VoxelBusters.NativePlugins
         public static BillingSettings Billing { get; } =
             new BillingSettings { Products = ProductIds.Select(id => new BillingProduct(id)).ToArray() };
 
-        public static UtilitySettings Utility { get; } = new UtilitySettings();
-
         public class BillingSettings
         {
             public BillingProduct[] Products { get; set; } = Array.Empty<BillingProduct>();
-        }
-
-        public class UtilitySettings
-        {
-            public RateMyAppSettings RateMyApp { get; } = new RateMyAppSettings();
-        }
-
-        public class RateMyAppSettings
-        {
-            public string Message { get; set; }
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Mafia.Tests
 
                 game.Click(List + $"parentTransform1/{type}/openButton"); // the owned one comes first
                 var view = Player.Find($"Canvas/DialogsParent/dialog_chest_opened(Clone)/{type}Chest");
-                var items = Enumerable.Range(0, view.transform.childCount).Select(i => view.transform.GetChild(i).gameObject)
+                var items = view.transform.Cast<Transform>().Select(t => t.gameObject)
                     .Where(g => g.name.EndsWith("(Clone)")).ToList();
                 Assert.Equal(setup.Get(type).ItemsCount, items.Count);
                 long shownDiamonds = items.Where(g => g.name.StartsWith("diamonds")).Sum(g => long.Parse(g.GetComponent<Text>().text));

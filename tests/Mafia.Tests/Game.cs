@@ -17,7 +17,7 @@ namespace Mafia.Tests
         public Game(string data = null)
         {
             Data = data ?? Path.Combine(Path.GetTempPath(), "mafia-test-" + Guid.NewGuid().ToString("N"));
-            Debug.Quiet = true;
+            Player.Quiet = true;
             Host.Program.Start(Data);
         }
 

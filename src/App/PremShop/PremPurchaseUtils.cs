@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Mafia.App.Chests;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model;
-using UnityEngine;
 
 namespace Mafia.App.PremShop
 {
@@ -83,16 +82,9 @@ namespace Mafia.App.PremShop
         /// <summary>
         /// Diamonds are credited with a negative delay, which the HUD ignores: the prize dialog
         /// that follows announces them when it hides, as GetPrizeDialog does with GetDiamondsCount.
-        /// A type missing from the shop setup is not applied.
         /// </summary>
         public static void ApplyPurchase(PremPurchasesSetup setup, PremPurchaseType type)
         {
-            if (setup.Get(type) == null)
-            {
-                Debug.LogError("[PremPurchaseUtils] ApplyPurchase: no purchase of type " + type);
-                return;
-            }
-
             MafiaContext.DataHelper.AppendLong(PURCHASED_PREF_PREFIX + type, 1);
 
             long diamondsCount = GetDiamondsCount(type);

@@ -9,8 +9,6 @@ namespace Mafia.App.Tasks
     {
         private const string ICON_FILE_PREFIX = "task_icon_";
 
-        private readonly string _debugName;
-
 
         public TaskSetup(int number, TaskType type, bool oneshot, TaskTimeSpan timeSpan, double completeValue,
             string debugName, string descriptionKey, int pointsCount)
@@ -20,7 +18,6 @@ namespace Mafia.App.Tasks
             Oneshot = oneshot;
             TimeSpan = timeSpan;
             CompleteValue = completeValue;
-            _debugName = debugName;
             DescriptionKey = descriptionKey;
             PointsCount = pointsCount;
         }
@@ -40,10 +37,5 @@ namespace Mafia.App.Tasks
         /// </summary>
         public string IconFile => ICON_FILE_PREFIX + (int) Type;
 
-
-        public override string ToString()
-        {
-            return base.ToString() + " " + Number + " (" + _debugName + ")";
-        }
     }
 }

@@ -17,14 +17,10 @@ namespace Mafia.App.Ui {
 		/// <summary>
 		/// Spawns count coins within spread units of position, each flying to the money target
 		/// over duration seconds. Staggered coins leave one after another across one more
-		/// duration; otherwise all leave at once. With no money target in the scene nothing is
-		/// shown.
+		/// duration; otherwise all leave at once.
 		/// </summary>
 		public void Show(int count, Vector3 position, int spread, float duration, bool staggered) {
 			GameObject target = GameObject.FindWithTag(MONEY_TARGET_TAG);
-			if (target == null) {
-				return;
-			}
 			Vector3 targetPosition = target.transform.position;
 
 			for (int i = 0; i < count; i++) {

@@ -180,7 +180,7 @@ namespace Mafia.App.Ui {
 		/// from coming back. False leaves the HUD as it is.
 		/// </summary>
 		public void ShowSpeedUpPromo(bool show) {
-			if (show && _speedUpButton != null && _speedUpButton.interactable) {
+			if (show && _speedUpButton.interactable) {
 				Context.DataHelper.SetLong("speed_promo_shown_key", 1);
 				ShowViewVideoDialog();
 			}

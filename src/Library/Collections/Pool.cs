@@ -29,7 +29,6 @@ namespace Mafia.Library.Collections
         /// </summary>
         public void Free(T poolObject)
         {
-            if (poolObject == null) return;
 
             if (_freeObjects.Count < _max)
             {

@@ -24,9 +24,9 @@ namespace Spine.Unity
         public AnimationState AnimationState => _state ??= new AnimationState();
         public AnimationState state => AnimationState;
 
-        public void OnEnable() => Player.Tick += Advance;
+        private void OnEnable() => Player.Tick += Advance;
 
-        public void OnDisable() => Player.Tick -= Advance;
+        private void OnDisable() => Player.Tick -= Advance;
 
         private void Advance()
         {

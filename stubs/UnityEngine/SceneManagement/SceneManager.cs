@@ -6,16 +6,15 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     /// One loaded scene (or the DontDestroyOnLoad scene, or the asset state of templates).
     internal sealed class SceneState
     {
         public readonly string Name;
         public readonly int BuildIndex;
-        public bool Loaded;
         public SceneState(string name, int buildIndex) { Name = name; BuildIndex = buildIndex; }
-        public static readonly SceneState DontDestroy = new SceneState("DontDestroyOnLoad", -1) { Loaded = true };
+        public static readonly SceneState DontDestroy = new SceneState("DontDestroyOnLoad", -1);
         public static readonly SceneState Asset = new SceneState(null, -1);
     }
 
@@ -24,26 +23,16 @@ namespace UnityEngine.SceneManagement
         internal SceneState m_state;
         public string name => m_state?.Name;
         public int buildIndex => m_state?.BuildIndex ?? -1;
-        public bool isLoaded => m_state != null && m_state.Loaded;
-        public bool IsValid() => m_state != null && m_state != SceneState.Asset;
-        public GameObject[] GetRootGameObjects()
-        {
-            var state = m_state;
-            return Engine.LiveObjects(true).Where(g => g.m_transform.m_parent == null && g.m_owner == state).ToArray();
-        }
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
         public static Scene GetActiveScene() => new Scene { m_state = Engine.s_active };
         public static void LoadScene(string sceneName) => Engine.RequestLoad(Engine.SceneByName(sceneName), null);
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(Engine.SceneByIndex(sceneBuildIndex), null);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(Engine.SceneByName(sceneName), new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestLoad(Engine.SceneByIndex(sceneBuildIndex), new AsyncOperation());
         internal static void RaiseSceneLoaded(Scene s) => sceneLoaded?.Invoke(s, LoadSceneMode.Single);
-        internal static void RaiseSceneUnloaded(Scene s) => sceneUnloaded?.Invoke(s);
-        internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; }
+        internal static void ClearHandlers() { sceneLoaded = null; }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine.UI
         private static Material s_DefaultMaterial;
 
         /// The material used when none is set (Unity's default UI material).
-        public static Material defaultGraphicMaterial => s_DefaultMaterial ??= new Material { name = "Default UI Material" };
+        internal static Material defaultGraphicMaterial => s_DefaultMaterial ??= new Material { name = "Default UI Material" };
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set => m_Material = value; }
     }
@@ -33,9 +33,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 }

@@ -5,13 +5,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : UIBehaviour
     {
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var target = Input.PressedTarget;
             if (target == null || target.GetComponent<Collider2D>() != null) return;
-            resultAppendList.Add(new RaycastResult { gameObject = target, module = this, worldPosition = target.transform.position, screenPosition = eventData?.position ?? default });
+            resultAppendList.Add(new RaycastResult());
         }
     }
 }

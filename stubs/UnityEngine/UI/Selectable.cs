@@ -11,11 +11,10 @@ namespace UnityEngine.UI
         private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        /// The graphic that shows the state; unset, the Graphic on the same object (as the editor sets it).
-        public Graphic targetGraphic { get => m_TargetGraphic != null ? m_TargetGraphic : GetComponent<Graphic>(); set => m_TargetGraphic = value; }
-        public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
+        /// The graphic that shows the state; unset, the Image on the same object (as the editor sets it).
+        public Image image { get => (m_TargetGraphic != null ? m_TargetGraphic : GetComponent<Graphic>()) as Image; set => m_TargetGraphic = value; }
 
-        protected bool CanClick() => isActiveAndEnabled && interactable;
+        internal bool CanClick() => isActiveAndEnabled && interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -72,7 +71,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_AllowSwitchOff;
 
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        internal bool allowSwitchOff => m_AllowSwitchOff;
 
         internal void NotifyToggleOn(Toggle toggle)
         {
@@ -105,9 +104,7 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        /// Clamped to minValue..maxValue; a change raises onValueChanged.
+        /// Clamped to m_MinValue..m_MaxValue (the scene sets them); a change raises onValueChanged.
         public float value { get => m_Value; set => Set(value); }
 
         private void Set(float input)

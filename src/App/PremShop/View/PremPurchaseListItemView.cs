@@ -42,20 +42,12 @@ namespace Mafia.App.PremShop.View
         }
 
 
-        /// <summary>
-        /// A row whose type has no purchase or no display data is hidden.
-        /// </summary>
         public void Setup(PremPurchasesSetup setup, PremPurchasesInfoSetup infoSetup, Action<PremPurchase> onBuyClicked)
         {
             _purchase = setup.Get(_type);
             _onBuyClicked = onBuyClicked;
 
             PremPurchaseInfo info = infoSetup.Get(_type);
-            if (_purchase == null || info == null)
-            {
-                gameObject.SetActive(false);
-                return;
-            }
 
             _nameText.SetText(info.NameKey);
             _icon.sprite = info.SmallIcon;

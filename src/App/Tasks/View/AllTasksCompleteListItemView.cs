@@ -83,11 +83,13 @@ namespace Mafia.App.Tasks.View
             // This is an integer average of the tasks' points, rounded down: tasks worth 3, 4 and
             // 4 points show 3.
             _points.SetCount(pointsCount / _tasks.Count);
+            // A taken set offers no second collect.
+            _getButton.gameObject.SetActive(progress >= 1 && !TaskUtils.IsAllPrizesTaken(timeSpan));
+
             // Every Image and TextMeshPro text under this row, nested ones included, gets alpha
             // 0.375 when the set's prizes are already taken and full opacity otherwise, so a
-            // reused row never keeps an old fade; a taken set offers no second collect.
+            // reused row never keeps an old fade.
             bool isAllPrizesTaken = TaskUtils.IsAllPrizesTaken(timeSpan);
-            _getButton.gameObject.SetActive(progress >= 1 && !isAllPrizesTaken);
             Image[] images = GetComponentsInChildren<Image>();
             foreach (Image img in images)
             {
