@@ -58,7 +58,15 @@ namespace Mafia.Library.View
             _elapsed += Time.deltaTime;
             var progress = Math.Min(1f, _elapsed / ANIMATION_DURATION);
             _animating = progress < 1f;
-            Show(progress < 1f ? _startValue + (_targetValue - _startValue) * progress : _targetValue);
+            Show(progress < 1f ? Step(_startValue + (_targetValue - _startValue) * progress) : _targetValue);
+        }
+
+        /// <summary>
+        /// The value shown on the way to the target.
+        /// </summary>
+        protected virtual double Step(double value)
+        {
+            return value;
         }
 
         private void Show(double value)

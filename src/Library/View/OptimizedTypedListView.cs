@@ -4,14 +4,11 @@ using UnityEngine.UI;
 namespace Mafia.Library.View
 {
     /// <summary>
-    /// A scrollable typed list: items are cloned from the template of their view type (an index
-    /// into _itemPrefabs) and reused while their type stays; one item can be set up again alone.
+    /// A scrollable typed list: items are cloned from the template of their view type and reused
+    /// while their type stays; one item can be set up again alone.
     /// </summary>
-    public class OptimizedTypedListView : BaseListView
+    public class OptimizedTypedListView : TypedListView
     {
-        [SerializeField]
-        private GameObject[] _itemPrefabs;
-
         private ScrollRect _scrollRect;
 
         public IListAdapter Adapter { get; private set; }
@@ -32,7 +29,7 @@ namespace Mafia.Library.View
         public void SetAdapter(IListAdapter adapter)
         {
             Adapter = adapter;
-            UpdateItems();
+            base.SetAdapter(adapter);
         }
 
         public void OnItemsChanged()
@@ -45,33 +42,8 @@ namespace Mafia.Library.View
             UpdateItem(position);
         }
 
-        protected override int GetItemsCount()
+        public new interface IListAdapter : TypedListView.IListAdapter
         {
-            return Adapter == null ? 0 : Adapter.GetItemsCount();
-        }
-
-        protected override int GetViewTypeNumber(int position)
-        {
-            return Adapter.GetViewTypeNumber(position);
-        }
-
-        protected override GameObject GetTemplate(int viewType)
-        {
-            return _itemPrefabs[viewType];
-        }
-
-        protected override void SetupView(int position, int viewType, GameObject itemObject)
-        {
-            Adapter.SetupView(position, viewType, itemObject);
-        }
-
-        public interface IListAdapter
-        {
-            int GetItemsCount();
-
-            int GetViewTypeNumber(int position);
-
-            void SetupView(int position, int type, GameObject itemObject);
         }
     }
 }
