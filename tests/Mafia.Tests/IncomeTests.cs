@@ -37,7 +37,7 @@ namespace Mafia.Tests
             {
                 var manager = new Manager { LocationType = type, BonusType = ManagerBonusType.Capacity, NameKey = "manager" };
                 data.Set(manager);
-                workplace.ManagerId = data.Get<Manager>().Count;
+                workplace.ManagerId = manager.Id;
                 data.Set(workplace);
             }
         }
