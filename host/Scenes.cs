@@ -85,6 +85,7 @@ namespace Host
             Player.RegisterPrefab("Dialogs/dialog_language_settings", typeof(SelectLanguageDialog));
             Player.RegisterPrefab("Dialogs/dialog_view_video", typeof(ViewVideoDialogController));
             var video = Resources.Load<ViewVideoDialogController>("Dialogs/dialog_view_video");
+            video._positiveButton.gameObject.AddComponent<Image>();
             Player.SetField(video, "_playButton", video._positiveButton);
             // The prize calendar's tiles, one template a prize kind (diamonds, bonus, premium, pack).
             Player.SetField(Resources.Load<DailyPrizesDialog>("Dialogs/dialog_daily_prizes").GetComponentInChildren<TypedListView>(true), "_itemPrefabs",
@@ -184,8 +185,8 @@ namespace Host
                 Player.SetField(points.gameObject.AddComponent<ListView>(), "_itemPrefab", Player.Prefab("point"));
             foreach (var prizes in rows.SelectMany(r => r.GetComponentsInChildren<PrizesView>(true)))
             {
-                Player.SetField(prizes, "_bonusItem", Player.Prefab("bonusItem", typeof(BonusUiViewSmall)));
-                Player.SetField(prizes, "_chestItem", Player.Prefab("chestItem", typeof(PackPrizeView)));
+                Player.SetField(prizes, "_bonusItem", Part(prizes.gameObject, "bonusItem", typeof(BonusUiViewSmall)));
+                Player.SetField(prizes, "_chestItem", Part(prizes.gameObject, "chestItem", typeof(PackPrizeView)));
             }
             Player.SetField(tasks.GetComponentInChildren<OptimizedTypedListView>(true), "_itemPrefabs", rows);
         }
@@ -204,9 +205,7 @@ namespace Host
                 var cells = Enumerable.Range(0, 3).Select(i =>
                 {
                     var view = Part(template, "cell" + i, cell);
-                    var item = Part(view, "bonusItem", typeof(BonusUiViewSmall));
-                    item.SetActive(false);
-                    Player.SetField(view.GetComponent(cell), "_bonusItem", item);
+                    Player.SetField(view.GetComponent(cell), "_bonusItem", Part(view, "bonusItem", typeof(BonusUiViewSmall)));
                     return view.GetComponent(cell);
                 }).ToArray();
                 var array = Array.CreateInstance(cell, 3);
@@ -254,9 +253,12 @@ namespace Host
         /// A location (City, Village or Bank): its floors, the HUD and the scene's controllers.
         private static void Location(LocationType type)
         {
+            // The task button's Start and completion handler need the tasks loaded: TaskController wakes first.
+            new GameObject("Tasks", typeof(TaskController));
             Common(out var canvas);
             var location = new GameObject("Location", typeof(LocationController), typeof(BonusesController)).GetComponent<LocationController>();
             Player.SetField(location, "_locationType", type);
+            Player.SetField(location, "_deliveryShift", 3f);
             new GameObject("Camera", typeof(CameraController));
             Child("MaxCamPoint", null).tag = "MaxCamPoint";
 
@@ -297,7 +299,6 @@ namespace Host
                 Player.SetField(buy.GetComponent<BuyWorkplaceView>(), field, price.GetComponent<TextMeshPro>());
             }
             new GameObject("IncomeEffect", typeof(IncomeMoneyEffectController));
-            new GameObject("Tasks", typeof(TaskController));
             new GameObject("Locks", typeof(LockController));
             Comics((type == LocationType.City ? new[] { ComicsType.PRE_START_1, ComicsType.PRE_START_2, ComicsType.START, ComicsType.HAPPY_END, ComicsType.MEET_BOSS }
                 : type == LocationType.Village ? new[] { ComicsType.VILLAGE_GET_1, ComicsType.VILLAGE_GET_2, ComicsType.VILLAGE_10TH_STREET_TASK }

@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Mafia.App.Comics;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Plot.Locks;
+using Mafia.App.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Task = Mafia.App.Tasks.Task;
 
 namespace Mafia.Tests
 {
@@ -31,6 +35,8 @@ namespace Mafia.Tests
         {
             using var first = new Game();
             using var game = Ready(first, LockType.MAP);
+            var errors = new List<string>();
+            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
             game.Click("Canvas/Interface/MapButton");
             game.Wait(3);
             Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
@@ -56,6 +62,13 @@ namespace Mafia.Tests
             game.Click("City");
             game.Wait(3);
             Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+            // The tasks counted the purchase and go on listening in the City.
+            Task Stored(TaskType type) => MafiaContext.DataHelper.Get<Task>().Single(t => TasksContainer.Get(t).Type == type);
+            Assert.True(Stored(TaskType.BUY_VILLAGE_LOCATION).Completed);
+            double earned = Stored(TaskType.EARN_MONEY).Value;
+            PlayerState.AppendMoneyCount(100);
+            Assert.Equal(earned + 100, Stored(TaskType.EARN_MONEY).Value);
+            Assert.Empty(errors);
         }
 
         /// Money spent while the confirm dialog is open is checked again: no purchase, the no-money dialog.

@@ -62,6 +62,32 @@ namespace Mafia.Tests
             Assert.Null(Player.Find(Dialog + "tasksList/ActiveTaskListItemView(Clone)/getButton"));
         }
 
+        /// Two bonus rewards claimed one after the other: each row flies its own bonus, and both are stored.
+        [Fact]
+        public void TwoBonusRewardsClaimedOneAfterTheOtherBothLand()
+        {
+            using var game = new Game().Started();
+            var errors = new System.Collections.Generic.List<string>();
+            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            foreach (var task in SetDayTasks(46, 21, 6, 26, 41).Take(2))
+            {
+                task.Value = TasksContainer.Get(task).CompleteValue;
+                task.Completed = true;
+                task.DiamondsCount = 0;
+                task.BonusCount = 1;
+                MafiaContext.DataHelper.Set(task);
+            }
+            Messenger.Broadcast("MessageKeys_tasks_changed");
+            game.Click("Canvas/Interface/TasksButton");
+            for (int i = 0; i < 2; i++)
+            {
+                game.Click(Dialog + "tasksList/ActiveTaskListItemView(Clone)/getButton");
+                game.Wait(3);
+            }
+            Assert.Equal(2, MafiaContext.DataHelper.GetAvailableBonuses().Count);
+            Assert.Empty(errors);
+        }
+
         /// The whole day's set pays its gold chest once, and counts for the permanent all-daily task.
         [Fact]
         public void TheCompletedDaySetPaysItsChestOnce()

@@ -41,11 +41,15 @@ namespace Mafia.Tests
         public void EachWorkplaceUpgradedBy1And10IsChargedTheShownPriceAndPaidItsMilestoneDiamonds()
         {
             using var game = City(1e6);
-            Swipe(game, "moneyPriceText");
-            game.Click("Canvas/DialogsParent/dialog_buy_workplace(Clone)/buyButton");
+            for (int floor = 1; floor <= 2; floor++)
+            {
+                Swipe(game, "moneyPriceText");
+                game.Click("Canvas/DialogsParent/dialog_buy_workplace(Clone)/buyButton");
+            }
+            game.Click("Canvas/DialogsParent/dialog_daily_prizes(Clone)/closeButton"); // the second floor checks the daily prize
             var errors = new List<string>();
             Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
-            foreach (var path in new[] { "Delivering", "Collecting", "Robbery(Clone)" })
+            foreach (var path in new[] { "Delivering", "Collecting", "Robbery(Clone)", "Robbery(Clone)#2" })
             {
                 game.Click(path + "/upgradeView");
                 Buy(game, Controller(path), "toggle1X", 1);
@@ -55,14 +59,14 @@ namespace Mafia.Tests
                 Assert.Contains(path + "/upgradeView/levelText  \"LVL 12\"", game.Screen);
             }
             Assert.Empty(errors);
-            Assert.Equal(3 * 3, PlayerState.GetDiamondsCount()); // level 10 pays 3 diamonds at each
-            Assert.Contains("Canvas/Interface/diamondsText  \"9\"", game.Screen);
+            Assert.Equal(4 * 3, PlayerState.GetDiamondsCount()); // level 10 pays 3 diamonds at each
+            Assert.Contains("Canvas/Interface/diamondsText  \"12\"", game.Screen);
 
             using var again = game.Restart();
             Assert.Equal(12, MafiaContext.DataHelper.GetDeliveringWorkplace(LocationType.City).Level);
             Assert.Equal(12, MafiaContext.DataHelper.GetCollectingWorkplace(LocationType.City).Level);
-            Assert.Equal(12, MafiaContext.DataHelper.GetRobberyWorkplace(LocationType.City, 1).Level);
-            Assert.Contains("Robbery(Clone)/upgradeView/levelText  \"LVL 12\"", again.Screen);
+            Assert.Equal(12, MafiaContext.DataHelper.GetRobberyWorkplace(LocationType.City, 2).Level);
+            Assert.Contains("Robbery(Clone)#2/upgradeView/levelText  \"LVL 12\"", again.Screen);
         }
 
         [Fact]

@@ -38,14 +38,17 @@ namespace Mafia.Tests
 
         private static MafiaDataHelper Data => MafiaContext.DataHelper;
 
-        /// The City after a first start (its comics seen), with one robbery floor bought, and managers if asked; started again.
-        private static Game City(bool managers)
+        /// The City after a first start (its comics seen), with one robbery floor bought, and managers if asked, then
+        /// the further floors asked for, without managers; started again.
+        private static Game City(bool managers, int floors = 1)
         {
             var first = new Game().Started();
             ComicsUtils.SetComicsShown(ComicsType.PRE_START_1, true);
             var location = UnityEngine.Object.FindObjectOfType<LocationController>();
             GameBalance.BuyRobbery(location.LocationData, 1, location.WorkplacesViewSetup, 1);
             if (managers) StoreManagers(LocationType.City);
+            for (int number = 2; number <= floors; number++)
+                GameBalance.BuyRobbery(location.LocationData, number, location.WorkplacesViewSetup, number);
             return first.Restart();
         }
 
@@ -114,14 +117,18 @@ namespace Mafia.Tests
             Assert.Equal(LargeNumber.ToString(5 + 2 * capacity), Shown(again, "Canvas/Interface/moneyText"));
         }
 
+        /// Two floors, the first one's robber managed: the collector walks down to it and back, again and again.
         [Fact]
         public void ManagersRunTheCycleWithNoTap()
         {
-            using var game = City(true);
+            using var game = City(true, 2);
             double capacity = Capacity;
             Assert.NotEqual("0/s", Shown(game, "Canvas/Interface/incomeText"));
             game.Wait(40);
             Assert.True(PlayerState.GetMoneyCount() >= 5 + 2 * capacity, "money " + PlayerState.GetMoneyCount());
+            double money = PlayerState.GetMoneyCount();
+            game.Wait(60);
+            Assert.True(PlayerState.GetMoneyCount() >= money + 2 * capacity, "money " + PlayerState.GetMoneyCount());
             Assert.Equal(PlayerState.GetMoneyCount() - 5, LocationUtils.GetLocation(LocationType.City).TotalIncomes, 6);
             Assert.Contains(_keys[2], _messages);
             // The workers go on, so the counter may be mid-count: it has left the start, though.

@@ -56,7 +56,7 @@ namespace Mafia.Tests
             Assert.Contains("dialog_daily_prizes(Clone)", game.Screen); // the second City floor checks the daily prize
 
             using var again = game.Restart();
-            Assert.Contains("Robbery(Clone)/numberText  \"2\"", again.Screen);
+            Assert.Contains("Robbery(Clone)#2/numberText  \"2\"", again.Screen);
             Assert.Contains("BuyWorkplace/moneyPriceText  \"3K\"", again.Screen);
             Assert.Equal(697, PlayerState.GetMoneyCount());
         }
