@@ -132,5 +132,43 @@ namespace Mafia.Tests
             Assert.Null(dh.GetBonus(new Location { BonusId = (int)locationBonus.Id }));
             Assert.DoesNotContain("Location/bonusView/timer", again.Screen);
         }
+
+        /// With two floors the collector is still one workplace to the bonuses: its bonus, loaded at the start, is
+        /// replaced, and the new one expires at the next start, with no fault.
+        [Fact]
+        public void ACollectingBonusAmongSeveralFloorsIsReplacedThenExpires()
+        {
+            using var first = Start();
+            var location = UnityEngine.Object.FindObjectOfType<LocationController>();
+            for (int number = 1; number <= 2; number++) GameBalance.BuyRobbery(location.LocationData, number, location.WorkplacesViewSetup, number);
+            PlayerState.AppendDiamondsCount(20);
+            first.Click("Canvas/Interface/shopButton");
+            first.Click(Shop + "bonuses(Clone)#2/cell0/buyButton");  // two workplace x2
+            first.Click(Shop + "bonuses(Clone)#2/cell0/buyButton");
+            var dh = MafiaContext.DataHelper;
+            var running = dh.GetAvailableBonuses().First();
+            running.StartTime = DateTime.UtcNow.Ticks;
+            dh.Set(running);
+            var collecting = dh.GetCollectingWorkplace(LocationType.City);
+            collecting.BonusId = (int)running.Id;
+            dh.Set(collecting);
+            var errors = new System.Collections.Generic.List<string>();
+            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+
+            using var game = first.Restart();
+            dh = MafiaContext.DataHelper;
+            game.Click("Canvas/Interface/bonusesButton");
+            game.Click(Bonuses + "bonus(Clone)/useButton");
+            game.Click("Collecting/bonusView/applyButton");
+            game.Click("Canvas/DialogsParent/CommonDialog(Clone)/positiveButton");
+            var replacing = dh.GetBonus(dh.GetCollectingWorkplace(LocationType.City));
+            Assert.NotEqual(running.Id, replacing.Id);
+            replacing.StartTime = DateTime.UtcNow.AddHours(-1).Ticks;
+            dh.Set(replacing);
+
+            using var again = game.Restart();
+            Assert.Equal(0, MafiaContext.DataHelper.GetCollectingWorkplace(LocationType.City).BonusId);
+            Assert.Empty(errors);
+        }
     }
 }

@@ -133,5 +133,21 @@ namespace Mafia.Tests
                 if (type != ComicsType.NONE) ComicsUtils.SetComicsShown(type, true);
             Assert.Contains(MafiaContext.DataHelper.Get<Task>(), t => TasksContainer.Get(t).Type == TaskType.WATCH_ALL_COMICSES && t.Completed);
         }
+
+        /// The family's people are the workers and the managers: the worker that level 50 of a floor adds counts.
+        [Fact]
+        public void AWorkerBoughtWithAnUpgradeMovesThePeopleTask()
+        {
+            using var game = WorkplacePurchaseTests.City(1e9);
+            WorkplacePurchaseTests.Swipe(game, "moneyPriceText");
+            game.Click("Canvas/DialogsParent/dialog_buy_workplace(Clone)/buyButton");
+            double People() => MafiaContext.DataHelper.Get<Task>().Single(t => TasksContainer.Get(t).Type == TaskType.PEOPLE_COUNT).Value;
+            Assert.Equal(3, People()); // a worker at each of the three workplaces
+            game.Click("Robbery(Clone)/upgradeView");
+            game.Click("Canvas/DialogsParent/dialog_buy_upgrades(Clone)/toggle10X");
+            for (int i = 0; i < 5; i++) game.Click("Canvas/DialogsParent/dialog_buy_upgrades(Clone)/positiveButton");
+            Assert.Equal(51, MafiaContext.DataHelper.GetRobberyWorkplace(Mafia.App.Gameplay.Model.Locations.LocationType.City, 1).Level);
+            Assert.Equal(4, People());
+        }
     }
 }

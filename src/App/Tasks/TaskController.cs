@@ -288,8 +288,9 @@ namespace Mafia.App.Tasks
         private void OnPeopleCountChanged()
         {
             // Head count is the workers across all workplaces plus the managers. Workplaces with 3
-            // and 4 workers and 2 managers give 9.
-            var count = MafiaContext.DataHelper.GetAllWorkplaces().Sum(workplace => workplace.WorkersCount);
+            // and 4 workers and 2 managers give 9. Stored rows hold no worker count: it is rebuilt
+            // from the level, as GameBalance.InitializeWorkplace does.
+            var count = MafiaContext.DataHelper.GetAllWorkplaces().Sum(workplace => 1 + SpecialUpgradesContainer.Get(workplace, 0, workplace.Level).Sum(upgrade => upgrade.WorkersCountBonus));
             count += MafiaContext.DataHelper.Get<Manager>().Count();
             UpdateTasks(TaskType.PEOPLE_COUNT, count);
         }

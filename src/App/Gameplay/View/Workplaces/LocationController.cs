@@ -132,7 +132,6 @@ namespace Mafia.App.Gameplay.View.Workplaces
             _collectorController.AddWayPoint(robberyController);
             // Lets the camera scroll down as far as the newest floor.
             _cameraController.LastFloorYPosition = robberyController.transform.position.y;
-            _bonusesController.AddWorkplaceController(_collectorController);
             robberyController.SetSpeedUpActive(_speedUpActive);
             return robberyController;
         }
