@@ -1,7 +1,8 @@
 // Stand-in for VoxelBusters Native Plugins cloud services (VoxelBusters.NativePlugins
 // CloudServices, eCloudDataStoreValueChangeReason): a key-value store kept as a JSON file in
-// Application.persistentDataPath. SetString writes through; Synchronise re-reads the file, reports
-// keys that another process changed, then reports success.
+// Application.persistentDataPath. SetString keeps the value on this device until the next
+// Synchronise; that brings down and reports the keys another process changed in the file since the
+// last sync (those win over this device's sets), then writes this device's sets up, then reports success.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,7 +24,8 @@ namespace VoxelBusters.NativePlugins
     {
         private const string FileName = "cloud_key_value_store.json";
 
-        private Dictionary<string, string> _values;
+        private Dictionary<string, string> _values, _synced;
+        private readonly HashSet<string> _pending = new HashSet<string>();
         private string _loadedFrom;
 
         public static event KeyValueStoreDidChangeExternally KeyValueStoreDidChangeExternallyEvent;
@@ -41,12 +43,21 @@ namespace VoxelBusters.NativePlugins
         {
             EnsureLoaded();
             var stored = Read();
-            var changed = stored.Where(pair => !_values.TryGetValue(pair.Key, out var value) || value != pair.Value)
+            var changed = stored.Where(pair => !_synced.TryGetValue(pair.Key, out var value) || value != pair.Value)
                 .Select(pair => pair.Key).ToArray();
-            _values = stored;
-            Debug.Log("[CloudServices] Synchronise: changed externally=" + changed.Length);
+            foreach (var key in changed)
+            {
+                _values[key] = stored[key];
+                _pending.Remove(key);
+            }
+            Debug.Log("[CloudServices] Synchronise: changed externally=" + changed.Length + ", sent=" + _pending.Count);
             if (changed.Length > 0)
                 KeyValueStoreDidChangeExternallyEvent?.Invoke(eCloudDataStoreValueChangeReason.SERVER, changed);
+            foreach (var key in _pending) stored[key] = _values[key];
+            _pending.Clear();
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(stored));
+            _synced = stored;
             KeyValueStoreDidSynchroniseEvent?.Invoke(true);
         }
 
@@ -54,10 +65,7 @@ namespace VoxelBusters.NativePlugins
         {
             EnsureLoaded();
             _values[key] = value;
-            var stored = Read();
-            stored[key] = value;
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonConvert.SerializeObject(stored));
+            _pending.Add(key);
             Debug.Log("[CloudServices] SetString: " + key + " (" + (value?.Length ?? 0) + " chars)");
         }
 
@@ -72,6 +80,8 @@ namespace VoxelBusters.NativePlugins
         {
             if (_values != null && _loadedFrom == FilePath) return;
             _values = Read();
+            _synced = new Dictionary<string, string>(_values);
+            _pending.Clear();
             _loadedFrom = FilePath;
         }
 

@@ -67,7 +67,7 @@ namespace Mafia.Tests
             Assert.Contains("Toast(Clone)/messageText  \"Purchases restored\"", game.Screen);
         }
 
-        /// Paid (a test's setting of the billing stand-in): the buy credits the diamonds once, adds the free bonus and closes.
+        /// Paid (a test's setting of the billing stand-in): the buy credits the diamonds that the info shows, once, adds the free bonus and closes.
         [Fact]
         public void APaidBuyCreditsItsDiamondsAndTheFreeBonus()
         {
@@ -78,6 +78,7 @@ namespace Mafia.Tests
                 game.Click("Canvas/Interface/addDiamondsButton");
                 game.Wait(1);
                 game.Click(Shop + "DIAMONDS_PACK_2/buyButton");
+                Assert.Contains(Info + "scroll/viewport/descriptions/firstDescription(Clone)/text  \"Pouch of diamonds x120\"", game.Screen);
                 long diamonds = PlayerState.GetDiamondsCount();
                 int bonuses = MafiaContext.DataHelper.Get<Bonus>().Count();
                 game.Click(Info + "buyButton");

@@ -95,21 +95,37 @@ namespace Mafia.Tests
         {
             using var game = Open(out var first);
             using var _ = first;
+            PlayerState.AppendDiamondsCount(3);
             game.Click(S + "saveButton");
             var cloud = Path.Combine(game.Data, "cloud_key_value_store.json");
-            var saved = File.ReadAllText(cloud);
+            var older = File.ReadAllText(cloud);
             PlayerState.AppendMoneyCount(100);
+            PlayerState.AppendDiamondsCount(7);
             game.Click(S + "saveButton");
-            // Another device puts the older save back; the cloud tells at its next synchronisation.
-            File.WriteAllText(cloud, saved);
-            NPBinding.CloudServices.Synchronise();
-            game.Wait(1);
             const string resolve = "Canvas/DialogsParent/dialog_resolve_saves(Clone)/";
+            // Another device puts the older save in the cloud; this device's next save meets it at the sync.
+            File.WriteAllText(cloud, older);
+            game.Click(S + "saveButton");
             Assert.Contains(resolve + "serverMoneyText  \"5\"", game.Screen);
+            Assert.Contains(resolve + "serverDiamondsText  \"3\"", game.Screen);
             Assert.Contains(resolve + "localMoneyText  \"105\"", game.Screen);
+            Assert.Equal(older, File.ReadAllText(cloud));
+            // "Local" sends this device's save up: a load then brings back its money.
+            game.Click(resolve + "localButton");
+            game.Click(resolve + "closeButton");
+            PlayerState.AppendMoneyCount(-50);
+            game.Click(S + "loadButton");
+            game.Wait(4);
+            Assert.Equal(105, PlayerState.GetMoneyCount());
+
+            // "Server" loads the other device's save.
+            File.WriteAllText(cloud, older);
+            game.Click("Canvas/Interface/settingsButton");
+            game.Click(S + "saveButton");
             game.Click(resolve + "serverButton");
             game.Wait(4);
             Assert.Equal(5, PlayerState.GetMoneyCount());
+            Assert.Equal(3, PlayerState.GetDiamondsCount());
         }
 
         [Fact]

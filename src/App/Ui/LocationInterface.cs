@@ -16,7 +16,7 @@ using UnityEngine.UI;
 namespace Mafia.App.Ui {
 	/// <summary>
 	/// HUD for one location: shows income, money and diamonds, opens the dialogs, and runs the
-	/// ten-minute speed-up that a rewarded video unlocks.
+	/// one-minute speed-up that a rewarded video unlocks.
 	/// </summary>
 	public class LocationInterface : MonoBehaviour {
 		/// <summary>
@@ -299,7 +299,7 @@ namespace Mafia.App.Ui {
 
 		/// <summary>
 		/// Resumes a speed-up still running from an earlier session. 600000000 ticks at 100 ns each
-		/// is 600 s, i.e. 10 minutes; a start at T leaves T + 600000000 - now ticks. With no saved
+		/// is 60 s, i.e. one minute; a start at T leaves T + 600000000 - now ticks. With no saved
 		/// time the sum is far in the past, so nothing resumes.
 		/// </summary>
 		private void CheckSpeedUp() {
@@ -318,7 +318,7 @@ namespace Mafia.App.Ui {
 		}
 
 		/// <summary>
-		/// Saves the start time before starting the timer, so a restart within ten minutes resumes
+		/// Saves the start time before starting the timer, so a restart within the minute resumes
 		/// through CheckSpeedUp.
 		/// </summary>
 		private void OnVideoShown() {
