@@ -153,9 +153,10 @@ namespace Host
                 var view = Part(opened.gameObject, type + "Chest", typeof(OpenChestView)).GetComponent<OpenChestView>();
                 Player.SetField(view, "_chestType", type);
                 Player.SetField(view, "_chestItemFinishAnchors", Enumerable.Range(0, 4).Select(i => (RectTransform)Part(view.gameObject, "slot" + i).transform).ToArray());
-                foreach (var (field, component) in new[] { ("_moneyItem", typeof(LocalizedText)), ("_diamondsItem", typeof(LocalizedText)), ("_bonusItem", typeof(BonusUiViewSmall)), ("_bonusSetItem", typeof(ChestBonusSetView)) })
+                foreach (var (field, components) in new[] { ("_moneyItem", new[] { typeof(Text), typeof(LocalizedText) }), ("_diamondsItem", new[] { typeof(Text), typeof(LocalizedText) }),
+                    ("_bonusItem", new[] { typeof(BonusUiViewSmall) }), ("_bonusSetItem", new[] { typeof(ChestBonusSetView) }) })
                 {
-                    var item = Part(view.gameObject, field.Substring(1), component);
+                    var item = Part(view.gameObject, field.Substring(1), components);
                     item.SetActive(false);
                     Player.SetField(view, field, item);
                 }
@@ -173,9 +174,9 @@ namespace Host
             Player.SetField(descriptions, "_itemPrefabs", new[] { "firstDescription", "description" }.Select(n => Player.Prefab(n, typeof(PremPurchaseDescriptionItemView))).ToArray());
             Player.SetField(info, "_descriptionsList", descriptions);
 
-            // The tasks list: a tab button a period; the list's templates of a task whose reward is
-            // untaken, a taken one, and the set's summary row; the point markers are a list on the
-            // points object.
+            // The tasks list: a tab button a period; the scrolling list's templates of a task whose
+            // reward is untaken, a taken one, and the set's summary row; the point markers are a list
+            // on the points object.
             var tasks = Resources.Load<TasksListDialog>("Dialogs/dialog_tasks");
             UnityEngine.Object.DestroyImmediate(tasks.GetComponentInChildren<TasksListHeaderButton>(true).gameObject);
             foreach (var tab in new[] { "_dailyButton", "_weeklyButton", "_eternalButton" })
@@ -188,7 +189,9 @@ namespace Host
                 Player.SetField(prizes, "_bonusItem", Part(prizes.gameObject, "bonusItem", typeof(BonusUiViewSmall)));
                 Player.SetField(prizes, "_chestItem", Part(prizes.gameObject, "chestItem", typeof(PackPrizeView)));
             }
-            Player.SetField(tasks.GetComponentInChildren<OptimizedTypedListView>(true), "_itemPrefabs", rows);
+            var tasksList = tasks.GetComponentInChildren<OptimizedTypedListView>(true);
+            tasksList.gameObject.AddComponent<ScrollRect>();
+            Player.SetField(tasksList, "_itemPrefabs", rows);
         }
 
         /// The item templates of the managers list, the bonuses list and the bonus shop (a header, a row

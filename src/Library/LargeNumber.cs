@@ -20,9 +20,6 @@ namespace Mafia.Library
 
         public static string ToString(double value)
         {
-            if (double.IsNaN(value) || double.IsInfinity(value))
-                return value.ToString(CultureInfo.InvariantCulture);
-
             if (value < 0) return "-" + ToString(-value);
 
             if (value * (1 + EPSILON) < 1000) return Cut(value, 2);

@@ -74,7 +74,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            return SetEntry(trackIndex, new TrackEntry(new Animation(animationName, SimulatedData.DurationOf(animationName)), loop));
+            return SetEntry(trackIndex, new TrackEntry(new Animation(animationName, SimulatedData.DefaultDuration), loop));
         }
 
         /// Fades the track out to the setup pose: an animation of no length that ends at once.

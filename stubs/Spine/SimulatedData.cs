@@ -7,11 +7,8 @@ namespace Spine
 {
     internal static class SimulatedData
     {
-        /// Seconds that every animation lasts (Animation.Duration), unless listed in Durations.
+        /// Seconds that every animation lasts (Animation.Duration).
         public const float DefaultDuration = 1f;
-
-        /// Animations that last otherwise than DefaultDuration (none need it yet).
-        public static readonly Dictionary<string, float> Durations = new Dictionary<string, float>();
 
         /// Named events raised on AnimationState.Event, at a fraction of the animation's duration
         /// (each cycle of a looping one). The game listens only in RobberController.HandleEvent:
@@ -42,8 +39,5 @@ namespace Spine
             for (int i = 1; i <= 10; i++)
                 yield return "manager_" + i;
         }
-
-        public static float DurationOf(string animationName) =>
-            Durations.TryGetValue(animationName, out float duration) ? duration : DefaultDuration;
     }
 }

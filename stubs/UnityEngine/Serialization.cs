@@ -188,6 +188,14 @@ namespace UnityEngine
                     || b.FullName == "UnityEngine.AudioSource" || b.FullName == "UnityEngine.Animation") return true;
             return false;
         }
+        /// The library's text widgets: a scene file puts each on an object with a Text, which it writes.
+        private static bool ShowsText(Type t)
+        {
+            for (var b = t; b != null; b = b.BaseType)
+                if (b.FullName == "Mafia.Library.View.LocalizedText" || b.FullName == "Mafia.Library.View.DoubleCounterText"
+                    || b.FullName == "Mafia.Library.View.CountdownTimer") return true;
+            return false;
+        }
         /// Where else a component for a field may be found: the objects the host placed (and DontDestroyOnLoad ones), or the same template.
         private static IEnumerable<GameObject> Candidates(Ctx ctx)
         {
@@ -204,6 +212,7 @@ namespace UnityEngine
             {
                 var t = Concrete(type);
                 if (t == null) return null;
+                if (ShowsText(t)) child.AddComponent<UI.Text>();
                 comp = child.AddComponent(t);
             }
             var childCtx = new Ctx { Kind = ctx.Kind, Go = child, Root = ctx.Root, Placed = ctx.Placed, Depth = ctx.Depth + 1 };

@@ -25,12 +25,6 @@ namespace VoxelBusters.NativePlugins
 
         public LocalUser LocalUser { get; } = new LocalUser();
 
-        /// Progress (percent, the highest reported) by achievement id.
-        public IReadOnlyDictionary<string, double> Achievements => _achievements;
-
-        /// Best score by leaderboard id.
-        public IReadOnlyDictionary<string, long> Scores => _scores;
-
         public bool IsAvailable() => true;
 
         public int GetNoOfStepsForCompletingAchievement(string achievementId) => 1;

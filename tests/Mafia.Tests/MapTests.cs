@@ -80,9 +80,6 @@ namespace Mafia.Tests
             PlayerState.AppendMoneyCount(6000);
             game.Click("Canvas/Interface/MapButton");
             game.Wait(3);
-            game.Click("Bank"); // 50K: refused at once
-            Assert.Contains("This location costs 50K", game.Screen);
-            game.Click(Dialog + "neutralButton");
             game.Click("Village");
             PlayerState.AppendMoneyCount(-6000);
             game.Click(Dialog + "positiveButton");

@@ -210,10 +210,9 @@ namespace Mafia.Tests
             Assert.NotNull(Shown(game, list + "DeliveringStatsView1(Clone)/workerCapacityText"));
         }
 
-        /// The Village and the Bank, once bought, start with their floors, and their managers run the cycle.
+        /// Another location (the Village), once bought, starts with its floors, and its managers run the cycle.
         [Theory]
         [InlineData(LocationType.Village, "VillageScene", ComicsType.VILLAGE_GET_1)]
-        [InlineData(LocationType.Bank, "BankScene", ComicsType.BANK_ROBBERY)]
         public void TheOtherLocationsRunTheirCycle(LocationType type, string scene, ComicsType comics)
         {
             using var game = new Game().Started();

@@ -1,3 +1,4 @@
+using Mafia.Library;
 using static Mafia.Library.Common.Context;
 
 namespace Mafia.App.Comics
@@ -20,7 +21,7 @@ namespace Mafia.App.Comics
         public static void SetComicsShown(ComicsType type, bool shown)
         {
             DataHelper.SetLong(COMICS_SHOWN_PREF_PREFIX + type, shown ? 1 : 0);
-            if (shown) Mafia.Library.Messenger.Broadcast("MessageKeys_comics_shown");
+            if (shown) Messenger.Broadcast("MessageKeys_comics_shown");
         }
     }
 }

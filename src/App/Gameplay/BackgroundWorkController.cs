@@ -7,6 +7,7 @@ using Mafia.App.Gameplay.Model.Bonuses;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.Model.Workplaces.Managers;
+using Mafia.Library;
 using Mafia.Library.Utils;
 using UnityEngine;
 
@@ -174,7 +175,7 @@ namespace Mafia.App.Gameplay
             while (enabled)
             {
                 yield return new WaitForSeconds(PASSIVE_INCOME_INTERVAL_SEC);
-                Mafia.Library.Messenger.Broadcast("MessageKeys_active_time_passed", new Mafia.Library.Bundle().Set(MessageKeys.DURATION_VALUE, (double) PASSIVE_INCOME_INTERVAL_SEC));
+                Messenger.Broadcast("MessageKeys_active_time_passed", new Bundle().Set(MessageKeys.DURATION_VALUE, (double) PASSIVE_INCOME_INTERVAL_SEC));
                 
                 // Ticks are compared with bonus StartTime + Duration, so those values have to be
                 // UTC ticks as well.

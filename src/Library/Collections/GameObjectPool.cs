@@ -33,7 +33,7 @@ namespace Mafia.Library.Collections
             return newObject;
         }
 
-        protected override void Destroy(GameObject poolObject)
+        protected virtual void Destroy(GameObject poolObject)
         {
             Object.Destroy(poolObject);
         }

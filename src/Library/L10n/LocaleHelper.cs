@@ -29,7 +29,7 @@ namespace Mafia.Library.L10n
         public string GetText(string key)
         {
             EnsureLoaded();
-            return key != null && _texts.TryGetValue(key, out var text) ? text : key;
+            return _texts.TryGetValue(key, out var text) ? text : key;
         }
 
         public string GetCurrentLocaleKey()
@@ -48,13 +48,8 @@ namespace Mafia.Library.L10n
             return Locales[(GetLocaleIndex() + Locales.Length - 1) % Locales.Length];
         }
 
-        /// <summary>
-        /// An unknown locale falls back to the default.
-        /// </summary>
         public void SetLocale(string localeKey)
         {
-            if (System.Array.IndexOf(Locales, localeKey) < 0) localeKey = Locales[0];
-
             PlayerPrefs.SetString(LOCALE_PREF, localeKey);
             PlayerPrefs.Save();
             Load(localeKey);
@@ -69,18 +64,12 @@ namespace Mafia.Library.L10n
         {
             if (_texts != null) return;
 
-            var localeKey = PlayerPrefs.GetString(LOCALE_PREF, Locales[0]);
-            if (System.Array.IndexOf(Locales, localeKey) < 0) localeKey = Locales[0];
-            Load(localeKey);
+            Load(PlayerPrefs.GetString(LOCALE_PREF, Locales[0]));
         }
 
         private void Load(string localeKey)
         {
-            var asset = Resources.Load<TextAsset>(LOCALE_FOLDER + localeKey);
-            if (asset == null) Debug.LogWarning("[LocaleHelper] No texts for locale " + localeKey);
-            _texts = asset == null
-                ? new Dictionary<string, string>()
-                : JsonConvert.DeserializeObject<Dictionary<string, string>>(asset.text);
+            _texts = JsonConvert.DeserializeObject<Dictionary<string, string>>(Resources.Load<TextAsset>(LOCALE_FOLDER + localeKey).text);
             _currentLocale = localeKey;
         }
     }

@@ -36,11 +36,10 @@ namespace Mafia.Library.Utils
         }
 
         /// <summary>
-        /// A random number from min to max, both included; max below min gives min.
+        /// A random number from min to max, both included.
         /// </summary>
         public static long Random(long min, long max)
         {
-            if (max <= min) return min;
             return Generator.NextInt64(min, max + 1);
         }
     }

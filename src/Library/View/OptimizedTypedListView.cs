@@ -14,14 +14,13 @@ namespace Mafia.Library.View
         public IListAdapter Adapter { get; private set; }
 
         /// <summary>
-        /// The ScrollRect on this object; one is added if there is none.
+        /// The ScrollRect on this object.
         /// </summary>
         public ScrollRect ScrollRect
         {
             get
             {
                 if (_scrollRect == null) _scrollRect = GetComponent<ScrollRect>();
-                if (_scrollRect == null) _scrollRect = gameObject.AddComponent<ScrollRect>();
                 return _scrollRect;
             }
         }

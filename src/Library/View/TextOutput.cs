@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Mafia.Library.View
 {
     /// <summary>
-    /// Writes a string to the TMP_Text or Text on an object, adding a Text if it has neither.
+    /// Writes a string to the TMP_Text or else the Text on an object.
     /// </summary>
     internal static class TextOutput
     {
@@ -18,9 +18,7 @@ namespace Mafia.Library.View
                 return;
             }
 
-            var uiText = target.GetComponent<Text>();
-            if (uiText == null) uiText = target.AddComponent<Text>();
-            uiText.text = text;
+            target.GetComponent<Text>().text = text;
         }
     }
 }

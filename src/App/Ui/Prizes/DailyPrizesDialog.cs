@@ -1,6 +1,7 @@
 using System;
 using Mafia.App.Common;
 using Mafia.App.Dialogs;
+using Mafia.Library;
 using Mafia.Library.Dialogs;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,7 +62,7 @@ namespace Mafia.App.Ui.Prizes
                 () =>
                 {
                     DailyPrizeUtils.OnPrizeCollected();
-                    Library.Messenger.Broadcast("MessageKeys_daily_prize_collected", new Library.Bundle().Set("MessageKeys_daily_prize_value", _actualItem));
+                    Messenger.Broadcast("MessageKeys_daily_prize_collected", new Bundle().Set("MessageKeys_daily_prize_value", _actualItem));
                 }
             );
             

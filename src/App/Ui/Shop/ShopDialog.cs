@@ -5,6 +5,7 @@ using Mafia.App.Common;
 using Mafia.App.Dialogs;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Bonuses;
+using Mafia.Library;
 using Mafia.Library.Common;
 using Mafia.Library.Dialogs;
 using Mafia.Library.View;
@@ -77,7 +78,7 @@ namespace Mafia.App.Ui.Shop {
 			if (PlayerState.GetDiamondsCount() >= bonusData.DiamondsPrice) {
 				PlayerState.AppendDiamondsCount(-bonusData.DiamondsPrice);
 				MafiaContext.DataHelper.Set(new Bonus(bonusData));
-				Mafia.Library.Messenger.Broadcast("MessageKeys_bonus_purchased");
+				Messenger.Broadcast("MessageKeys_bonus_purchased");
                 Context.SoundPlayer.PlaySound(UnityEngine.Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 			} else {
 				MafiaDialogsContainer mafiaDialogsContainer = FindObjectOfType<MafiaDialogsContainer>();
@@ -102,7 +103,7 @@ namespace Mafia.App.Ui.Shop {
 				for (int i = 0; i < setData.BonusSetItem3.Quantity; i++) {
 					MafiaContext.DataHelper.Set(new Bonus(bonusData3));
 				}
-				Mafia.Library.Messenger.Broadcast("MessageKeys_bonus_purchased");
+				Messenger.Broadcast("MessageKeys_bonus_purchased");
                 Context.SoundPlayer.PlaySound(UnityEngine.Random.Range(0, 2) == 1 ? "take_present_1" : "take_present_2", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 			} else {
 				MafiaDialogsContainer mafiaDialogsContainer = FindObjectOfType<MafiaDialogsContainer>();
