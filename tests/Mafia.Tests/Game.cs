@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,14 @@ namespace Mafia.Tests
         {
             Wait(4);
             return this;
+        }
+
+        /// The exceptions logged from now on, restarts included.
+        public static List<string> Exceptions()
+        {
+            var errors = new List<string>();
+            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            return errors;
         }
 
         public void Wait(float seconds) => Player.Advance(seconds);

@@ -132,8 +132,7 @@ namespace Mafia.Tests
             Mafia.App.Plot.Locks.LockUtils.SetUnlocked(Mafia.App.Plot.Locks.LockType.SPEED_UP, true);
             ComicsUtils.SetComicsShown(ComicsType.SCIENTIST_SPEED_UP_ACCESS, true);
             var game = first.Restart();
-            var errors = new System.Collections.Generic.List<string>();
-            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            var errors = Game.Exceptions();
             game.Wait(60); // the first loot on its way
             double before = PlayerState.GetMoneyCount();
             game.Wait(120);

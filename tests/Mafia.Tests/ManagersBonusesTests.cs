@@ -152,8 +152,7 @@ namespace Mafia.Tests
             var collecting = dh.GetCollectingWorkplace(LocationType.City);
             collecting.BonusId = (int)running.Id;
             dh.Set(collecting);
-            var errors = new System.Collections.Generic.List<string>();
-            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            var errors = Game.Exceptions();
 
             using var game = first.Restart();
             dh = MafiaContext.DataHelper;

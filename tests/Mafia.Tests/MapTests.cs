@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Mafia.App.Comics;
 using Mafia.App.Common;
@@ -35,8 +34,7 @@ namespace Mafia.Tests
         {
             using var first = new Game();
             using var game = Ready(first, LockType.MAP);
-            var errors = new List<string>();
-            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            var errors = Game.Exceptions();
             game.Click("Canvas/Interface/MapButton");
             game.Wait(3);
             Assert.Equal("MapScene", SceneManager.GetActiveScene().name);

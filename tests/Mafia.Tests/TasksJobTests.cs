@@ -67,8 +67,7 @@ namespace Mafia.Tests
         public void TwoBonusRewardsClaimedOneAfterTheOtherBothLand()
         {
             using var game = new Game().Started();
-            var errors = new System.Collections.Generic.List<string>();
-            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            var errors = Game.Exceptions();
             foreach (var task in SetDayTasks(46, 21, 6, 26, 41).Take(2))
             {
                 task.Value = TasksContainer.Get(task).CompleteValue;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model;
@@ -47,8 +46,7 @@ namespace Mafia.Tests
                 game.Click("Canvas/DialogsParent/dialog_buy_workplace(Clone)/buyButton");
             }
             game.Click("Canvas/DialogsParent/dialog_daily_prizes(Clone)/closeButton"); // the second floor checks the daily prize
-            var errors = new List<string>();
-            Player.Logged += line => { if (line.Contains("Exception")) errors.Add(line); };
+            var errors = Game.Exceptions();
             foreach (var path in new[] { "Delivering", "Collecting", "Robbery(Clone)", "Robbery(Clone)#2" })
             {
                 game.Click(path + "/upgradeView");
