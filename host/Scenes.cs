@@ -198,7 +198,12 @@ namespace Host
         /// of 3 bonuses, a header, a row of 3 bonus sets; each cell with the bonus that flies off on a buy).
         private static void ManagerAndBonusDialogs()
         {
-            Player.SetField(Resources.Load<Mafia.App.Ui.Managers.ManagersListDialog>("Dialogs/dialog_managers_list").GetComponentInChildren<OptimizedTypedListView>(true),
+            var managers = Resources.Load<Mafia.App.Ui.Managers.ManagersListDialog>("Dialogs/dialog_managers_list");
+            // The assigned manager's card: its body holds the views, so that hiding it hides them.
+            var card = managers.GetComponentInChildren<Mafia.App.Ui.Managers.AssignedManagerListItemView>(true).transform;
+            foreach (var view in new[] { "iconImage", "nameText", "bonusIconImage", "bonusText", "unassignButton" })
+                card.Find(view).SetParent(card.Find("viewParent"));
+            Player.SetField(managers.GetComponentInChildren<OptimizedTypedListView>(true),
                 "_itemPrefabs", new[] { Player.Prefab("manager", typeof(Mafia.App.Ui.Managers.UnassignedManagerListItemView)) });
             Player.SetField(Resources.Load<Mafia.App.Ui.Bonuses.BonusesDialog>("Dialogs/dialog_bonuses").GetComponentInChildren<ListView>(true),
                 "_itemPrefab", Player.Prefab("bonus", typeof(Mafia.App.Ui.Bonuses.BonusListItemView)));
@@ -256,10 +261,11 @@ namespace Host
         /// A location (City, Village or Bank): its floors, the HUD and the scene's controllers.
         private static void Location(LocationType type)
         {
-            // The task button's Start and completion handler need the tasks loaded: TaskController wakes first.
+            // The task button's Start and completion handler need the tasks loaded: TaskController wakes first,
+            // then the location, whose first load may complete a task, then the canvas with the task button.
             new GameObject("Tasks", typeof(TaskController));
-            Common(out var canvas);
             var location = new GameObject("Location", typeof(LocationController), typeof(BonusesController)).GetComponent<LocationController>();
+            Common(out var canvas);
             Player.SetField(location, "_locationType", type);
             Player.SetField(location, "_deliveryShift", 3f);
             new GameObject("Camera", typeof(CameraController));

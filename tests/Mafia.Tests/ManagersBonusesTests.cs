@@ -71,9 +71,10 @@ namespace Mafia.Tests
             Assert.Equal(third, Player.Find("Collecting").GetComponent<WorkplaceController>().Manager.Id);
             Assert.Null(dh.GetManager(new Mafia.App.Gameplay.Model.Workplaces.Collecting { ManagerId = (int)second }));
             again.Click("Delivering/managerView/button");
-            again.Click(List + "assignedManagerView/unassignButton");
+            again.Click(List + "assignedManagerView/viewParent/unassignButton");
             Assert.Equal(0, dh.GetDeliveringWorkplace(LocationType.City).ManagerId);
             Assert.Equal(first, dh.GetFreeManagers(LocationType.City).Single().Id);
+            Assert.DoesNotContain("assignedManagerView/", again.Screen); // the card shows no manager
         }
 
         [Fact]

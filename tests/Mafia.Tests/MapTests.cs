@@ -4,6 +4,7 @@ using Mafia.App.Comics;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Locations;
+using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Plot.Locks;
 using Mafia.App.Tasks;
 using UnityEngine;
@@ -35,6 +36,10 @@ namespace Mafia.Tests
             using var first = new Game();
             using var game = Ready(first, LockType.MAP);
             var errors = Game.Exceptions();
+            Task Stored(TaskType type) => MafiaContext.DataHelper.Get<Task>().Single(t => TasksContainer.Get(t).Type == type);
+            // Eight people in the City: the Village's first two workplaces complete the people task's 10.
+            for (int number = 1; number <= 6; number++)
+                MafiaContext.DataHelper.Set(new Robbery { LocationType = LocationType.City, Number = number, Level = 1, Purchased = true });
             game.Click("Canvas/Interface/MapButton");
             game.Wait(3);
             Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
@@ -54,6 +59,12 @@ namespace Mafia.Tests
             Assert.True(LocationUtils.GetLocation(LocationType.Village).Purchased);
             Assert.Equal(1005, PlayerState.GetMoneyCount());
             Assert.Equal(Host.Scenes.Village, SceneManager.GetActiveScene().name);
+            Assert.True(Stored(TaskType.PEOPLE_COUNT).Completed);
+            game.Click("Canvas/Interface/TasksButton");
+            game.Click("Canvas/DialogsParent/dialog_tasks(Clone)/eternalButton");
+            Assert.Contains("getButton", game.Screen);
+            game.Click("Canvas/DialogsParent/dialog_tasks(Clone)/closeButton");
+            game.Wait(1);
 
             game.Click("Canvas/Interface/MapButton");
             game.Wait(3);
@@ -61,7 +72,6 @@ namespace Mafia.Tests
             game.Wait(3);
             Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
             // The tasks counted the purchase and go on listening in the City.
-            Task Stored(TaskType type) => MafiaContext.DataHelper.Get<Task>().Single(t => TasksContainer.Get(t).Type == type);
             Assert.True(Stored(TaskType.BUY_VILLAGE_LOCATION).Completed);
             double earned = Stored(TaskType.EARN_MONEY).Value;
             PlayerState.AppendMoneyCount(100);

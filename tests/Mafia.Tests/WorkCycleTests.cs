@@ -194,7 +194,7 @@ namespace Mafia.Tests
         }
 
         [Fact]
-        public void TheStatsDialogShowsEachWorkplace()
+        public void TheStatsDialogShowsEachWorkplaceAndTheMoneySpentHere()
         {
             using var game = City(true);
             game.Click("Canvas/Interface/statsButton");
@@ -208,6 +208,30 @@ namespace Mafia.Tests
             Assert.Equal("Income: " + LargeNumber.ToString(income) + "/s", Shown(game, list + "RobberyStatsView5(Clone)/incomeText"));
             Assert.Equal("Delivery", Shown(game, list + "StatsTitleView0(Clone)/titleText"));
             Assert.NotNull(Shown(game, list + "DeliveringStatsView1(Clone)/workerCapacityText"));
+            Assert.Equal("0", Shown(game, "Canvas/DialogsParent/dialog_stats(Clone)/expensesValueText"));
+            game.Click("Canvas/DialogsParent/dialog_stats(Clone)/closeButton");
+            game.Wait(1);
+
+            // The money spent here on a floor, an upgrade and a manager is this location's expenses.
+            PlayerState.AppendMoneyCount(1e6);
+            double Balance() => PlayerState.GetMoneyCount() - LocationUtils.GetLocation(LocationType.City).TotalIncomes; // less the deliveries meanwhile
+            double money = Balance();
+            WorkplacePurchaseTests.Swipe(game, "moneyPriceText");
+            game.Click("Canvas/DialogsParent/dialog_buy_workplace(Clone)/buyButton");
+            game.Click("Canvas/DialogsParent/dialog_daily_prizes(Clone)/closeButton");
+            game.Wait(1);
+            game.Click("Robbery(Clone)/upgradeView");
+            game.Click("Canvas/DialogsParent/dialog_buy_upgrades(Clone)/positiveButton");
+            game.Click("Robbery(Clone)#2/managerView/button");
+            game.Click("Canvas/DialogsParent/dialog_hire_manager(Clone)/hireButton");
+            game.Wait(3);
+            double spent = money - Balance();
+            Assert.True(Data.GetManager(Data.GetRobberyWorkplace(LocationType.City, 2)) != null && spent > 300);
+            using var again = game.Restart();
+            again.Click("Canvas/Interface/statsButton");
+            Assert.Equal(LargeNumber.ToString(spent), Shown(again, "Canvas/DialogsParent/dialog_stats(Clone)/expensesValueText"));
+            Assert.Equal(spent, LocationUtils.GetLocation(LocationType.City).TotalExpenses);
+            Assert.Equal(0, LocationUtils.GetLocation(LocationType.Village).TotalExpenses);
         }
 
         /// Another location (the Village), once bought, starts with its floors, and its managers run the cycle.

@@ -199,6 +199,8 @@ namespace Mafia.App.Gameplay.View.Workplaces
                 Context.SoundPlayer.PlaySound("buy", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
                 // Coins are taken before the floor is created and saved.
                 PlayerState.AppendMoneyCount(-price);
+                _location.TotalExpenses += price;
+                MafiaContext.DataHelper.Set(_location);
                 var nextRobbery = GameBalance.BuyRobbery(_locationData, nextRobberyNumber, _workplacesViewSetup, skinNumber);
                 GameBalance.InitializeWorkplace(_locationData.RobberySetup, nextRobbery);
                 SpawnRobbery(nextRobbery, MafiaContext.DataHelper.GetManager(nextRobbery));

@@ -234,6 +234,8 @@ namespace Mafia.App.Gameplay.View.Workplaces {
             {
                 GameBalance.ApplyUpgradeInfo(_workplaceSetup, _workplace, upgradeInfo);
                 PlayerState.AppendMoneyCount(-upgradeInfo.Price, 0f);
+                _location.TotalExpenses += upgradeInfo.Price;
+                MafiaContext.DataHelper.Set(_location);
 
                 // Existing workers are set up again so they pick up the upgraded values before any
                 // new workers are added.
@@ -353,6 +355,8 @@ namespace Mafia.App.Gameplay.View.Workplaces {
                 Context.SoundPlayer.PlaySound("buy", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
 
                 PlayerState.AppendMoneyCount(-price, 0f);
+                // Saved with the location's manager count by BuyManager.
+                _location.TotalExpenses += price;
                 Manager newManager = GameBalance.BuyManager(_location, managerViewType, nameKey, historyKey);
                 if (_manager == null)
                 {
