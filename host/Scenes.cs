@@ -351,7 +351,8 @@ namespace Host
             Marker("Village", Village, LocationType.Village);
             Marker("Bank", "BankScene", LocationType.Bank);
             var wanted = Marker("Wanted", "WantedScene", LocationType.None);
-            Player.SetField(wanted.AddComponent<MapMarkerLock>(), "_lockType", LockType.WANTED_PERSONS);
+            var padlock = Child("lock", wanted.transform, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(MapMarkerLock));
+            Player.SetField(padlock.GetComponent<MapMarkerLock>(), "_lockType", LockType.WANTED_PERSONS);
             var notification = new GameObject("WantedNotification", typeof(WantedNotificationController));
             Player.SetField(notification.GetComponent<WantedNotificationController>(), "_locationButton", wanted.GetComponent<LocationButton>());
             Comics(LockComics.Append(ComicsType.WANTED_PERSONS_ACCESS).ToArray());

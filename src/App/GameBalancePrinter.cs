@@ -31,7 +31,7 @@ namespace Mafia.App
                 stringBuilder.Append("  кошт: " + LargeNumber.ToString(locationData.LocationPrice));
                 stringBuilder.Append("\n");
                 stringBuilder.Append("  першы паверх кошт: " + LargeNumber.ToString(locationData.RobberySetup.BaseWorkplacePrice_));
-                stringBuilder.Append("  першы паверх кошт апгрэйда: " + LargeNumber.ToString(locationData.RobberySetup.BaseWorkplacePrice_));
+                stringBuilder.Append("  першы паверх кошт апгрэйда: " + LargeNumber.ToString(locationData.RobberySetup.BaseUpgradePrice));
                 stringBuilder.Append("\n  дастаўшчык");
                 PrintWorkplaceInfo(stringBuilder, locationData.DeliveringSetup);
                 stringBuilder.Append("\n  зборшчык");

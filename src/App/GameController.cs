@@ -48,6 +48,12 @@ namespace Mafia.App
             SceneManager.sceneLoaded += LevelWasLoaded;
         }
 
+        private void OnDisable()
+        {
+            Application.lowMemory -= OnLowMemory;
+            SceneManager.sceneLoaded -= LevelWasLoaded;
+        }
+
         private void Awake()
         {
             // Preallocates DOTween pools for 500 tweeners and 125 sequences, which avoids growing

@@ -99,6 +99,19 @@ namespace Mafia.Tests
             Assert.Equal(streakAfter == 7 ? 1 : 0, ChestUtils.GetChestsCount(ChestType.GOLD));
         }
 
+        /// A prize of a chest and a bonus stores the bonus once.
+        [Fact]
+        public void AChestAndABonusPrizeStoresTheBonusOnce()
+        {
+            using var game = new Game().Started();
+            UnityEngine.Object.FindObjectOfType<Mafia.App.Dialogs.MafiaDialogsContainer>().ShowGetPrizeDialog("GetDailyPrizeDialog_title", "ok",
+                new PrizeItem { GoldChestsCount = 1, BonusNumbers = new[] { 0 }, BonusesCount = 1 }, null);
+            game.Click(Collect);
+            game.Wait(3);
+            Assert.Single(MafiaContext.DataHelper.Get<Bonus>());
+            Assert.Equal(1, ChestUtils.GetChestsCount(ChestType.GOLD));
+        }
+
         /// J10: the owner of both surprise purchases (billing paid for the purchase alone) gets 30 and 100 diamonds
         /// once a day.
         [Fact]

@@ -44,7 +44,9 @@ namespace Mafia.Tests
             game.Wait(3);
             Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "map_ambiance" && s.loop && s.isPlaying);
-            Assert.Null(Player.Find("Wanted")); // its lock is still on
+            game.Click("Wanted/lock"); // the hunt's padlock is still on and names its price
+            Assert.Contains(Dialog + "txtTitle  \"Locked\"", game.Screen);
+            game.Click(Dialog + "neutralButton");
 
             game.Click("Village");
             Assert.Contains("This location costs 5K. Not enough money.", game.Screen);

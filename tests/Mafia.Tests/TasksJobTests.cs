@@ -51,6 +51,8 @@ namespace Mafia.Tests
 
             game.Click("Canvas/Interface/TasksButton");
             Assert.Contains("Hire 1 manager", game.Screen);
+            var points = Player.Find(Dialog + "tasksList/ActiveTaskListItemView(Clone)").GetComponentInChildren<Mafia.App.Tasks.View.TaskPoints>().transform;
+            Assert.Equal(1, points.Cast<Transform>().Count(p => p.gameObject.activeInHierarchy)); // its setup's one point
             long diamonds = PlayerState.GetDiamondsCount();
             game.Click(Dialog + "tasksList/ActiveTaskListItemView(Clone)/getButton");
             Assert.Equal(diamonds + 3, PlayerState.GetDiamondsCount());

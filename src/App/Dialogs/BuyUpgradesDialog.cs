@@ -411,6 +411,7 @@ namespace Mafia.App.Dialogs
 
             for (var i = 0; i < diamondCount; i++)
             {
+                var index = i;
                 var diamondGameObject = Instantiate(_diamond, _diamond.transform.parent,
                     false);
 
@@ -428,9 +429,9 @@ namespace Mafia.App.Dialogs
                     delegate(GameObject o) 
                     {
                         Destroy(diamondGameObject);
-                        // The loop variable is captured by the callback. Only the copy whose index
-                        // equals the last value restores the template icon.
-                        if (diamondCount - 1 == i)
+                        // Each callback keeps its own copy's index; the last copy restores the
+                        // template icon.
+                        if (diamondCount - 1 == index)
                         {
                             _diamond.gameObject.SetActive(true);
                         }

@@ -7,13 +7,13 @@ namespace Mafia.App.Plot.Locks
     public class MapMarkerLock : LockView, IPointerDownHandler
     {
         /// <summary>
-        /// A map marker lock is hidden rather than greyed; once hidden it no longer gets events,
-        /// since OnDisable removes its listener.
+        /// A map marker lock is shown while locked and hidden once unlocked, rather than greyed;
+        /// once hidden it no longer gets events, since OnDisable removes its listener.
         /// </summary>
         protected override void SetUnlocked(bool unlocked)
         {
             base.SetUnlocked(unlocked);
-            gameObject.SetActive(unlocked);
+            gameObject.SetActive(!unlocked);
         }
 
         public void OnPointerDown(PointerEventData eventData)

@@ -33,7 +33,7 @@ namespace Mafia.App.Tasks.View
 		{
             base.Setup(task);
 
-            _points.SetCount(_taskSetup.PointsCount - 1);
+            _points.SetCount(_taskSetup.PointsCount);
 
             float progress = (float) (_task.Value / _taskSetup.CompleteValue);
             _progressBar.SetProgress(progress);

@@ -197,13 +197,13 @@ namespace Mafia.App.Tasks.View
 
 
         /// <summary>
-        /// Stores the set as taken for this span, then rebuilds the list as the permanent tab,
-        /// which also unchecks the daily and weekly buttons.
+        /// Stores the set as taken for this span, then checks the permanent tab, whose handler
+        /// rebuilds the list and unchecks the daily and weekly buttons.
         /// </summary>
         private void OnAllPrizesCollected(TaskTimeSpan timeSpan, List<Task> tasks)
         {
             TaskUtils.SetAllPrizesTaken(timeSpan, true);
-            SetEternalTasksCurrent(true);
+            _eternalButton.IsChecked = true;
         }
 
 

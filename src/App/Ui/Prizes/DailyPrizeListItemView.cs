@@ -39,6 +39,7 @@ namespace Mafia.App.Ui.Prizes
             if (taken)
             {
                 _prizeBackground.material = _grayedMaterial;
+                _prizeView.Image.material = _grayedMaterial;
                 _tickImage.SetActive(true);
                 _frameImage.SetActive(false);
                 _countText.gameObject.SetActive(false);

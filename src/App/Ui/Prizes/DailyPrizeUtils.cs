@@ -48,8 +48,10 @@ namespace Mafia.App.Ui.Prizes
         public static DateTime NextPrizeLocalTime()
         {
             return (
+                // The next prize is due at the UTC midnight after the last collect, as HasPrize
+                // counts days.
                 new DateTime(
-                    Context.DataHelper.GetLong(DailyPrizeUtils.LAST_COLLECT_TIME_PREF)
+                    Context.DataHelper.GetLong(DailyPrizeUtils.LAST_COLLECT_TIME_PREF) / TimeSpan.TicksPerDay * TimeSpan.TicksPerDay
                 ) + TimeSpan.FromDays(1)
             ).ToLocalTime();
         }

@@ -419,7 +419,7 @@ namespace Mafia.App.Ui.Prizes
                 _premPrizeView.transform.DOMove(_premPrizeView.transform.position + Vector3.up * 21f, 1f).OnComplete(() =>
                 {
                     _premPrizeView.transform.parent = null;
-                    Destroy(_premPrizeView);
+                    Destroy(_premPrizeView.gameObject);
                     OnMoveFinished();
                 });
                 var seq = DOTween.Sequence();
@@ -429,8 +429,8 @@ namespace Mafia.App.Ui.Prizes
         }
 
         /// <summary>
-        /// Flies one icon per chest of each tier, then runs the bonus flights, then adds the chests
-        /// to the player's stock.
+        /// Flies one icon per chest of each tier, then adds the chests to the player's stock; the
+        /// item's bonuses fly from CollectPrize.
         /// </summary>
         private void MoveChestsPack()
         {
@@ -457,10 +457,6 @@ namespace Mafia.App.Ui.Prizes
             {
                 MoveChest(platinumChestPrizeItem);
             }
-
-            // Starts bonus flights for this item's BonusNumbers; with an empty list it adds no
-            // flights.
-            MoveBonuses();
 
             ChestUtils.AddChests(ChestType.BRONZE, _prizeItem.BronzeChestsCount);
             ChestUtils.AddChests(ChestType.GOLD, _prizeItem.GoldChestsCount);

@@ -28,11 +28,10 @@ namespace Mafia.App.Ui.Shop {
 		private void Awake() {
 			_buyButton.onClick.AddListener(() => {
                 Context.SoundPlayer.PlaySound("bonus_using", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
-                // The purchase callback runs before MoveBonus, which checks the balance again
-                // after any deduction; a buy that spends the player down below the price shows no
-                // flying boost.
-                _onBuyClicked.Invoke(_bonusData);
+                // MoveBonus checks the balance before the purchase callback deducts the price, so
+                // the boost flies exactly when the player can afford it.
                 MoveBonus();
+                _onBuyClicked.Invoke(_bonusData);
             });
 		}
 
