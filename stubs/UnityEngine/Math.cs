@@ -47,10 +47,9 @@ namespace UnityEngine
         internal float x, y, z, w;
         internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
-        internal Vector3 eulerAngles { get; set; }
+        public Vector3 eulerAngles { get; internal set; }
         internal static Quaternion Euler(float x, float y, float z) => new Quaternion(0, 0, 0, 1) { eulerAngles = new Vector3(x, y, z) };
         internal static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-        public Vector3 ToEulerAngles() => eulerAngles * (Mathf.PI / 180f);
     }
 
     public struct Color

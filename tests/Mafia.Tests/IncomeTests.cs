@@ -145,8 +145,8 @@ namespace Mafia.Tests
             Assert.False(Player.Find(SpeedUp).GetComponent<Button>().interactable);
             before = PlayerState.GetMoneyCount();
             game.Wait(120);
-            // At least doubled: the robbers' walks get both the halved duration and the doubled tween speed.
-            Assert.InRange((PlayerState.GetMoneyCount() - before) / normal, 1.8, 3.2);
+            // Doubled: every step runs at twice its pace, and no step twice over.
+            Assert.InRange((PlayerState.GetMoneyCount() - before) / normal, 1.8, 2.4);
 
             // Started again while it runs: resumed. Later, within the hour: the play button is disabled.
             game = game.Restart();

@@ -112,11 +112,19 @@ namespace Mafia.Tests
             Assert.Matches("Delivering/bonusView/timer  \"00:(30:00|29:5\\d)\"", game.Screen);
             Assert.Contains(Player.Find("Delivering/DeliveryMan(Clone)").GetComponentsInChildren<SkeletonAnimation>(), s => s.timeScale == 2);
 
-            game.Click("Canvas/Interface/bonusesButton");
-            game.Click(Bonuses + "bonus(Clone)#2/useButton");        // of the ties, the first stored now is a location one
-            game.Click("Location/bonusView/applyButton");             // a running one: confirm first
-            Assert.Equal(0, dh.GetLocation(LocationType.City).BonusId);
-            game.Click("Canvas/DialogsParent/CommonDialog(Clone)/positiveButton");
+            int used = 0;
+            Action<Mafia.Library.Bundle> counted = b => used++;
+            Mafia.Library.Messenger.AddListener("MessageKeys_bonus_used", counted);
+            foreach (var answer in new[] { "negativeButton", "positiveButton" })   // declined, then confirmed
+            {
+                game.Click("Canvas/Interface/bonusesButton");
+                game.Click(Bonuses + "bonus(Clone)#2/useButton");    // of the ties, the first stored now is a location one
+                game.Click("Location/bonusView/applyButton");         // a running one: confirm first
+                Assert.Equal(0, dh.GetLocation(LocationType.City).BonusId);
+                game.Click("Canvas/DialogsParent/CommonDialog(Clone)/" + answer);
+            }
+            Mafia.Library.Messenger.RemoveListener("MessageKeys_bonus_used", counted);
+            Assert.Equal(1, used);
             var locationBonus = dh.GetBonus(dh.GetLocation(LocationType.City));
             Assert.True(locationBonus.StartTime > 0);
             Assert.Equal(0, dh.GetDeliveringWorkplace(LocationType.City).BonusId);

@@ -131,6 +131,7 @@ namespace Mafia.Tests
             Assert.True(PlayerState.GetMoneyCount() >= money + 2 * capacity, "money " + PlayerState.GetMoneyCount());
             Assert.Equal(PlayerState.GetMoneyCount() - 5, LocationUtils.GetLocation(LocationType.City).TotalIncomes, 6);
             Assert.Contains(_keys[2], _messages);
+            Assert.Single(DG.Tweening.DOTween.TweensByTarget(Player.Find(Collector).transform)); // the last trip's path alone
             // The workers go on, so the counter may be mid-count: it has left the start, though.
             Assert.NotEqual("5", Shown(game, "Canvas/Interface/moneyText"));
         }
@@ -151,6 +152,63 @@ namespace Mafia.Tests
             Assert.True(Data.GetRobberyWorkplace(LocationType.City, 1).BagMoney >= 2 * Capacity);
             Assert.Equal(0, Data.GetCollectingWorkplace(LocationType.City).BagMoney);
             Assert.Equal(5, PlayerState.GetMoneyCount());
+        }
+
+        /// A x2 speed bonus halves the delivery man's trip once; a robbery-speed manager of 0.5 halves the robbery wait.
+        [Fact]
+        public void TheBonusAndTheManagerSetTheWorkersPace()
+        {
+            using var first = City(false);
+            var bonus = new Mafia.App.Gameplay.Model.Bonuses.Bonus(Resources.Load<Mafia.App.Gameplay.Model.Bonuses.BonusesSetup>("Data/BonusesSetup").BonusesData
+                .First(b => b.PlaceType == Mafia.App.Gameplay.Model.Bonuses.BonusPlaceType.Workplace && b.SpeedRatio == 2 && b.CapacityRatio == 1)) { StartTime = DateTime.UtcNow.Ticks };
+            Data.Set(bonus);
+            var delivering = Data.GetDeliveringWorkplace(LocationType.City);
+            delivering.BonusId = bonus.Id;
+            Data.Set(delivering);
+            var collecting = Data.GetCollectingWorkplace(LocationType.City);
+            collecting.BagMoney = 10;
+            Data.Set(collecting);
+            var manager = GameBalance.BuyManager(LocationUtils.GetLocation(LocationType.City), ManagerViewType.Manger1, "manager_name_1", "manager_history_1");
+            manager.BonusType = ManagerBonusType.RobberySpeed;
+            manager.BonusValue = 0.5f;
+            Data.Set(manager);
+            var robbery = Data.GetRobberyWorkplace(LocationType.City, 1);
+            robbery.ManagerId = manager.Id;
+            Data.Set(robbery);
+
+            using var game = first.Restart();
+            var drops = new List<float>();
+            float time = 0;
+            void Frame() { game.Wait(Player.FrameDuration); time += Player.FrameDuration; }
+            Action dropped = () => drops.Add(time);
+            Messenger.AddListener(_keys[0], dropped);
+            game.Click(DeliveryMan);
+            for (double money = PlayerState.GetMoneyCount(); PlayerState.GetMoneyCount() == money;) Frame();
+            Assert.InRange(time, 2.2f, 2.7f); // 5 s without the bonus
+            while (drops.Count < 3) Frame();
+            Messenger.RemoveListener(_keys[0], dropped);
+            Assert.InRange(drops[2] - drops[1], 7.4f, 8.4f); // 9.4 s without the manager's bonus
+        }
+
+        /// The delivery man takes the bag's last money 0.1 s before the collector drops his load: the bag stays shown.
+        [Fact]
+        public void ABagRefilledRightAfterItWasEmptiedStaysShown()
+        {
+            using var first = City(false);
+            var collecting = Data.GetCollectingWorkplace(LocationType.City);
+            collecting.BagMoney = 10;
+            Data.Set(collecting);
+            var robbery = Data.GetRobberyWorkplace(LocationType.City, 1);
+            robbery.BagMoney = 10;
+            Data.Set(robbery);
+            using var game = first.Restart();
+            var bag = Player.Find("Collecting/bag");
+            game.Click(Collector);      // he drops his load 5.8 s later
+            game.Wait(3.7f);
+            game.Click(DeliveryMan);    // he takes the bag's 10 1.9 s later, just before that drop
+            game.Wait(3);
+            Assert.Equal(10, Data.GetCollectingWorkplace(LocationType.City).BagMoney);
+            Assert.True(bag.activeInHierarchy);
         }
 
         [Fact]

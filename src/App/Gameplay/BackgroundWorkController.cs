@@ -212,7 +212,7 @@ namespace Mafia.App.Gameplay
                         {
                             // Only the workplace holding this bonus id has its BonusId reset; the
                             // bonus record is deleted even when no workplace matches.
-                            var workplace = incomeEntry.Workplaces.FirstOrDefault(w => w.BonusId == bonus.Id);
+                            var workplace = incomeEntry.Workplaces.FirstOrDefault(w => w != null && w.BonusId == bonus.Id);
                             if (workplace != null)
                             {
                                 workplace.BonusId = 0;

@@ -147,10 +147,11 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             MafiaContext.DataHelper.Set(_location);
             // A zero StartTime marks a fresh or paused bonus, so its clock restarts now with its
             // remaining Duration. For example, a 10-minute bonus paused after 4 minutes ends 6
-            // minutes after being reapplied.
+            // minutes after being reapplied. A bonus that starts here is reported as used.
             if (bonus != null && bonus.StartTime == 0) {
                 bonus.StartTime = System.DateTime.UtcNow.Ticks;
                 MafiaContext.DataHelper.Set(bonus);
+                Messenger.Broadcast("MessageKeys_bonus_used", new Bundle().Set("MessageKeys_bonus_value", bonus));
             }
             foreach (var workplaceController in _workplaceControllers) {
                 workplaceController.SetBonus(_locationBonus);
@@ -188,6 +189,7 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             if (bonus != null && bonus.StartTime == 0) {
                 bonus.StartTime = System.DateTime.UtcNow.Ticks;
                 MafiaContext.DataHelper.Set(bonus);
+                Messenger.Broadcast("MessageKeys_bonus_used", new Bundle().Set("MessageKeys_bonus_value", bonus));
             }
             // Zero marks the workplace as having no bonus.
             workplaceController.Workplace.BonusId = bonus?.Id ?? 0;
@@ -241,11 +243,10 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             if (_waitingBonus == null) {
                 return;
             }
-            // The broadcast must run before _waitingBonus is cleared, since the message carries
-            // it.
+            // The bonus is reported as used when it starts, which a running bonus delays until the
+            // player confirms.
             _locationBonusView.SetWaiting(false);
             SetLocationBonus(_waitingBonus);
-            Messenger.Broadcast("MessageKeys_bonus_used", new Bundle().Set("MessageKeys_bonus_value", _waitingBonus));
             _waitingBonus = null;
             SoundPlayer.PlaySound("bonus_using", AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
         }
@@ -258,7 +259,6 @@ namespace Mafia.App.Gameplay.Model.Bonuses {
             // registered. The highlights are cleared afterwards because SetWorkplaceBonus does not
             // clear them.
             SetWorkplaceBonus(_waitingBonus, _workplaceControllers.First(controller => controller.Workplace == workplace));
-            Messenger.Broadcast("MessageKeys_bonus_used", new Bundle().Set("MessageKeys_bonus_value", _waitingBonus));
             _waitingBonus = null;
             foreach (var workplaceController in _workplaceControllers) {
                 workplaceController.SetWaitingForBonus(false);

@@ -114,7 +114,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
             else
             {
                 var dialogsContainer = FindObjectOfType<MafiaDialogsContainer>();
-                dialogsContainer.ShowNoMoneyDialog("no_money_title", "no_money_message", () =>  dialogsContainer.ShowPremShopDialog(0.32f));
+                dialogsContainer.ShowNoMoneyDialog("no_diamonds_title", "no_diamonds_message", () =>  dialogsContainer.ShowPremShopDialog(0.738f));
             }
 
         }

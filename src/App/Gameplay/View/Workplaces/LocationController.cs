@@ -157,7 +157,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
                 {
                     skinNumber = UnityEngine.Random.Range(1, _workplacesViewSetup.RobberySkinsCount);
                 }
-                while (skinNumber == previousRobberySkinNumber && _workplacesViewSetup.RobberySkinsCount > 1);
+                while (skinNumber == previousRobberySkinNumber && _workplacesViewSetup.RobberySkinsCount > 2);
             }
             
             _dialogsContainer.ShowOpenFloorDialog("BuyWorkplaceDialog_title", _locationData.RobberySetup, _robberyControllers.Count + 1, skinNumber, false, _workplacesPreviewSetup, BuyNewFloorForMoney);
@@ -180,7 +180,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
                 {
                     skinNumber = UnityEngine.Random.Range(1, _workplacesViewSetup.RobberySkinsCount);
                 }
-                while (skinNumber == previousRobberySkinNumber && _workplacesViewSetup.RobberySkinsCount > 1);
+                while (skinNumber == previousRobberySkinNumber && _workplacesViewSetup.RobberySkinsCount > 2);
             }
             
             _dialogsContainer.ShowOpenFloorDialog("BuyWorkplaceDialog_title", _locationData.RobberySetup, _robberyControllers.Count + 1, skinNumber, true, _workplacesPreviewSetup, BuyNewFloorForDiamonds);

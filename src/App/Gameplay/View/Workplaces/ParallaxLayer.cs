@@ -36,7 +36,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
             if (_upperY != _bottomY)
             {
                 _layerTransform.localPosition =
-                    Vector2.Lerp(new Vector2(currPos.x, _bottomY), new Vector2(currPos.x, _upperY), t);
+                    new Vector3(currPos.x, Mathf.Lerp(_bottomY, _upperY, t), currPos.z);
             }
 
             if (_withScale)

@@ -55,10 +55,10 @@ namespace Mafia.App.Gameplay.View.Workplaces
 
         private void UpdateUpgradePossibility(double moneyCount)
         {
-            // Strictly greater, so money exactly equal to a price does not show its arrow.
-            _arrow1.SetActive(moneyCount > _workplace.Next1Price);
-            _arrow2.SetActive(moneyCount > _workplace.Next5Price);
-            _arrow3.SetActive(moneyCount > _workplace.Next10Price);
+            // Money equal to a price affords it, so it shows its arrow.
+            _arrow1.SetActive(moneyCount >= _workplace.Next1Price);
+            _arrow2.SetActive(moneyCount >= _workplace.Next5Price);
+            _arrow3.SetActive(moneyCount >= _workplace.Next10Price);
         }
     }
 }

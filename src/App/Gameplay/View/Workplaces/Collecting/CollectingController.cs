@@ -114,15 +114,15 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
                     }
 
 
-                    _bag.transform.DORotate(_collectorController.DropPosition.rotation.ToEulerAngles(), 0.5f);
+                    _bag.transform.DORotate(_collectorController.DropPosition.rotation.eulerAngles, 0.5f);
                 }
 
                 _bagMoneyText.gameObject.SetActive(true);
             }
             else
             {
-                // The bag is hidden after 0.2 s, but the amount text is hidden at once. The bag is
-                // reset to the drop point for its next appearance.
+                // The bag is hidden after 0.2 s unless money came back meanwhile, but the amount text
+                // is hidden at once. The bag is reset to the drop point for its next appearance.
                 StartCoroutine(DelayedBagHide());
                 _bagMoneyText.gameObject.SetActive(false);
                 if (_bagDropPoint != null)
@@ -136,7 +136,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
         private IEnumerator DelayedBagHide()
         {
             yield return new WaitForSeconds(.2f);
-            _bag.SetActive(false);
+            if (_workplace.BagMoney <= 0) _bag.SetActive(false);
         }
     }
 }

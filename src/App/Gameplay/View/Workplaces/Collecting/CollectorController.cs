@@ -163,11 +163,6 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
             if (_bonus != null)
             {
                 _skeletonAnimation.timeScale = _bonus.SpeedRatio * _speedRate;
-                // With a bonus SpeedRatio of 1.5 and speed-up on, the divisor is 3, so a drop or
-                // grab of 0.6 takes 0.2.
-                _dropGrabDuration = (_setup.DropGrabDuration * _dropGrabManagerRate) / (_speedRate * _bonus.SpeedRatio);
-                _stepDuration = ((_setup.MoveDuration * _moveManagerRate) * 2 + _dropGrabDuration) /
-                                (_speedRate * _bonus.SpeedRatio * 2);
 
                 // Tweens already running are retimed in place, so a bonus change takes effect
                 // mid-trip.
@@ -280,6 +275,8 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
 
             var duration = _stepDuration * (path.Count - 1) - _setup.DropGrabDuration * _dropGrabManagerRate / path.Count;
             
+            // The last trip's tween, kept alive for its return leg, is no longer needed.
+            _elevatorTweener?.Kill();
             // The return leg plays this same tween backwards, and OnRewind fires on arrival back
             // at the start.
             _elevatorTweener = transform.DOPath(path.ToArray(), duration, PathType.Linear)
@@ -333,7 +330,10 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
                             MakeMove(false);
                         };
 
-                        _skeletonAnimation.Skeleton.FindSlot(_carriedBagSlot).A = 0;
+                        if (_carriedBagSlot != "")
+                        {
+                            _skeletonAnimation.Skeleton.FindSlot(_carriedBagSlot).A = 0;
+                        }
                     }
                     else
                     {
@@ -344,9 +344,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
                         MakeMove(false);
                     }
                 });
-            // The ?? binds before the multiply, so with a bonus _speedRate is not applied to this
-            // tween here.
-            _elevatorTweener.timeScale = _bonus?.SpeedRatio ?? 1f * _speedRate;
+            _elevatorTweener.timeScale = (_bonus?.SpeedRatio ?? 1f) * _speedRate;
             // Auto-kill is off so the finished tween can still be played backwards for the return
             // leg.
             _elevatorTweener.SetAutoKill(false);

@@ -148,16 +148,17 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
         }
 
         /// <summary>
-        /// Walk and grab times shrink as the speed factors grow. For example, with MoveDuration 4,
-        /// move rate 0.8, speed-up 2 and SpeedRatio 1.5, the walk takes 4 * 0.8 / 3 ≈ 1.07 s.
+        /// Walk and grab times hold the manager rates; the speed factors act through the time
+        /// scales. For example, with MoveDuration 4, move rate 0.8, speed-up 2 and SpeedRatio 1.5,
+        /// the walk takes 4 * 0.8 / 3 ≈ 1.07 s.
         /// </summary>
         private void UpdateTimeScale()
         {
             if (_bonus != null)
             {
                 _skeletonAnimation.timeScale = _bonus.SpeedRatio * _speedRate;
-                _moveDuration = _setup.MoveDuration * _moveManagerRate / (_speedRate * _bonus.SpeedRatio);
-                _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate / (_speedRate * _bonus.SpeedRatio);
+                _moveDuration = _setup.MoveDuration * _moveManagerRate;
+                _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate;
 
                 // New durations only take effect on the next tween. Tweens already running on this
                 // transform are rescaled so that a walk in progress speeds up or slows down
@@ -251,7 +252,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
                 .SetEase(Ease.Linear)
                 .OnComplete(() => { StartCoroutine(GetBag()); });
 
-            tween.timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate;
+            tween.timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
 
             _skeletonAnimation.AnimationState.SetAnimation(0, "walk", true);
             _skeletonAnimation.skeleton.FlipX = false;
@@ -277,7 +278,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
                 PlaySoundInPosition("gold_up", .15f);
                 SetAttachmentBag();
 
-                yield return new WaitForSeconds(_dropGrabDuration / (_bonus?.SpeedRatio ?? 1 * _speedRate));
+                yield return new WaitForSeconds(_dropGrabDuration / ((_bonus?.SpeedRatio ?? 1) * _speedRate));
 
                 _withBag = true;
             }
@@ -346,7 +347,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
                     _load = 0;
                 });
 
-            tween.timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate; ;
+            tween.timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
         }
         
         private void PlaySoundInPosition(string soundName, float volume)

@@ -158,20 +158,19 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
         /// </summary>
         private void UpdateTimeScale()
         {
-            // Example: MoveDuration 4, move rate 0.75, speed-up 2 gives 4 * 0.75 / 2 = 1.5
-            // seconds.
-            _moveDuration = _setup.MoveDuration * _moveManagerRate / _speedRate;
-            _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate / _speedRate;
-            // The robbery wait ignores managers and bonuses here; speed-up is applied only when
-            // Mine waits.
-            _waitDuration = _setup.RobberyDuration;
+            // Durations hold the manager rates only; speed-up and the bonus speed act through the
+            // time scales below. Example: MoveDuration 4, move rate 0.75 gives 3 seconds, which
+            // speed-up 2 plays in 1.5.
+            _moveDuration = _setup.MoveDuration * _moveManagerRate;
+            _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate;
+            // The robbery wait takes the manager's robbery speed here; bonuses do not shorten it,
+            // and speed-up is applied when Mine waits.
+            _waitDuration = _setup.RobberyDuration * _robberyManagerRate;
                         
 
             if (_bonus != null)
             {
                 _skeletonAnimation.timeScale = _bonus.SpeedRatio * _speedRate;
-                _moveDuration = _setup.MoveDuration * _moveManagerRate / (_speedRate * _bonus.SpeedRatio);
-                _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate / (_speedRate * _bonus.SpeedRatio);
                 // Tweens already running on this transform are rescaled too, so a change of speed
                 // shows up mid-walk.
                 List<Tween> tweenList = DOTween.TweensByTarget(transform, true);
@@ -245,9 +244,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
             _inTransit = true;
 
             Tweener moveTween = transform.DOLocalMoveX(_endAnchor.localPosition.x, _moveDuration).SetEase(Ease.Linear).OnComplete(() => { StartCoroutine(Mine()); });
-            // The ?? binds looser than *, so with a bonus the speed-up factor is not part of this
-            // expression.
-            moveTween.timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate;
+            moveTween.timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
 
             // Jumping to a random point of the tween lets a robber begin partway along the path.
             if (withRandom)
@@ -264,7 +261,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
             // The bank walk is split at the door: half the move time to one unit before the door,
             // then the door step.
             Tweener moveTween = transform.DOLocalMoveX(_doorAnchor.localPosition.x - 1, _moveDuration / 2).SetEase(Ease.Linear).OnComplete(() => { StepOver(); });
-            moveTween.timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate;
+            moveTween.timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
 
             if (withRandom)
                 moveTween.Goto(UnityEngine.Random.Range(0f, 1f), true);
@@ -282,7 +279,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
             {
                 _skeletonAnimation.AnimationState.SetAnimation(0, "idle_right", true);
                 StartCoroutine(GetBag());
-            });
+            }).timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
         }
 
         private void MoveFromBank(bool withRandom)
@@ -290,7 +287,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
             _inTransit = true;
 
             Tweener moveTween = transform.DOLocalMoveX(_doorAnchor.localPosition.x + 1, _moveDuration / 2).SetEase(Ease.Linear).OnComplete(() => { StepOverBack(); });
-            moveTween.timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate;
+            moveTween.timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
 
             if (withRandom)
                 moveTween.Goto(UnityEngine.Random.Range(0f, 1f), true);
@@ -430,8 +427,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
             // it unchanged.
             _load = _workplace.Capacity * _enterprisingManagerRate / _workplace.WorkersCount * (_bonus?.CapacityRatio ?? 1);
 
-            // The ?? binds looser than *, so the speed-up factor only counts when no bonus is set.
-            yield return new WaitForSeconds(SHOOT_RELATIVE_TIME / (_bonus?.SpeedRatio ?? 1 * _speedRate));
+            yield return new WaitForSeconds(SHOOT_RELATIVE_TIME / ((_bonus?.SpeedRatio ?? 1) * _speedRate));
 
             if (_workplace.LocationType == LocationType.Bank)
                 MoveFromBank(false);
@@ -507,7 +503,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
                     if (_manager != null)
                         Move(false);
                 };
-            }).timeScale = _bonus?.SpeedRatio ?? 1 * _speedRate;
+            }).timeScale = (_bonus?.SpeedRatio ?? 1) * _speedRate;
         }
 
         private void PlaySoundInPosition(string soundName, float volume = 0.5f)

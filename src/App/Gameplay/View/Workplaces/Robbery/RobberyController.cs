@@ -126,13 +126,13 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
         }
 
         /// <summary>
-        /// The bag object is hidden at the end of the frame rather than at once; the text is hidden
-        /// immediately.
+        /// The bag object is hidden at the end of the frame rather than at once, unless money came
+        /// back meanwhile; the text is hidden immediately.
         /// </summary>
         private IEnumerator DelayedHide()
         {
             yield return new WaitForEndOfFrame();
-            _bag.SetActive(false);
+            if (_workplace.BagMoney <= 0) _bag.SetActive(false);
         }
 
         public GameObject ElevatorPoint
