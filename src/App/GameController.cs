@@ -189,9 +189,11 @@ namespace Mafia.App
         {
             var level = scene.buildIndex;
         
-            // Scene build index 2 gets the looping map ambiance.
+            // Scene build index 2, the map, counts as opening the map and gets the looping map
+            // ambiance.
             if (level == 2)
             {
+                Common.AchievementsUtils.OnMapOpen();
                 // Existing loops are stopped first so that ambiance tracks do not stack across
                 // reloads. The returned source is then set to loop at volume 0.3 and restarted.
                 Library.Common.Context.SoundPlayer.StopLoops();

@@ -36,6 +36,8 @@ namespace Mafia.Tests
             using var first = new Game();
             using var game = Ready(first, LockType.MAP);
             var errors = Game.Exceptions();
+            var log = new System.Collections.Generic.List<string>();
+            Player.Logged += log.Add;
             Task Stored(TaskType type) => MafiaContext.DataHelper.Get<Task>().Single(t => TasksContainer.Get(t).Type == type);
             // Eight people in the City: the Village's first two workplaces complete the people task's 10.
             for (int number = 1; number <= 6; number++)
@@ -44,6 +46,8 @@ namespace Mafia.Tests
             game.Wait(3);
             Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "map_ambiance" && s.loop && s.isPlaying);
+            Player.Logged -= log.Add;
+            Assert.Contains("[GameServices] ReportProgress: YOUR_ACHIEVEMENT_MAP_ID = 100%", log);
             game.Click("Wanted/lock"); // the hunt's padlock is still on and names its price
             Assert.Contains(Dialog + "txtTitle  \"Locked\"", game.Screen);
             game.Click(Dialog + "neutralButton");

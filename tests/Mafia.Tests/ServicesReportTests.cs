@@ -45,14 +45,16 @@ namespace Mafia.Tests
             // Not signed in: nothing is recorded.
             Assert.Contains("[ServiceHelper] SendCoins : success='False'; error='The local user is not signed in.'", _log);
             NPBinding.GameServices.LocalUser.Authenticate(null);
-            MafiaContext.DataHelper.SetLong("AchievementsUtils_bonus_use_counter", 4);
+            MafiaContext.DataHelper.SetLong("AchievementsUtils_bonus_use_counter", 5);
             PlayerState.AppendDiamondsCount(1001);
             _log.Clear();
             using var again = game.Restart();
             Assert.Contains("[GameServices] ReportProgress: YOUR_ACHIEVEMENT_BONUSES_ID = 100%", _log);
             Assert.Contains("[GameServices] ReportProgress: YOUR_ACHIEVEMENT_DIAMOND_TYCOON_ID = 100%", _log);
-            Assert.DoesNotContain(_log, l => l.Contains("MONEY_TYCOON") || l.Contains("SETTLEMENT"));
-            Assert.Equal(5, MafiaContext.DataHelper.GetLong("AchievementsUtils_bonus_use_counter"));
+            // Nothing that the stored state doesn't hold: no map opened, chest opened, hunt, or 21 bank floors.
+            foreach (var unearned in new[] { "MONEY_TYCOON", "SETTLEMENT", "_MAP_", "CHEST", "VICTIM", "HUNT", "PROFESSIONAL" })
+                Assert.DoesNotContain(_log, l => l.Contains(unearned));
+            Assert.Equal(5, MafiaContext.DataHelper.GetLong("AchievementsUtils_bonus_use_counter")); // a start uses no bonus
 
             BuyFloor(again);
             Assert.Contains(_log, l => l.StartsWith("[GameServices] ReportScore: YOUR_LEADERBOARD_ID = 1 "));

@@ -1,8 +1,9 @@
 /*
  * Reports achievements and the leaderboard score to the game services based on the current game
  * state. Each public static hook checks its condition and calls SendAchiev or SendScore on the
- * services helper. Start calls every hook once, reading balances from PlayerState, so achievements
- * are sent again from the stored state.
+ * services helper. Start calls the hooks whose condition lies in the stored state, reading balances
+ * from PlayerState, so achievements are sent again from that state; the hooks with no condition
+ * run only at their events.
  */
 using System.Linq;
 using Mafia.App.Gameplay;
@@ -40,17 +41,15 @@ namespace Mafia.App.Common
             }
             OnWorkplacePurchased();
             OnLocationPurchased();
-            OnLocationPurchased();
-            OnBonusUsed();
-            OnMapOpen();
-            OnChestOpen();
-            OnWantedSearchStarted();
-            OnWantedSearchCompleted();
+            // The bonus uses are read, not counted: a start uses no bonus.
+            if (MafiaContext.DataHelper.GetLong(BONUS_USE_COUNTER_PREF) >= 5)
+            {
+                Context.ServicesHelper.SendAchiev(ACHIEVEMENT_BONUSES);
+            }
             // Current balances are passed in so the diamond and money thresholds are checked
             // against stored totals.
             OnDiamondsAdded(PlayerState.GetDiamondsCount());
             OnMoneyAdded(PlayerState.GetMoneyCount());
-            Context.ServicesHelper.SendAchiev(ACHIEVEMENT_PROFESSIONAL);
         }
         
         public static void OnWorkplacePurchased()

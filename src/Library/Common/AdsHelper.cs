@@ -31,7 +31,11 @@ namespace Mafia.Library.Common
             Appodeal.disableNetwork("inmobi");
             Appodeal.disableNetwork("ironsource");
 
+#if UNITY_IOS
+            Appodeal.initialize(_iosAppodealId, NonSkippableVideoType, false);
+#else
             Appodeal.initialize(_androidAppodealId, NonSkippableVideoType, false);
+#endif
             _initialized = true;
             SetBannerVisible(_bannerVisible);
         }

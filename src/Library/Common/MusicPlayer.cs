@@ -67,7 +67,9 @@ namespace Mafia.Library.Common
             Debug.Log("[MP] PlayMusic 2 : " + channelData.MusicName + "; chanel=" + channel + " ; ");
             try
             {
-                StopChannel(channel);
+                // The new track plays from this same source, so the old one stops at once: a fade
+                // would silence and stop the new one.
+                _sources[channel].Stop();
 
                 _sources[channel].clip = _audioClips.FirstOrDefault(audioClip => audioClip.name.Equals(channelData.MusicName));
                 _sources[channel].loop = true;

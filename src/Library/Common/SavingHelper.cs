@@ -68,7 +68,12 @@ namespace Mafia.Library.Common
 
         private void CompleteSaveGame(OperationCompletedHandler completedHandler)
         {
-            if (InAction) return;
+            // A save or load still running answers this one as failed.
+            if (InAction)
+            {
+                completedHandler(false);
+                return;
+            }
 
             InAction = true;
             _completeHandler = completedHandler;
@@ -131,6 +136,10 @@ namespace Mafia.Library.Common
                 _completeHandler = completedHandler;
                 CloudServices.KeyValueStoreDidSynchroniseEvent += OnGameLoaded;
                 NPBinding.CloudServices.Synchronise();
+            }
+            else
+            {
+                completedHandler(false);
             }
         }
 

@@ -55,7 +55,9 @@ namespace Mafia.Library.View
         {
             if (visible)
             {
-                _caretUpdateCoroutine = StartCoroutine(BlinkCaret());
+                // A caret already blinking keeps its one coroutine.
+                if (_caretUpdateCoroutine == null)
+                    _caretUpdateCoroutine = StartCoroutine(BlinkCaret());
             }
             else
             {
