@@ -7,11 +7,12 @@ public class ParallacsSpeedController : MonoBehaviour
     private float _speed;
 
     private float _moveSpeed;
+    private Tween _speedTween;
 
     private void Start() 
     {
          // Eases from zero up to _speed over 4 seconds.
-         DOTween.To(() => _moveSpeed, x => _moveSpeed = x, _speed, 4f);
+         _speedTween = DOTween.To(() => _moveSpeed, x => _moveSpeed = x, _speed, 4f);
     }
 
     public void SpeedUp(bool fast = false)
@@ -23,13 +24,15 @@ public class ParallacsSpeedController : MonoBehaviour
             _moveSpeed = _speed;
         }
         if(!fast)
-            DOTween.To(() => _moveSpeed, x => _moveSpeed = x, 1.5f * _moveSpeed, 2f);
+            _speedTween = DOTween.To(() => _moveSpeed, x => _moveSpeed = x, 1.5f * _moveSpeed, 2f);
         else
-            DOTween.To(() => _moveSpeed, x => _moveSpeed = x, 1.5f * _moveSpeed, 0f);
+            _speedTween = DOTween.To(() => _moveSpeed, x => _moveSpeed = x, 1.5f * _moveSpeed, 0f);
     }
 
     public void ResetSpeed()
     {
+        // A speed tween still running would overwrite the reset.
+        _speedTween?.Kill();
         _moveSpeed = _speed;
     }
     private void LateUpdate()

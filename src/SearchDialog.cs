@@ -27,7 +27,9 @@ public class SearchDialog : MonoBehaviour
     private void Start() 
     {
         _takeMoneyButton.gameObject.SetActive(false);
-        _timer.StartCountdown(DateTime.UtcNow.Ticks, 2 * TimeSpan.TicksPerMinute);
+        // A countdown that Setup started keeps its length; otherwise two minutes.
+        if (_onTakeMoneyClicked == null)
+            _timer.StartCountdown(DateTime.UtcNow.Ticks, 2 * TimeSpan.TicksPerMinute);
     }
 
     public void Setup(long seconds, Sprite faceSprite, TakeMoneyClickHandler onTakeMoneyClicked)
@@ -36,7 +38,7 @@ public class SearchDialog : MonoBehaviour
 
         _faceImage.sprite = faceSprite;
 
-        _timer.StartCountdown(DateTime.UtcNow.Ticks, seconds);
+        _timer.StartCountdown(DateTime.UtcNow.Ticks, seconds * TimeSpan.TicksPerSecond);
         _takeMoneyButton.onClick.AddListener(_onTakeMoneyClicked.Invoke);
         // Each Setup call adds another click listener and another end handler.
         _timer.OnCountdownEnd += () => _takeMoneyButton.gameObject.SetActive(true);

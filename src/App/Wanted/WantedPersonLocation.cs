@@ -185,10 +185,13 @@ namespace Mafia.App.Wanted
                 _wantedListButton.GetComponent<Image>().material = null;
                 _findAvictim.gameObject.SetActive(false);
 
-                // start ani
-                foreach (var p in _parallacses)
-                    p.SpeedUp();
-                CarSoundLoopPitchUp(!_startPlayed);
+                // start ani, for a new target only: the speed-up adds its own step
+                if (_person != person)
+                {
+                    foreach (var p in _parallacses)
+                        p.SpeedUp();
+                    CarSoundLoopPitchUp(!_startPlayed);
+                }
 
                 _personParent.gameObject.SetActive(true);
 
