@@ -4,6 +4,7 @@ using System.Linq;
 using Mafia.App.Comics;
 using Mafia.App.Common;
 using Mafia.App.Gameplay.Model;
+using Mafia.App.Gameplay.Model.Bonuses;
 using Mafia.App.Gameplay.Model.Locations;
 using Mafia.App.Gameplay.Model.Workplaces;
 using Mafia.App.Gameplay.Model.Workplaces.Managers;
@@ -159,8 +160,8 @@ namespace Mafia.Tests
         public void TheBonusAndTheManagerSetTheWorkersPace()
         {
             using var first = City(false);
-            var bonus = new Mafia.App.Gameplay.Model.Bonuses.Bonus(Resources.Load<Mafia.App.Gameplay.Model.Bonuses.BonusesSetup>("Data/BonusesSetup").BonusesData
-                .First(b => b.PlaceType == Mafia.App.Gameplay.Model.Bonuses.BonusPlaceType.Workplace && b.SpeedRatio == 2 && b.CapacityRatio == 1)) { StartTime = DateTime.UtcNow.Ticks };
+            var bonus = new Bonus(Resources.Load<BonusesSetup>("Data/BonusesSetup").BonusesData
+                .First(b => b.PlaceType == BonusPlaceType.Workplace && b.SpeedRatio == 2 && b.CapacityRatio == 1)) { StartTime = DateTime.UtcNow.Ticks };
             Data.Set(bonus);
             var delivering = Data.GetDeliveringWorkplace(LocationType.City);
             delivering.BonusId = bonus.Id;

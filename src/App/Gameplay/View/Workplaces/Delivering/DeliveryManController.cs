@@ -154,11 +154,12 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
         /// </summary>
         private void UpdateTimeScale()
         {
+            _moveDuration = _setup.MoveDuration * _moveManagerRate;
+            _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate;
+
             if (_bonus != null)
             {
                 _skeletonAnimation.timeScale = _bonus.SpeedRatio * _speedRate;
-                _moveDuration = _setup.MoveDuration * _moveManagerRate;
-                _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate;
 
                 // New durations only take effect on the next tween. Tweens already running on this
                 // transform are rescaled so that a walk in progress speeds up or slows down
@@ -175,8 +176,6 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
             else
             {
                 _skeletonAnimation.timeScale = 1 * _speedRate;
-                _moveDuration = _setup.MoveDuration * _moveManagerRate;
-                _dropGrabDuration = _setup.DropGrabDuration * _dropGrabManagerRate;
 
                 List<Tween> tweens = DOTween.TweensByTarget(transform, true);
                 if (tweens != null)
