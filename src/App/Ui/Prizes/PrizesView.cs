@@ -60,7 +60,7 @@ namespace Mafia.App.Ui.Prizes
         /// Each Move method replaces its pool on every call, and flying items are destroyed on
         /// landing rather than returned to the pool.
         /// </summary>
-        private GameObjectPool _pool;
+        private GameObjectPool _diamondItemsPool;
         private GameObjectPool _poolBonuses;
         private GameObjectPool _chestItemsPool;
         private GameObjectPool _moneyItemsPool;
@@ -217,11 +217,11 @@ namespace Mafia.App.Ui.Prizes
         {
             // Icons go under the dialog's parent, so they stay visible after this panel is
             // deactivated. This needs a Dialog among the ancestors.
-            _pool = new GameObjectPool(_diamondsItem, GetComponentInParent<Mafia.Library.Dialogs.Dialog>().transform.parent);
+            _diamondItemsPool = new GameObjectPool(_diamondsItem, GetComponentInParent<Mafia.Library.Dialogs.Dialog>().transform.parent);
             Vector2 originPosition = _descriptionText != null ? _descriptionText.transform.position : transform.position;
             for (int i = 0; i < _prizeItem.DiamondsCount; i++)
             {
-                var diamondObject = _pool.Obtain();
+                var diamondObject = _diamondItemsPool.Obtain();
                 diamondObject.SetActive(true);
                 diamondObject.transform.position = originPosition;
                 ++_activeMoves;
@@ -232,15 +232,15 @@ namespace Mafia.App.Ui.Prizes
                 // shrinks it to 0.5x over 1 s in total. The move sequence scatters the icon within
                 // 6 units of the origin over 0.5 s after a random 0–0.2 s delay, then flies it to
                 // the target in 0.7 s. A flight therefore lasts 1.2–1.4 s.
-                var sd = DOTween.Sequence();
-                var seq = DOTween.Sequence();
-                seq.Append(diamondObject.transform.DOScale(diamondObject.transform.localScale.x * 1.2f, 0.5f));
-                seq.Append(diamondObject.transform.DOScale(diamondObject.transform.localScale.x * 0.5f, 0.5f));
+                var moveSequence = DOTween.Sequence();
+                var scaleSequence = DOTween.Sequence();
+                scaleSequence.Append(diamondObject.transform.DOScale(diamondObject.transform.localScale.x * 1.2f, 0.5f));
+                scaleSequence.Append(diamondObject.transform.DOScale(diamondObject.transform.localScale.x * 0.5f, 0.5f));
 
-                sd.Append(diamondObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f).SetEase(Ease.OutExpo).SetDelay(Random.Range(0f, 0.2f)));
+                moveSequence.Append(diamondObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f).SetEase(Ease.OutExpo).SetDelay(Random.Range(0f, 0.2f)));
                 // The target is looked up by tag for every icon, so an object tagged diamondTarget
                 // must exist when collecting, or the call throws.
-                sd.Append(diamondObject.transform.DOMove(GameObject.FindWithTag("diamondTarget").transform.position, 0.7f).SetEase(Ease.InSine).OnComplete(() =>
+                moveSequence.Append(diamondObject.transform.DOMove(GameObject.FindWithTag("diamondTarget").transform.position, 0.7f).SetEase(Ease.InSine).OnComplete(() =>
                 {
                     // Landing destroys the icon and then counts the flight as finished.
                     diamondObject.transform.parent = null;
@@ -270,13 +270,13 @@ namespace Mafia.App.Ui.Prizes
                 ++_activeMoves;
                 moneyObject.transform.DOScale(0, 0);
 
-                var sd = DOTween.Sequence();
-                var seq = DOTween.Sequence();
-                seq.Append(moneyObject.transform.DOScale(moneyObject.transform.localScale.x * 1.2f, 0.5f));
-                seq.Append(moneyObject.transform.DOScale(moneyObject.transform.localScale.x * 0.5f, 0.5f));
+                var moveSequence = DOTween.Sequence();
+                var scaleSequence = DOTween.Sequence();
+                scaleSequence.Append(moneyObject.transform.DOScale(moneyObject.transform.localScale.x * 1.2f, 0.5f));
+                scaleSequence.Append(moneyObject.transform.DOScale(moneyObject.transform.localScale.x * 0.5f, 0.5f));
 
-                sd.Append(moneyObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f).SetEase(Ease.OutExpo).SetDelay(Random.Range(0f, 0.2f)));
-                sd.Append(moneyObject.transform.DOMove(GameObject.FindWithTag("MoneyTarget").transform.position, 0.7f).SetEase(Ease.InSine).OnComplete(() =>
+                moveSequence.Append(moneyObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f).SetEase(Ease.OutExpo).SetDelay(Random.Range(0f, 0.2f)));
+                moveSequence.Append(moneyObject.transform.DOMove(GameObject.FindWithTag("MoneyTarget").transform.position, 0.7f).SetEase(Ease.InSine).OnComplete(() =>
                 {
                     moneyObject.transform.parent = null;
                     Destroy(moneyObject);
@@ -328,16 +328,16 @@ namespace Mafia.App.Ui.Prizes
                     ++_activeMoves;
                     bonusObject.transform.DOScale(0, 0);
 
-                    var sd = DOTween.Sequence();
+                    var moveSequence = DOTween.Sequence();
 
-                    var seq = DOTween.Sequence();
-                    seq.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
-                    seq.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.5f, 0.5f));
+                    var scaleSequence = DOTween.Sequence();
+                    scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
+                    scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.5f, 0.5f));
 
-                    sd.Append(bonusObject.GetComponent<RectTransform>()
+                    moveSequence.Append(bonusObject.GetComponent<RectTransform>()
                         .DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f).SetEase(Ease.OutExpo)
                         .SetDelay(Random.Range(0f, 0.2f)));
-                    sd.Append(bonusObject.transform
+                    moveSequence.Append(bonusObject.transform
                         .DOMove(GameObject.FindWithTag("bonusTarget").transform.position, 0.7f).SetEase(Ease.InSine)
                         .OnComplete(() =>
                         {
@@ -422,9 +422,9 @@ namespace Mafia.App.Ui.Prizes
                     Destroy(_premPrizeView.gameObject);
                     OnMoveFinished();
                 });
-                var seq = DOTween.Sequence();
-                seq.Append(_premPrizeView.transform.DOScale(_premPrizeView.transform.localScale.x * 1.2f, 0.5f));
-                seq.Append(_premPrizeView.transform.DOScale(_premPrizeView.transform.localScale.x * 0.2f, 0.5f));
+                var scaleSequence = DOTween.Sequence();
+                scaleSequence.Append(_premPrizeView.transform.DOScale(_premPrizeView.transform.localScale.x * 1.2f, 0.5f));
+                scaleSequence.Append(_premPrizeView.transform.DOScale(_premPrizeView.transform.localScale.x * 0.2f, 0.5f));
             }
         }
 
@@ -479,15 +479,15 @@ namespace Mafia.App.Ui.Prizes
             ++_activeMoves;
             chestObject.transform.DOScale(0, 0);
 
-            var sd = DOTween.Sequence();
+            var moveSequence = DOTween.Sequence();
 
-            var seq = DOTween.Sequence();
-            seq.Append(chestObject.transform.DOScale(chestObject.transform.localScale.x * 1.2f, 0.5f));
-            seq.Append(chestObject.transform.DOScale(chestObject.transform.localScale.x * 0.5f, 0.5f));
+            var scaleSequence = DOTween.Sequence();
+            scaleSequence.Append(chestObject.transform.DOScale(chestObject.transform.localScale.x * 1.2f, 0.5f));
+            scaleSequence.Append(chestObject.transform.DOScale(chestObject.transform.localScale.x * 0.5f, 0.5f));
 
-            sd.Append(chestObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f)
+            moveSequence.Append(chestObject.GetComponent<RectTransform>().DOMove(originPosition + Random.insideUnitCircle * 6f, 0.5f)
                 .SetEase(Ease.OutExpo).SetDelay(Random.Range(0f, 0.2f)));
-            sd.Append(chestObject.transform.DOMove(GameObject.FindWithTag("chestTarget").transform.position, 0.7f).SetEase(Ease.InSine)
+            moveSequence.Append(chestObject.transform.DOMove(GameObject.FindWithTag("chestTarget").transform.position, 0.7f).SetEase(Ease.InSine)
                 .OnComplete(() =>
                 {
                     chestObject.transform.parent = null;
