@@ -57,9 +57,9 @@ namespace Mafia.App.Ui.Shop {
 				// Starts the copy at zero scale so the sequence grows it from nothing.
 				bonusObject.transform.DOScale(0, 0f);
 
-				Sequence bonusPath = DOTween.Sequence();
-				bonusPath.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
-				bonusPath.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.4f, 0.5f));
+				Sequence scaleSequence = DOTween.Sequence();
+				scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
+				scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.4f, 0.5f));
 				bonusObject.transform.DOMove(GameObject.FindWithTag("bonusTarget").transform.position, 1f).SetEase(Ease.InSine)
 					.OnComplete(() => {
 						bonusObject.transform.parent = null;

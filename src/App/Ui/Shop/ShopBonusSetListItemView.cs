@@ -59,9 +59,9 @@ namespace Mafia.App.Ui.Shop {
 
 			Sequence mainPath = DOTween.Sequence();
 			// This scale sequence runs alongside the movement sequence, not after it.
-			Sequence randomSpread = DOTween.Sequence();
-			randomSpread.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
-			randomSpread.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.5f, 0.5f));
+			Sequence scaleSequence = DOTween.Sequence();
+			scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 1.2f, 0.5f));
+			scaleSequence.Append(bonusObject.transform.DOScale(bonusObject.transform.localScale.x * 0.5f, 0.5f));
 			mainPath.Append(bonusObject.GetComponent<RectTransform>().DOMove(bonusPos + UnityEngine.Random.insideUnitCircle * 3, 0.5f)
 				.SetEase(Ease.OutExpo).SetDelay(UnityEngine.Random.Range(0f, 0.2f)));
 
