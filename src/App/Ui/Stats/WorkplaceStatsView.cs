@@ -44,9 +44,9 @@ namespace Mafia.App.Ui.Stats {
 
 			// Both multipliers stay 1 unless the manager's bonus type applies, so the capacity
 			// shown without a manager is the raw value.
-			float bonusP = 1f;
+			float capacityMultiplier = 1f;
 
-			float additionalMoneyP = 1f;
+			float additionalMoneyMultiplier = 1f;
 
 			if (manager != null) {
 				switch (manager.BonusType) {
@@ -54,13 +54,13 @@ namespace Mafia.App.Ui.Stats {
 						// A capacity bonus counts only for Collecting or Delivering workplaces;
 						// for other workplaces it leaves the displayed capacity unchanged.
 						if (workplace is Collecting || workplace is Delivering) {
-							bonusP = 1f + manager.BonusValue;
+							capacityMultiplier = 1f + manager.BonusValue;
 						}
 
 						break;
 					}
 					case ManagerBonusType.AdditionalMoney:
-						additionalMoneyP = 1f + manager.BonusValue;
+						additionalMoneyMultiplier = 1f + manager.BonusValue;
 						break;
 				}
 			}
@@ -68,7 +68,7 @@ namespace Mafia.App.Ui.Stats {
 			if (manager != null) {
 				// Overwrites the raw capacity set above. Example: capacity 100 with a capacity
 				// bonus of 0.25 shows 125.
-				_workerCapacityText.SetExactText(LargeNumber.ToString(workplace.Capacity * bonusP * additionalMoneyP));
+				_workerCapacityText.SetExactText(LargeNumber.ToString(workplace.Capacity * capacityMultiplier * additionalMoneyMultiplier));
 				
 				_managerInfoParent.SetActive(true);
 				ManagerViewProperties viewProperties = _managersViewSetup.GetViewProperties(manager.ViewType);
