@@ -52,18 +52,18 @@ namespace Mafia.App.Tasks
             // stay in step or a handler stays attached after the component is disabled.
             Messenger.AddListener("MessageKeys_tasks_changed", ReloadTasks);
             Messenger.AddListener("MessageKeys_wanted_search_completed", OnWantedSearchCompleted);
-            Messenger.AddListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.AddListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
             Messenger.AddListener("MessageKeys_bonus_used", OnBonusUsed);
-            Messenger.AddListener("MessageKeys_upgrade_purchased", OnUpgradePurchased);
+            Messenger.AddListener(MessageKeys.UPGRADE_PURCHASED, OnUpgradePurchased);
             Messenger.AddListener("MessageKeys_bonus_purchased", OnBonusPurchased);
-            Messenger.AddListener("MessageKeys_diamonds_updated", OnDiamondsChanged);
-            Messenger.AddListener("MessageKeys_passive_income_collected", OnPassiveIncomeCollected);
+            Messenger.AddListener(MessageKeys.DIAMONDS_UPDATED, OnDiamondsChanged);
+            Messenger.AddListener(MessageKeys.PASSIVE_INCOME_COLLECTED, OnPassiveIncomeCollected);
             Messenger.AddListener("MessageKeys_active_income_collected", OnActiveIncomeCollected);
             Messenger.AddListener("MessageKeys_active_time_passed", OnActiveIncomeTimePassed);
             Messenger.AddListener("MessageKeys_manager_purchased", OnManagerPurchased);
             Messenger.AddListener("MessageKeys_location_purchased", OnLocationPurchased);
             Messenger.AddListener("MessageKeys_location_initialized", OnLocationInitialized);
-            Messenger.AddListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.AddListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
             Messenger.AddListener("MessageKeys_chest_opened", OnChestOpened);
             Messenger.AddListener("MessageKeys_daily_prize_collected", OnDailyPrizeCollected);
             Messenger.AddListener("MessageKeys_comics_shown", OnComicsShown);
@@ -77,18 +77,18 @@ namespace Mafia.App.Tasks
         {
             Messenger.RemoveListener("MessageKeys_tasks_changed", ReloadTasks);
             Messenger.RemoveListener("MessageKeys_wanted_search_completed", OnWantedSearchCompleted);
-            Messenger.RemoveListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.RemoveListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
             Messenger.RemoveListener("MessageKeys_bonus_used", OnBonusUsed);
-            Messenger.RemoveListener("MessageKeys_upgrade_purchased", OnUpgradePurchased);
+            Messenger.RemoveListener(MessageKeys.UPGRADE_PURCHASED, OnUpgradePurchased);
             Messenger.RemoveListener("MessageKeys_bonus_purchased", OnBonusPurchased);
-            Messenger.RemoveListener("MessageKeys_diamonds_updated", OnDiamondsChanged);
-            Messenger.RemoveListener("MessageKeys_passive_income_collected", OnPassiveIncomeCollected);
+            Messenger.RemoveListener(MessageKeys.DIAMONDS_UPDATED, OnDiamondsChanged);
+            Messenger.RemoveListener(MessageKeys.PASSIVE_INCOME_COLLECTED, OnPassiveIncomeCollected);
             Messenger.RemoveListener("MessageKeys_active_income_collected", OnActiveIncomeCollected);
             Messenger.RemoveListener("MessageKeys_active_time_passed", OnActiveIncomeTimePassed);
             Messenger.RemoveListener("MessageKeys_manager_purchased", OnManagerPurchased);
             Messenger.RemoveListener("MessageKeys_location_purchased", OnLocationPurchased);
             Messenger.RemoveListener("MessageKeys_location_initialized", OnLocationInitialized);
-            Messenger.RemoveListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.RemoveListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
             Messenger.RemoveListener("MessageKeys_chest_opened", OnChestOpened);
             Messenger.RemoveListener("MessageKeys_daily_prize_collected", OnDailyPrizeCollected);
             Messenger.RemoveListener("MessageKeys_comics_shown", OnComicsShown);
@@ -179,7 +179,7 @@ namespace Mafia.App.Tasks
             // Counts one purchase, then passes robbery.Number to the count task for the robbery's
             // location. A location type outside the switch gets only the purchase count.
             UpdateTasks(TaskType.BUY_ROBBERY, 1);
-            var robbery = bundle.Get<Robbery>("MessageKeys_robbery_purchased_value");
+            var robbery = bundle.Get<Robbery>(MessageKeys.ROBBERY_PURCHASED_VALUE);
             switch (robbery.LocationType)
             {
                 case LocationType.City:
@@ -219,7 +219,7 @@ namespace Mafia.App.Tasks
                 UpdateTasks(TaskType.UP_ROBBERS_COUNT, calculatedUpgradeInfo.WorkersCountBonus);
                 OnPeopleCountChanged();
             }
-            var workplace = bundle.Get<Workplace>("MessageKeys_workplace_value");
+            var workplace = bundle.Get<Workplace>(MessageKeys.WORKPLACE_VALUE);
             // REACH_LVL gets the workplace's current level, not an increment.
             UpdateTasks(TaskType.REACH_LVL, workplace.Level);
         }
@@ -231,22 +231,22 @@ namespace Mafia.App.Tasks
 
         private void OnDiamondsChanged(Bundle bundle)
         {
-            var diamondsChange = bundle.Get<long>("MessageKeys_diamonds_change_value");
+            var diamondsChange = bundle.Get<long>(MessageKeys.DIAMONDS_CHANGE_VALUE);
             // Only gains count; a negative change from spending is ignored, and so is a credit with
             // a negative delay, which its prize or chest dialog announces again when it hides.
-            if (diamondsChange > 0 && bundle.Get<float>("MessageKeys_value_update_delay") >= 0)
+            if (diamondsChange > 0 && bundle.Get<float>(MessageKeys.VALUE_UPDATE_DELAY) >= 0)
                 UpdateTasks(TaskType.EARN_DIAMONDS, diamondsChange);
         }
 
         private void OnPassiveIncomeCollected(Bundle bundle)
         {
             // The collected duration is the amount passed.
-            UpdateTasks(TaskType.TAKE_PASSIVE_FOR_TIME, bundle.Get<double>("MessageKeys_duration_value"));
+            UpdateTasks(TaskType.TAKE_PASSIVE_FOR_TIME, bundle.Get<double>(MessageKeys.DURATION_VALUE));
         }
 
         private void OnActiveIncomeTimePassed(Bundle bundle)
         {
-            UpdateTasks(TaskType.TAKE_ACTIVE_FOR_TIME, bundle.Get<double>("MessageKeys_duration_value"));
+            UpdateTasks(TaskType.TAKE_ACTIVE_FOR_TIME, bundle.Get<double>(MessageKeys.DURATION_VALUE));
         }
 
         private void OnActiveIncomeCollected(Bundle bundle)
@@ -279,9 +279,9 @@ namespace Mafia.App.Tasks
 
         private void OnMoneyChanged(Bundle bundle)
         {
-            var moneyChange = bundle.Get<double>("MessageKeys_money_change_value");
+            var moneyChange = bundle.Get<double>(MessageKeys.MONEY_CHANGE_VALUE);
             // Only positive money changes count toward EARN_MONEY (once: see OnDiamondsChanged).
-            if (moneyChange > 0 && bundle.Get<float>("MessageKeys_value_update_delay") >= 0)
+            if (moneyChange > 0 && bundle.Get<float>(MessageKeys.VALUE_UPDATE_DELAY) >= 0)
                 UpdateTasks(TaskType.EARN_MONEY, moneyChange);
         }
 

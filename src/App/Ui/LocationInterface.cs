@@ -191,12 +191,12 @@ namespace Mafia.App.Ui {
 		/// at once instead of counting up.
 		/// </summary>
 		private void OnEnable() {
-			Messenger.AddListener ("MessageKeys_robbery_purchased", OnIncomeChanged);
-			Messenger.AddListener ("MessageKeys_upgrade_purchased", OnIncomeChanged);
-			Messenger.AddListener ("MessageKeys_manager_changed", OnIncomeChanged);
+			Messenger.AddListener (MessageKeys.ROBBERY_PURCHASED, OnIncomeChanged);
+			Messenger.AddListener (MessageKeys.UPGRADE_PURCHASED, OnIncomeChanged);
+			Messenger.AddListener (MessageKeys.MANAGER_CHANGED, OnIncomeChanged);
 
-			Messenger.AddListener("MessageKeys_money_updated", OnMoneyChanged);
-			Messenger.AddListener("MessageKeys_diamonds_updated", OnDiamondsChanged);
+			Messenger.AddListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
+			Messenger.AddListener(MessageKeys.DIAMONDS_UPDATED, OnDiamondsChanged);
 			
 			_incomeText.SetTargetValue(IncomeUtils.GetActiveIncomePerSecond(_locationDataContainer), false);
 			_moneyText.SetTargetValue(PlayerState.GetMoneyCount(), false);
@@ -208,12 +208,12 @@ namespace Mafia.App.Ui {
 		/// would still get messages.
 		/// </summary>
 		private void OnDisable() {
-			Messenger.RemoveListener ("MessageKeys_robbery_purchased", OnIncomeChanged);
-			Messenger.RemoveListener ("MessageKeys_upgrade_purchased", OnIncomeChanged);
-			Messenger.RemoveListener ("MessageKeys_manager_changed", OnIncomeChanged);
+			Messenger.RemoveListener (MessageKeys.ROBBERY_PURCHASED, OnIncomeChanged);
+			Messenger.RemoveListener (MessageKeys.UPGRADE_PURCHASED, OnIncomeChanged);
+			Messenger.RemoveListener (MessageKeys.MANAGER_CHANGED, OnIncomeChanged);
 			
-			Messenger.RemoveListener("MessageKeys_money_updated", OnMoneyChanged);
-			Messenger.RemoveListener("MessageKeys_diamonds_updated", OnDiamondsChanged);
+			Messenger.RemoveListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
+			Messenger.RemoveListener(MessageKeys.DIAMONDS_UPDATED, OnDiamondsChanged);
 		}
 		public void OnIncomeChanged() {
 			_incomeText.SetTargetValue(IncomeUtils.GetActiveIncomePerSecond(_locationDataContainer), true);
@@ -269,7 +269,7 @@ namespace Mafia.App.Ui {
 		/// change entirely.
 		/// </summary>
 		private IEnumerator ChangeMoneyValue(Bundle bundle) {
-			float delay = bundle.Get<float>("MessageKeys_value_update_delay");
+			float delay = bundle.Get<float>(MessageKeys.VALUE_UPDATE_DELAY);
 			if (delay > 0) {
 				yield return new WaitForSeconds(delay);
 			}
@@ -278,11 +278,11 @@ namespace Mafia.App.Ui {
 			}
 
 			// Adds a delta to the current target rather than setting an absolute amount.
-			_moneyText.ChangeTargetValue(bundle.Get<double>("MessageKeys_money_change_value"), true);
+			_moneyText.ChangeTargetValue(bundle.Get<double>(MessageKeys.MONEY_CHANGE_VALUE), true);
 		}
 
 		private IEnumerator ChangeDiamondsValue(Bundle bundle) {
-			float delay = bundle.Get<float>("MessageKeys_value_update_delay");
+			float delay = bundle.Get<float>(MessageKeys.VALUE_UPDATE_DELAY);
 			if (delay > 0) {
 				yield return new WaitForSeconds(delay);
 			}
@@ -290,7 +290,7 @@ namespace Mafia.App.Ui {
 				yield break;
 			}
 			
-			_diamondsText.ChangeTargetValue(bundle.Get<long>("MessageKeys_diamonds_change_value"), true);
+			_diamondsText.ChangeTargetValue(bundle.Get<long>(MessageKeys.DIAMONDS_CHANGE_VALUE), true);
 		}
 
 		private void PlayVideo() {

@@ -40,11 +40,11 @@ namespace Mafia.App.Ui.Prizes
             if (diamondsToAdd > 0)
             {
                 Messenger.Broadcast(
-                    "MessageKeys_diamonds_updated",
+                    MessageKeys.DIAMONDS_UPDATED,
                     new Bundle()
-                        .Set("MessageKeys_diamonds_updated_value", PlayerState.GetDiamondsCount())
-                        .Set("MessageKeys_diamonds_change_value", diamondsToAdd)
-                        .Set("MessageKeys_value_update_delay", 0.0f)
+                        .Set(MessageKeys.DIAMONDS_UPDATED_VALUE, PlayerState.GetDiamondsCount())
+                        .Set(MessageKeys.DIAMONDS_CHANGE_VALUE, diamondsToAdd)
+                        .Set(MessageKeys.VALUE_UPDATE_DELAY, 0.0f)
                 );
             }
         }
