@@ -27,7 +27,7 @@ namespace Mafia.App.Ui.Shop {
 		private void Start() {
 			base.Start();
 			// Boosts whose PlaceType is 0 are left out of the shop.
-			_bonuses = _bonusesSetup.BonusesData.Where(data => (int) data.PlaceType != 0).ToList();
+			_bonuses = _bonusesSetup.BonusesData.Where(data => data.PlaceType != BonusPlaceType.None).ToList();
 			_bonusesSets = _bonusesSetup.BonusesSetData.ToList();
 			_listView.SetAdapter(this);
 		}
