@@ -303,7 +303,7 @@ namespace Mafia.App.Ui {
 		/// time the sum is far in the past, so nothing resumes.
 		/// </summary>
 		private void CheckSpeedUp() {
-			long ticksLeft = Context.DataHelper.GetLong(FindObjectOfType<LocationController>().Location.Type.ToString() + LAST_SPEED_UP_TIME) + 600000000L - DateTime.UtcNow.Ticks;
+			long ticksLeft = Context.DataHelper.GetLong(FindObjectOfType<LocationController>().Location.Type.ToString() + LAST_SPEED_UP_TIME) + TimeSpan.TicksPerMinute - DateTime.UtcNow.Ticks;
 			if (ticksLeft > 0) {
 				// Music speeds up with no fade, since this runs on load.
 				Context.MusicPlayer.MusicChangeSpeed(1.3f, 0f);
@@ -328,7 +328,7 @@ namespace Mafia.App.Ui {
 			_speedUpTitle.SetActive(false);
 			_speedUpTimer.gameObject.SetActive(true);
 			Context.DataHelper.SetLong(FindObjectOfType<LocationController>().Location.Type.ToString() + LAST_SPEED_UP_TIME, DateTime.UtcNow.Ticks);
-			_speedUpTimer.StartCountdown(DateTime.UtcNow.Ticks, 600000000L);
+			_speedUpTimer.StartCountdown(DateTime.UtcNow.Ticks, TimeSpan.TicksPerMinute);
 			_speedUpTimer.OnCountdownEnd += SpeedUpButtonReset;
 			_speedUpButton.interactable = false;
 			FindObjectOfType<LocationController>().SetSpeedUpActive(true);
