@@ -138,7 +138,7 @@ namespace Mafia.App.Ui {
 			}
 			if (_leaderboardsButton != null) {
 				_leaderboardsButton.onClick.AddListener(() => {
-					Context.ServicesHelper.ShowLeaderbord("YOUR_LEADERBOARD_ID", success => {
+					Context.ServicesHelper.ShowLeaderbord(AchievementsUtils.LEADERBOARD_KEY, success => {
 						if (!success) {
 							FindObjectOfType<MafiaDialogsContainer>().ShowToast("LocationInterface_open_leaderboards_error");
 						}
