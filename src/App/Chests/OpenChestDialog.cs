@@ -64,18 +64,18 @@ namespace Mafia.App.Chests
                     // PlayerState was already credited in OpenChest, so the updated value is the
                     // new total and the change value is this chest's share; a delay of 0 applies
                     // it at once.
-                    Messenger.Broadcast("MessageKeys_money_updated", new Bundle()
-                        .Set("MessageKeys_money_updated_value", PlayerState.GetMoneyCount())
-                        .Set("MessageKeys_money_change_value", _chestMoney)
-                        .Set("MessageKeys_value_update_delay", 0f));
+                    Messenger.Broadcast(MessageKeys.MONEY_UPDATED, new Bundle()
+                        .Set(MessageKeys.MONEY_UPDATED_VALUE, PlayerState.GetMoneyCount())
+                        .Set(MessageKeys.MONEY_CHANGE_VALUE, _chestMoney)
+                        .Set(MessageKeys.VALUE_UPDATE_DELAY, 0f));
                 }
 
                 if (_chestDiamonds > 0)
                 {
-                    Messenger.Broadcast("MessageKeys_diamonds_updated", new Bundle()
-                        .Set("MessageKeys_diamonds_updated_value", PlayerState.GetDiamondsCount())
-                        .Set("MessageKeys_diamonds_change_value", _chestDiamonds)
-                        .Set("MessageKeys_value_update_delay", 0f));
+                    Messenger.Broadcast(MessageKeys.DIAMONDS_UPDATED, new Bundle()
+                        .Set(MessageKeys.DIAMONDS_UPDATED_VALUE, PlayerState.GetDiamondsCount())
+                        .Set(MessageKeys.DIAMONDS_CHANGE_VALUE, _chestDiamonds)
+                        .Set(MessageKeys.VALUE_UPDATE_DELAY, 0f));
                 }
             }
             

@@ -115,14 +115,14 @@ namespace Mafia.App.Comics
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_lock_removed", OnLockRemoved);
-            Messenger.AddListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.AddListener(MessageKeys.LOCK_REMOVED, OnLockRemoved);
+            Messenger.AddListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_lock_removed", OnLockRemoved);
-            Messenger.RemoveListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.RemoveListener(MessageKeys.LOCK_REMOVED, OnLockRemoved);
+            Messenger.RemoveListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
         }
 
         private void OnLockRemoved()
@@ -138,14 +138,14 @@ namespace Mafia.App.Comics
         {
             if (_locationController != null &&
                 _locationController.LocationData.Type == LocationType.Village &&
-                bundle.Get<Robbery>("MessageKeys_robbery_purchased_value").Number == 2 &&
+                bundle.Get<Robbery>(MessageKeys.ROBBERY_PURCHASED_VALUE).Number == 2 &&
                 !ComicsUtils.IsComicsShown(ComicsType.VILLAGE_10TH_STREET_TASK))
             {
                 ShowComics(ComicsType.VILLAGE_10TH_STREET_TASK);
             }
             else if (_locationController != null &&
                      _locationController.LocationData.Type == LocationType.Village &&
-                     bundle.Get<Robbery>("MessageKeys_robbery_purchased_value").Number == 10)
+                     bundle.Get<Robbery>(MessageKeys.ROBBERY_PURCHASED_VALUE).Number == 10)
             {
                 FindObjectOfType<MafiaDialogsContainer>().ShowGetPrizeDialog(
                     "Comics10_village_10th_street_prize_title", "ok",

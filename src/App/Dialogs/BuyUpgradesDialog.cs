@@ -136,12 +136,12 @@ namespace Mafia.App.Dialogs
         {
             // Subscription is tied to enable and disable so a hidden dialog stops reacting to
             // money updates.
-            Messenger.AddListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.AddListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.RemoveListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
         }
 
         private void OnToggleChanged(Toggle toggle, long levelsCount)
@@ -173,7 +173,7 @@ namespace Mafia.App.Dialogs
                 return;
             }
 
-            var value = bundle.Get<double>("MessageKeys_money_updated_value");
+            var value = bundle.Get<double>(MessageKeys.MONEY_UPDATED_VALUE);
             UpdateMoneyCount(value);
         }
 
