@@ -137,7 +137,7 @@ namespace Mafia.App
                     Application.OpenURL("https://play.google.com/store/apps/details?id=net.branovia.mafia");
                     // Only the accept callback sets rate_app_shown. Declining passes null, which
                     // leaves the flag at 0, so the prompt returns on a later day.
-                    Library.Common.Context.DataHelper.SetLong("rate_app_shown", 1);
+                    Library.Common.Context.DataHelper.SetLong(MafiaConstants.RATE_APP_PREF, 1);
                     Common.AnalyticsUtils.SendRateOpened();
                 }, null);
         }
@@ -162,7 +162,7 @@ namespace Mafia.App
                 CancelInvoke("DelayedShow");
                 Invoke("DelayedShow", 10.0f);
             }
-            else if (Library.Common.Context.DataHelper.GetLong("rate_app_shown") == 0)
+            else if (Library.Common.Context.DataHelper.GetLong(MafiaConstants.RATE_APP_PREF) == 0)
             {
                 // TIME_RATE_APP holds only the day of the month (1–31). If 14 is stored, the
                 // prompt shows on a day numbered 15, but not on the 14th of the next month.

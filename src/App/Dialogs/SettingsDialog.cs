@@ -123,17 +123,17 @@ namespace Mafia.App.Dialogs
             });
             _vkButton.onClick.AddListener(() =>
             {
-                Application.OpenURL("https://vk.com/example_studio");
+                Application.OpenURL(MafiaConstants.VK_URL);
                 Messenger.Broadcast("MessageKeys_vk_page_opened", null);
             });
             _instaButton.onClick.AddListener(() =>
             {
-                Application.OpenURL("https://www.instagram.com/example_studio/");
+                Application.OpenURL(MafiaConstants.INSTAGRAM_URL);
                 Messenger.Broadcast("MessageKeys_inst_page_opened", null);
             }); 
             _youtubeButton.onClick.AddListener(() =>
             {
-                Application.OpenURL("https://www.youtube.com/channel/EXAMPLE_CHANNEL_ID");
+                Application.OpenURL(MafiaConstants.YOUTUBE_URL);
                 Messenger.Broadcast("MessageKeys_youtube_page_opened", null);
             });
             _facebookButton.onClick.AddListener(() =>
