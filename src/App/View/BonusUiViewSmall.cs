@@ -4,6 +4,7 @@
  * Setup overload applies the same steps and sends the raw duration through SetDuration, which
  * splits it into minutes and seconds for a localized format.
  */
+using System;
 using Mafia.App.Gameplay.Model.Bonuses;
 using Mafia.Library.View;
 using UnityEngine;
@@ -112,8 +113,8 @@ namespace Mafia.App.View
       {
         // Uses 600000000 units per minute and 10000000 per second, so 900000000 gives minuts 1 and
         // sec 30.
-        long minuts = duration / 600000000;
-        long sec = (duration % (600000000)) / (10000000);
+        long minuts = duration / TimeSpan.TicksPerMinute;
+        long sec = (duration % TimeSpan.TicksPerMinute) / TimeSpan.TicksPerSecond;
 
         // Whole minutes use the minutes-only format key, so 1200000000 displays as 2 with no
         // seconds.
