@@ -68,17 +68,17 @@ namespace Mafia.App.Comics
         /// </summary>
         private void OnSkipClicked()
         {
-            var notFound = false;
+            var anyNotShown = false;
             foreach (var comicsView in _comicsViews)
             {
                 if (!comicsView.Shown())
                 {
                     comicsView.ShowNow();
-                    notFound = true;
+                    anyNotShown = true;
                 }
             }
 
-            if (!notFound)
+            if (!anyNotShown)
             {
                 _onContinueClicked(_type);
             }

@@ -54,19 +54,19 @@ namespace Mafia.App.Comics
             {
                 // Integer Random.Range excludes the maximum, so the last number in the list is
                 // never picked. With one number left it picks index 0.
-                var findingNumber = Random.Range(0, _comicsController.WomanNumbers.Count - 1);
+                var clipIndex = Random.Range(0, _comicsController.WomanNumbers.Count - 1);
                 _audioSource = SoundPlayer.PlaySound(
-                    "speech_" + _comicsController.WomanNumbers[findingNumber],
+                    "speech_" + _comicsController.WomanNumbers[clipIndex],
                     AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
-                _comicsController.WomanNumbers.RemoveAt(findingNumber);
+                _comicsController.WomanNumbers.RemoveAt(clipIndex);
             }
             else
             {
-                var findingNumber = Random.Range(0, _comicsController.ManNumbers.Count - 1);
+                var clipIndex = Random.Range(0, _comicsController.ManNumbers.Count - 1);
                 _audioSource = SoundPlayer.PlaySound(
-                    "speech_" + _comicsController.ManNumbers[findingNumber],
+                    "speech_" + _comicsController.ManNumbers[clipIndex],
                     AudioMixerController.MasterMixerGroup.SFXCONST, 0.4f);
-                _comicsController.ManNumbers.RemoveAt(findingNumber);
+                _comicsController.ManNumbers.RemoveAt(clipIndex);
             }
 
             // Typing time comes from the clip length, which replaces the serialized duration.
