@@ -46,38 +46,38 @@ namespace Mafia.App.Chests
         {
             // The template is cloned under this view and then activated, so templates can stay
             // inactive in the scene.
-            GameObject o = Instantiate(_moneyItem, transform);
-            o.SetActive(true);
-            o.GetComponentInChildren<LocalizedText>().SetExactText(LargeNumber.ToString(moneyCount));
-            ShowMove(o, slot);
-            _moneyItemObjects.Add(o);
+            GameObject item = Instantiate(_moneyItem, transform);
+            item.SetActive(true);
+            item.GetComponentInChildren<LocalizedText>().SetExactText(LargeNumber.ToString(moneyCount));
+            ShowMove(item, slot);
+            _moneyItemObjects.Add(item);
         }
         
-        public void ShowDiamondsMove(long moneyCount, int slot)
+        public void ShowDiamondsMove(long diamondsCount, int slot)
         {
-            GameObject o = Instantiate(_diamondsItem, transform);
-            o.SetActive(true);
-            o.GetComponentInChildren<LocalizedText>().SetExactText(LargeNumber.ToString(moneyCount));
-            ShowMove(o, slot);
-            _diamondItemObjects.Add(o);
+            GameObject item = Instantiate(_diamondsItem, transform);
+            item.SetActive(true);
+            item.GetComponentInChildren<LocalizedText>().SetExactText(LargeNumber.ToString(diamondsCount));
+            ShowMove(item, slot);
+            _diamondItemObjects.Add(item);
         }
         
         public void ShowBonusMove(Bonus bonus, int slot)
         {
-            GameObject o = Instantiate(_bonusItem, transform);
-            o.SetActive(true);
-            o.GetComponentInChildren<BonusUiViewSmall>().Setup(bonus);
-            ShowMove(o, slot);
-            _bonusItemObjects.Add(o);
+            GameObject item = Instantiate(_bonusItem, transform);
+            item.SetActive(true);
+            item.GetComponentInChildren<BonusUiViewSmall>().Setup(bonus);
+            ShowMove(item, slot);
+            _bonusItemObjects.Add(item);
         }
 
         public void ShowBonusSetMove(BonusSetData bonusSet, int slot)
         {
-            GameObject o = Instantiate(_bonusSetItem, transform);
-            o.SetActive(true);
-            o.GetComponentInChildren<ChestBonusSetView>().Setup(bonusSet);
-            ShowMove(o, slot);
-            _bonusSetItemObjects.Add(o);
+            GameObject item = Instantiate(_bonusSetItem, transform);
+            item.SetActive(true);
+            item.GetComponentInChildren<ChestBonusSetView>().Setup(bonusSet);
+            ShowMove(item, slot);
+            _bonusSetItemObjects.Add(item);
         }
 
         public void Skip()
@@ -98,9 +98,9 @@ namespace Mafia.App.Chests
             }
         }
 
-        private void ShowMove(GameObject o, int slot)
+        private void ShowMove(GameObject item, int slot)
         {
-            RectTransform rt = o.GetComponent<RectTransform>();
+            RectTransform rt = item.GetComponent<RectTransform>();
             // slot must be a valid index into _chestItemFinishAnchors.
             Vector2 finishPos = _chestItemFinishAnchors[slot].anchoredPosition;
             Vector2 startPos = _chestItemStartAnchor.anchoredPosition;
@@ -108,7 +108,7 @@ namespace Mafia.App.Chests
 
             Sequence sequence = DOTween.Sequence();
 
-            var moving = new Moving(o, finishPos, sequence);
+            var moving = new Moving(item, finishPos, sequence);
             _movingObjects.Add(moving);
             
             // The same duration drives the rise and the scale, so an item reaches full size at the
@@ -136,39 +136,39 @@ namespace Mafia.App.Chests
 
             if (_moneyItemObjects.Count != 0)
             {
-                foreach (GameObject i in _moneyItemObjects)
+                foreach (GameObject item in _moneyItemObjects)
                 {
                     // Setting parent keeps the world position, so the item does not jump when it
                     // changes canvas.
-                    i.transform.parent = mainCanvas.transform;
-                    Move(i, "MoneyTarget");
+                    item.transform.parent = mainCanvas.transform;
+                    Move(item, "MoneyTarget");
                 }
             }
             
             if (_diamondItemObjects.Count != 0)
             {
-                foreach (GameObject i in _diamondItemObjects)
+                foreach (GameObject item in _diamondItemObjects)
                 {
-                    i.transform.parent = mainCanvas.transform;
-                    Move(i, "diamondTarget");
+                    item.transform.parent = mainCanvas.transform;
+                    Move(item, "diamondTarget");
                 }
             }
             
             if (_bonusItemObjects.Count != 0)
             {
-                foreach (GameObject i in _bonusItemObjects)
+                foreach (GameObject item in _bonusItemObjects)
                 {
-                    i.transform.parent = mainCanvas.transform;
-                    Move(i, "bonusTarget");
+                    item.transform.parent = mainCanvas.transform;
+                    Move(item, "bonusTarget");
                 }
             }
             
             if (_bonusSetItemObjects.Count != 0)
             {
-                foreach (GameObject i in _bonusSetItemObjects)
+                foreach (GameObject item in _bonusSetItemObjects)
                 {
-                    i.transform.parent = mainCanvas.transform;
-                    Move(i, "bonusTarget");
+                    item.transform.parent = mainCanvas.transform;
+                    Move(item, "bonusTarget");
                 }
             }
             
@@ -184,11 +184,11 @@ namespace Mafia.App.Chests
                 Destroy(item); //Destroy flying item after reaching target
             });
             
-            Sequence coinMoveAnimationSequence = DOTween.Sequence(); //creating flying item scale animation
+            Sequence itemScaleSequence = DOTween.Sequence(); //creating flying item scale animation
             // Both steps scale from the size the item had when Move was called, so it ends at half
             // that size; the two 0.5 s steps match the 1 s flight.
-            coinMoveAnimationSequence.Append(item.transform.DOScale(item.transform.localScale.x *1.2f, 0.5f)); //scale up over 0.5 seconds
-            coinMoveAnimationSequence.Append(item.transform.DOScale(item.transform.localScale.x *0.5f, 0.5f)); //scale down over 0.5 seconds
+            itemScaleSequence.Append(item.transform.DOScale(item.transform.localScale.x *1.2f, 0.5f)); //scale up over 0.5 seconds
+            itemScaleSequence.Append(item.transform.DOScale(item.transform.localScale.x *0.5f, 0.5f)); //scale down over 0.5 seconds
         }
         
         private void OnMoveFinished(Moving moving)
