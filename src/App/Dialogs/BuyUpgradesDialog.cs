@@ -182,7 +182,7 @@ namespace Mafia.App.Dialogs
             var manager = MafiaContext.DataHelper.GetManager(_workplace);
             var delayMult = 1.0f;
             var transferMult = 1.0f;
-            var robberySpeed = 1.0f;
+            var robberyMult = 1.0f;
             var moneyFactor = 1.0f;
             var managerCapacityMult = 1.0f;
 
@@ -202,7 +202,7 @@ namespace Mafia.App.Dialogs
                     case ManagerBonusType.RobberySpeed:
                         if (_workplace is Robbery)
                         {
-                            robberySpeed = 1.0f - manager.BonusValue;
+                            robberyMult = 1.0f - manager.BonusValue;
                         }
 
                         break;
@@ -226,14 +226,14 @@ namespace Mafia.App.Dialogs
             var duration =
                 (_workplaceSetup.MoveDuration * 2 * transferMult) +
                 (_workplaceSetup.DropGrabDuration * 2 * delayMult) +
-                (_workplaceSetup.RobberyDuration * robberySpeed);
+                (_workplaceSetup.RobberyDuration * robberyMult);
 
             _workersCountText.text = $"{_workplace.WorkersCount}";
             _workersCountBonusText.text = $"+{_upgradeInfo.WorkersCountBonus}";
             _incomeText.text = $"{LargeNumber.ToString(_workplace.Capacity * managerCapacityMult * moneyFactor / duration)}/s";
             _incomeNextText.text = $"{LargeNumber.ToString(_upgradeInfo.CapacityBonus * managerCapacityMult * moneyFactor / duration)}/s";
             _durationText.text =
-                $"{LargeNumber.ToString((_workplaceSetup.MoveDuration * 2 * transferMult) + (_workplaceSetup.DropGrabDuration * 2 * delayMult) + (_workplaceSetup.RobberyDuration * robberySpeed))}";
+                $"{LargeNumber.ToString((_workplaceSetup.MoveDuration * 2 * transferMult) + (_workplaceSetup.DropGrabDuration * 2 * delayMult) + (_workplaceSetup.RobberyDuration * robberyMult))}";
             _capacityText.text = $"{LargeNumber.ToString(_workplace.Capacity * managerCapacityMult * moneyFactor)}";
             _capacityBonusText.text =
                 $"+{LargeNumber.ToString(_upgradeInfo.CapacityBonus * managerCapacityMult * moneyFactor)} ";
@@ -245,11 +245,11 @@ namespace Mafia.App.Dialogs
                 case Collecting:
                     // Collecting income is spread over all robberies it serves. The minimum of 1
                     // avoids dividing by zero when there are none.
-                    var collectCount = Math.Max(1, FindObjectOfType<LocationController>().RobberiesCount);
+                    var robberiesCount = Math.Max(1, FindObjectOfType<LocationController>().RobberiesCount);
                     _nameText.SetText(_workplacesViewSetup.StatsDialogCollectingTitle);
                     // Replaces the generic income values set above with the per-robbery rate.
-                    _incomeText.text = $"{LargeNumber.ToString(_workplace.Capacity * managerCapacityMult * moneyFactor / (duration * collectCount))}/s";
-                    _incomeNextText.text = $"{LargeNumber.ToString(_upgradeInfo.CapacityBonus * managerCapacityMult * moneyFactor / (duration * collectCount))}/s";
+                    _incomeText.text = $"{LargeNumber.ToString(_workplace.Capacity * managerCapacityMult * moneyFactor / (duration * robberiesCount))}/s";
+                    _incomeNextText.text = $"{LargeNumber.ToString(_upgradeInfo.CapacityBonus * managerCapacityMult * moneyFactor / (duration * robberiesCount))}/s";
                     break;
                 case Delivering:
                     _nameText.SetText(_workplacesViewSetup.StatsDialogDeliveringTitle);
@@ -296,49 +296,49 @@ namespace Mafia.App.Dialogs
                         _workplace.Level - prevWithDiamondsLevel) / ((float)nextInfo.Level - (float)prevWithDiamondsLevel)
                 );
 
-                var nextProgressupgradeLevel = _workplace.Level + _upgradeInfo.LevelsCount;
+                var targetLevel = _workplace.Level + _upgradeInfo.LevelsCount;
 
                 // Target level expressed in units of the current diamond interval. Its fractional
                 // part is the preview bar fill, e.g. 1.4 gives 0.4.
-                var resTimes = (nextProgressupgradeLevel - prevWithDiamondsLevel) /
+                var targetIntervals = (targetLevel - prevWithDiamondsLevel) /
                                ((float)nextInfo.Level - (float)prevWithDiamondsLevel);
 
-                var removeTimes = Enumerable.Count(
+                var crossedSpecialLvlsCount = Enumerable.Count(
                     SpecialUpgradesContainer.Get(_workplace, _workplace.Level + 1,
                         _workplace.Level + _upgradeInfo.LevelsCount));
 
                 // A whole-number result means the purchase lands exactly on an interval boundary,
                 // so the bar is drawn full rather than empty.
-                var progressMultiplierFloat = resTimes % 1;
+                var nextProgress = targetIntervals % 1;
 
-                if (progressMultiplierFloat == 0 && _upgradeInfo.LevelsCount > 0)
+                if (nextProgress == 0 && _upgradeInfo.LevelsCount > 0)
                 {
                     _nextProgressBar.SetProgress(1);
                     _withSpecialLvl = false;
                 }
                 else
                 {
-                    _nextProgressBar.SetProgress(progressMultiplierFloat);
+                    _nextProgressBar.SetProgress(nextProgress);
                 }
 
 
                 // Diamonds are shown only when there is a reward and the target level is not just
                 // one past the last diamond level.
                 if (_resultDiamonds > 0 &&
-                    (!_withSpecialLvl || removeTimes >= 1) &&
+                    (!_withSpecialLvl || crossedSpecialLvlsCount >= 1) &&
                     _workplace.Level + _upgradeInfo.LevelsCount - 1 != prevWithDiamondsLevel)
                 {
-                    if (removeTimes > 0)
+                    if (crossedSpecialLvlsCount > 0)
                     {
                         // Shows how many special levels the purchase crosses, e.g. "x3", but hides
                         // it for a single-level step.
-                        if (_upgradeLvlCount == 1 && removeTimes > 1)
+                        if (_upgradeLvlCount == 1 && crossedSpecialLvlsCount > 1)
                         {
                             _progressMultiplierText.SetText("");
                         }
                         else
                         {
-                            _progressMultiplierText.SetText("x" + removeTimes);
+                            _progressMultiplierText.SetText("x" + crossedSpecialLvlsCount);
                         }
                     }
                     else

@@ -295,18 +295,18 @@ namespace Mafia.App.Dialogs
 
         private void OnPurchasesRestored(string error)
         {
-            var mafiaContainers = FindObjectOfType<MafiaDialogsContainer>();
+            var dialogsContainer = FindObjectOfType<MafiaDialogsContainer>();
             // A null or empty error string means success; otherwise the error is passed into the
             // failure toast. The progress overlay is hidden in both cases.
             if (string.IsNullOrEmpty(error))
             {
-                mafiaContainers.ShowToast("menu_purchases_restored_success");
+                dialogsContainer.ShowToast("menu_purchases_restored_success");
             }
             else
             {
-                mafiaContainers.ShowToast("menu_purchases_restored_error", error);
+                dialogsContainer.ShowToast("menu_purchases_restored_error", error);
             }
-            mafiaContainers.HideProgress();
+            dialogsContainer.HideProgress();
         }
         
         private void ChangeMusicVolume(float volume)

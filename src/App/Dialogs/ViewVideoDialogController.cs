@@ -40,8 +40,8 @@ namespace Mafia.App.Dialogs
 
         private void UpdateProgress()
         {
-            var localType = FindObjectOfType<LocationController>().Location.Type;
-            var lastTime = Context.DataHelper.GetLong(localType.ToString() + LAST_SPEED_UP_TIME);
+            var locationType = FindObjectOfType<LocationController>().Location.Type;
+            var lastTime = Context.DataHelper.GetLong(locationType.ToString() + LAST_SPEED_UP_TIME);
             // Zero means no speed-up time is stored: the bar is set empty and the button state is
             // left unchanged.
             if (lastTime == 0)
