@@ -162,15 +162,15 @@ namespace Mafia.App.View
         }
         else
         {
-          Vector3 _pointerPositionPoint = _mainCamera.ScreenToWorldPoint(Input.mousePosition) - _mainCamera.transform.position;
+          Vector3 pointerPositionPoint = _mainCamera.ScreenToWorldPoint(Input.mousePosition) - _mainCamera.transform.position;
           // If the pointer moves down from y 2 to 1.5, the camera rises by 0.5, so the content
           // follows the finger.
-          float shouldMoved = _prevPointerPositionPoint.y - _pointerPositionPoint.y;
+          float shouldMoved = _prevPointerPositionPoint.y - pointerPositionPoint.y;
           ApplyCameraMove(shouldMoved);
           // Stored as units per second so the release inertia is frame-rate independent.
           _dragSpeed = shouldMoved / Time.deltaTime;
 
-          _prevPointerPositionPoint = _pointerPositionPoint;
+          _prevPointerPositionPoint = pointerPositionPoint;
         }
       }
       else

@@ -143,8 +143,8 @@ namespace Mafia.App.Plot.Tutorial
             // the first upgrade, so the upgrades step never points at a locked button.
             if (_currentTutorialType == TutorialType.CLICK_ON_MANAGER)
             {
-                Location clickedWorkplace = _locationController.Location;
-                if (clickedWorkplace.ManagerPurchasesCount > 0 && PlayerState.GetMoneyCount() >= LockUtils.GetUnlockPrice(LockType.FIRST_UPGRADE))
+                Location location = _locationController.Location;
+                if (location.ManagerPurchasesCount > 0 && PlayerState.GetMoneyCount() >= LockUtils.GetUnlockPrice(LockType.FIRST_UPGRADE))
                 {
                     ContinueTutorialIfNeed(_currentTutorialType);
                 }
@@ -159,8 +159,8 @@ namespace Mafia.App.Plot.Tutorial
         {
             if (count == 0 && _currentTutorialType == TutorialType.CLICK_ON_MANAGER && !_managerHired)
             {
-                Location clickedWorkplace = _locationController.Location;
-                if (clickedWorkplace.ManagerPurchasesCount == 0)
+                Location location = _locationController.Location;
+                if (location.ManagerPurchasesCount == 0)
                 {
                     ShowTutorial(TutorialType.CLICK_ON_MANAGER);
                 }
