@@ -25,7 +25,7 @@ namespace Mafia.App.Dialogs
 
         public abstract GameObject GetStatsDialogPrefab();
 
-        public abstract GameObject GetBonusesDialogDialogPrefab();
+        public abstract GameObject GetBonusesDialogPrefab();
 
         public abstract GameObject GetGetPassiveIncomeDialogPrefab();
 

@@ -221,9 +221,9 @@ namespace Mafia.App.Dialogs
             return dialogObject.GetComponent<StatsDialog>();
         }
         
-        public BonusesDialog ShowBonusesDialogDialog(BonusesController bonusesController)
+        public BonusesDialog ShowBonusesDialog(BonusesController bonusesController)
         {
-            GameObject dialogObject = Instantiate(_dialogSource.GetBonusesDialogDialogPrefab());
+            GameObject dialogObject = Instantiate(_dialogSource.GetBonusesDialogPrefab());
             dialogObject.GetComponent<BonusesDialog>().Setup(bonusesController);
 
             ShowDialog(dialogObject);

@@ -101,7 +101,7 @@ namespace Mafia.App.Dialogs
             return _statsDialog;
         }
         
-        public override GameObject GetBonusesDialogDialogPrefab()
+        public override GameObject GetBonusesDialogPrefab()
         {
             return (GameObject) Resources.Load(PREFABS_FOLDER + "dialog_bonuses", typeof(GameObject));
         }

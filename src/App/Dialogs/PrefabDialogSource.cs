@@ -168,7 +168,7 @@ namespace Mafia.App.Dialogs
             return _statsDialog;
         }
 
-        public override GameObject GetBonusesDialogDialogPrefab()
+        public override GameObject GetBonusesDialogPrefab()
         {
             return _bonusesDialog;
         }

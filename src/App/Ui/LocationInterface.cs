@@ -248,7 +248,7 @@ namespace Mafia.App.Ui {
 		}
 
 		private void ShowBonusesDialog() {
-			FindObjectOfType<MafiaDialogsContainer>().ShowBonusesDialogDialog(_bonusesController);
+			FindObjectOfType<MafiaDialogsContainer>().ShowBonusesDialog(_bonusesController);
 		}
 
 		private void ShowDailyPrizesDialog() {
