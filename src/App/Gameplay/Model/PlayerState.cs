@@ -28,10 +28,10 @@ namespace Mafia.App.Gameplay.Model
 	    {
 		    double result = DataHelper.AppendDouble(MONEY_PREF, count);
 
-		    Messenger.Broadcast("MessageKeys_money_updated", new Bundle()
-			    .Set("MessageKeys_money_updated_value", result)
-			    .Set("MessageKeys_money_change_value", count)
-			    .Set("MessageKeys_value_update_delay", delay));
+		    Messenger.Broadcast(MessageKeys.MONEY_UPDATED, new Bundle()
+			    .Set(MessageKeys.MONEY_UPDATED_VALUE, result)
+			    .Set(MessageKeys.MONEY_CHANGE_VALUE, count)
+			    .Set(MessageKeys.VALUE_UPDATE_DELAY, delay));
 
 		    AchievementsUtils.OnMoneyAdded(result);
             return result;
@@ -46,10 +46,10 @@ namespace Mafia.App.Gameplay.Model
 	    {
 		    long result = DataHelper.AppendLong(DIAMONDS_PREF, count);
 
-		    Messenger.Broadcast("MessageKeys_diamonds_updated", new Bundle()
-			    .Set("MessageKeys_diamonds_updated_value", result)
-			    .Set("MessageKeys_diamonds_change_value", count)
-			    .Set("MessageKeys_value_update_delay", delay));
+		    Messenger.Broadcast(MessageKeys.DIAMONDS_UPDATED, new Bundle()
+			    .Set(MessageKeys.DIAMONDS_UPDATED_VALUE, result)
+			    .Set(MessageKeys.DIAMONDS_CHANGE_VALUE, count)
+			    .Set(MessageKeys.VALUE_UPDATE_DELAY, delay));
 
 		    AchievementsUtils.OnDiamondsAdded(result);
             return result;

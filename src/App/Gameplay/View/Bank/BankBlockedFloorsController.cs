@@ -16,12 +16,12 @@ namespace Mafia.App.Gameplay.View.Bank
         
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.AddListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_robbery_purchased", OnRobberyPurchased);
+            Messenger.RemoveListener(MessageKeys.ROBBERY_PURCHASED, OnRobberyPurchased);
         }
 
         private void Start()

@@ -32,12 +32,12 @@ namespace Mafia.App.Gameplay.View.City
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_robbery_purchased", UpdateBuilding);
+            Messenger.AddListener(MessageKeys.ROBBERY_PURCHASED, UpdateBuilding);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_robbery_purchased", UpdateBuilding);
+            Messenger.RemoveListener(MessageKeys.ROBBERY_PURCHASED, UpdateBuilding);
         }
 
         private void UpdateBuilding()

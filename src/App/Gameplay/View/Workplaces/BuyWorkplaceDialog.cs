@@ -135,19 +135,19 @@ namespace Mafia.App.Gameplay.View.Workplaces
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.AddListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_money_updated", OnMoneyChanged);
+            Messenger.RemoveListener(MessageKeys.MONEY_UPDATED, OnMoneyChanged);
         }
 
         private void OnMoneyChanged(Bundle bundle)
         {
             // In diamond mode this still updates money state, which the diamond button does not
             // read.
-            UpdateMoney(bundle.Get<double>("MessageKeys_money_updated_value"));
+            UpdateMoney(bundle.Get<double>(MessageKeys.MONEY_UPDATED_VALUE));
         }
 
         private void UpdateMoney(double moneyCount)

@@ -258,7 +258,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
                                                              upgradeInfo.LevelsCount,
                                                              upgradeInfo.Price);
                 // Listeners get the upgraded workplace and the bought upgrade in the bundle.
-                Messenger.Broadcast("MessageKeys_upgrade_purchased", new Bundle().Set("MessageKeys_workplace_value", _workplace).Set("MessageKeys_upgrade_info_value", upgradeInfo));
+                Messenger.Broadcast(MessageKeys.UPGRADE_PURCHASED, new Bundle().Set(MessageKeys.WORKPLACE_VALUE, _workplace).Set("MessageKeys_upgrade_info_value", upgradeInfo));
             }
             else
             {
@@ -365,7 +365,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
                     // matches the view.
                     MafiaContext.DataHelper.Set(_workplace);
                     SetManager(newManager, false);
-                    Messenger.Broadcast("MessageKeys_manager_changed", null);
+                    Messenger.Broadcast(MessageKeys.MANAGER_CHANGED, null);
                 }
 
                 dialog.Hide();
@@ -414,7 +414,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
 
                 SetManager(null);
 
-                Messenger.Broadcast("MessageKeys_manager_changed", null);
+                Messenger.Broadcast(MessageKeys.MANAGER_CHANGED, null);
             }
 
             dialog.UpdateData();
@@ -444,7 +444,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
                 SetManager(manager, false);
             }
 
-            Messenger.Broadcast("MessageKeys_manager_changed", null);
+            Messenger.Broadcast(MessageKeys.MANAGER_CHANGED, null);
 
             dialog.UpdateData();
         }

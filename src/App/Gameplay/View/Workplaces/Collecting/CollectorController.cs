@@ -121,12 +121,12 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_robber_bag_dropped", StartMove);
+            Messenger.AddListener(MessageKeys.ROBBER_BAG_DROPPED, StartMove);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_robber_bag_dropped", StartMove);
+            Messenger.RemoveListener(MessageKeys.ROBBER_BAG_DROPPED, StartMove);
         }
 
         private void Start()
@@ -325,7 +325,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
                             HideBag();
                             _isBack = false;
                             _inTransit = false;
-                            Messenger.Broadcast("MessageKeys_collector_bag_dropped", null);
+                            Messenger.Broadcast(MessageKeys.COLLECTOR_BAG_DROPPED, null);
                             // Chains straight into another trip if any floor still has money.
                             MakeMove(false);
                         };

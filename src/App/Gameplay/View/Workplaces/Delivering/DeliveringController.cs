@@ -26,12 +26,12 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_collector_bag_dropped", MakeWorkersMove);
+            Messenger.AddListener(MessageKeys.COLLECTOR_BAG_DROPPED, MakeWorkersMove);
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_collector_bag_dropped", MakeWorkersMove);
+            Messenger.RemoveListener(MessageKeys.COLLECTOR_BAG_DROPPED, MakeWorkersMove);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
             Model.PlayerState.AppendMoneyCount(moveValue);
             _location.TotalIncomes += moveValue;
             MafiaContext.DataHelper.Set(_location);
-            Messenger.Broadcast("MessageKeys_active_income_collected", new Bundle().Set("MessageKeys_money_change_value", moveValue));
+            Messenger.Broadcast("MessageKeys_active_income_collected", new Bundle().Set(MessageKeys.MONEY_CHANGE_VALUE, moveValue));
             
             _x2Controller.OnDeliveringBagDropped(moveValue);
         }

@@ -300,7 +300,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
             // This waits out the rest of the drop time after the clip has finished.
             yield return new WaitForSeconds(_dropGrabDuration - animationDuration);
             UnsetBag();
-            Messenger.Broadcast("MessageKeys_delivery_man_bag_dropped");
+            Messenger.Broadcast(MessageKeys.DELIVERY_MAN_BAG_DROPPED);
 
             MakeMove(false);
         }

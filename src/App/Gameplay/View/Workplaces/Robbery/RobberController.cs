@@ -387,7 +387,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
                 // Credit happens on the animation's drop event rather than when the walk ends, so
                 // money appears as the bag lands.
                 _onMoveCompleted(_load);
-                Messenger.Broadcast("MessageKeys_robber_bag_dropped");
+                Messenger.Broadcast(MessageKeys.ROBBER_BAG_DROPPED);
             }
         }
 
