@@ -134,7 +134,7 @@ namespace Mafia.App.Gameplay.Model
 			    activeIncomePerSecond *= 2;
 		    }
 
-		    return activeIncomePerSecond * 0.1 * (duration / 10000000d);
+		    return activeIncomePerSecond * 0.1 * (duration / (double) TimeSpan.TicksPerSecond);
 	    }
 	}
 }
