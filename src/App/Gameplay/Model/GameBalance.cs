@@ -18,7 +18,6 @@ using Mafia.App.Ui;
 using Mafia.Library;
 using static Mafia.Library.Common.Context;
 using Mafia.Library.Utils;
-using Job = Mafia.App.Gameplay.Model.Workplaces.Managers.Manager;
 using Mafia.App.Common;
 using Mafia.App.PremShop;
 using Mafia.Library.Collections;
@@ -372,11 +371,11 @@ namespace Mafia.App.Gameplay.Model
 		    if (locationType == LocationType.City)
 		    {
 			    return number == 1
-				    ? setup.BaseWorkplacePrice_
-				    : setup.BaseWorkplacePrice_ * 100 * Math.Pow(setup.NumberWorkplacePriceRatio, number - 2);
+				    ? setup.BaseWorkplacePrice
+				    : setup.BaseWorkplacePrice * 100 * Math.Pow(setup.NumberWorkplacePriceRatio, number - 2);
 		    }
 
-		    return setup.BaseWorkplacePrice_ * Math.Pow(setup.NumberWorkplacePriceRatio, number - 1);
+		    return setup.BaseWorkplacePrice * Math.Pow(setup.NumberWorkplacePriceRatio, number - 1);
 	    }
 
 	    /// <summary>
@@ -464,7 +463,7 @@ namespace Mafia.App.Gameplay.Model
 	    /// fixes the manager's price through GetManagerPrice, and the bonus range is also sized
 	    /// from the pre-purchase count.
 	    /// </summary>
-	    public static Job BuyManager(Location location, ManagerViewType viewType, string nameKey, string historyKey)
+	    public static Manager BuyManager(Location location, ManagerViewType viewType, string nameKey, string historyKey)
 	    {
 			var values = Enum.GetValues(typeof(ManagerBonusType)).Cast<ManagerBonusType>().ToList();
 		    ManagerBonusType bonusType = CollectionUtils.Random(values, 1, -1);
@@ -496,7 +495,7 @@ namespace Mafia.App.Gameplay.Model
 					break;
 			}
 
-		    var result = new Job
+		    var result = new Manager
 		    {
 			    LocationType = location.Type,
 				LocationNumber = location.ManagerPurchasesCount + 1,
@@ -536,7 +535,7 @@ namespace Mafia.App.Gameplay.Model
 			return GetManagerPrice(locationData, location.ManagerPurchasesCount + 1);
 		}
 
-		public static double GetManagerPrice(LocationData locationData, Job manager)
+		public static double GetManagerPrice(LocationData locationData, Manager manager)
 		{
 			return GetManagerPrice(locationData, manager.LocationNumber);
 		}
