@@ -74,14 +74,14 @@ namespace Mafia.App.Gameplay.Model
 		    // One cycle is two moves, two drop/grab actions and one robbery. For example, move 2,
 		    // drop/grab 1 and robbery 3 give 9, and a capacity of 90 then yields 10 per second. A
 		    // zero duration returns 0 instead of dividing.
-		    var result = setup.MoveDuration * 2 * movingDurationAffectedByWorkerFactor
+		    var cycleDuration = setup.MoveDuration * 2 * movingDurationAffectedByWorkerFactor
 		                    + setup.DropGrabDuration * 2 * actionDurationAffectedByWorkerFactor
 		                    + setup.RobberyDuration * robberyDurationAffectedByWorkerFactor;
 		    // The AdditionalMoney bonus multiplies capacity the same way the Capacity bonus does.
 		    var capacity = workplace.Capacity * capacityAffectedByWorkerFactor * additionalValueAffectedByWorkerFactor;
-			if (result == 0)
+			if (cycleDuration == 0)
 				return 0;
-			return capacity / result;
+			return capacity / cycleDuration;
 	    }
 
 	    /// <summary>

@@ -16,15 +16,15 @@ namespace Mafia.App.Gameplay.Model.Workplaces.Upgrades {
         /// Exact lookup by milestone level; what comes back for a level that is not a key depends
         /// on the GetOrDefault extension.
         /// </summary>
-        public static SpecialUpgrade Get(Workplace workplace, long number) {
-            return GetData(workplace).GetOrDefault(number);
+        public static SpecialUpgrade Get(Workplace workplace, long level) {
+            return GetData(workplace).GetOrDefault(level);
         }
 
         /// <summary>
         /// Both bounds are inclusive, so a range of 10 to 100 yields the entries at 10, 50 and 100.
         /// </summary>
-        public static IEnumerable<SpecialUpgrade> Get(Workplace workplace, long startNumber, long endNumber) {
-            return GetData(workplace).Where(pair => pair.Key >= startNumber && pair.Key <= endNumber).Select(pair => pair.Value);
+        public static IEnumerable<SpecialUpgrade> Get(Workplace workplace, long startLevel, long endLevel) {
+            return GetData(workplace).Where(pair => pair.Key >= startLevel && pair.Key <= endLevel).Select(pair => pair.Value);
         }
         
         /// <summary>
