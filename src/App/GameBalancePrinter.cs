@@ -30,7 +30,7 @@ namespace Mafia.App
                 // are printed as plain numbers.
                 stringBuilder.Append("  кошт: " + LargeNumber.ToString(locationData.LocationPrice));
                 stringBuilder.Append("\n");
-                stringBuilder.Append("  першы паверх кошт: " + LargeNumber.ToString(locationData.RobberySetup.BaseWorkplacePrice_));
+                stringBuilder.Append("  першы паверх кошт: " + LargeNumber.ToString(locationData.RobberySetup.BaseWorkplacePrice));
                 stringBuilder.Append("  першы паверх кошт апгрэйда: " + LargeNumber.ToString(locationData.RobberySetup.BaseUpgradePrice));
                 stringBuilder.Append("\n  дастаўшчык");
                 PrintWorkplaceInfo(stringBuilder, locationData.DeliveringSetup);

@@ -24,7 +24,7 @@ namespace Mafia.App.View
         {
             if (_fullImage != null)
             {
-                _fullImage.sprite = _bonusesSetup.TryGetBonusView(bonus).FullImage;
+                _fullImage.sprite = _bonusesSetup.GetBonusData(bonus).FullImage;
             }
             SetDuration(bonus.Duration);
         }

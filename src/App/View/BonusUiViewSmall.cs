@@ -37,10 +37,10 @@ namespace Mafia.App.View
     {
       if(_starIcon != null)
       {
-        _starIcon.sprite = _bonusesSetup.TryGetBonusView(bonus).StarImage;
+        _starIcon.sprite = _bonusesSetup.GetBonusData(bonus).StarImage;
       }
 
-      _backImage.sprite = _bonusesSetup.TryGetBonusView(bonus).BonusImage;
+      _backImage.sprite = _bonusesSetup.GetBonusData(bonus).BonusImage;
       // Exactly one place icon is shown for Location or Workplace; any other place type hides
       // both.
       _locationPlaceImage.gameObject.SetActive(bonus.PlaceType == BonusPlaceType.Location);

@@ -15,7 +15,7 @@ namespace Mafia.App.Gameplay.Model.Bonuses
         /// <summary>
         /// Matches by speed ratio, capacity ratio and place type; throws if no entry matches.
         /// </summary>
-        public BonusData TryGetBonusView(Bonus bonus)
+        public BonusData GetBonusData(Bonus bonus)
         {
             return _bonusesData.First(b => 
                     b.SpeedRatio == bonus.SpeedRatio &&

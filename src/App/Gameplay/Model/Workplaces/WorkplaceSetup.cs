@@ -80,7 +80,7 @@ namespace Mafia.App.Gameplay.Model.Workplaces
 			get { return _capacityRatio; }
 		}
 
-		public double BaseWorkplacePrice_
+		public double BaseWorkplacePrice
 		{
 			get { return _baseWorkplacePrice; }
 		}

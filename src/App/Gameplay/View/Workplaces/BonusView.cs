@@ -54,7 +54,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
         {
             if (_bonus != null)
             {
-                _bonusRenderer.sprite = _viewSetup.TryGetBonusView(_bonus).BonusImage;
+                _bonusRenderer.sprite = _viewSetup.GetBonusData(_bonus).BonusImage;
                 _bonusRenderer.gameObject.SetActive(true);
 
                 // The multiplier is rounded to a whole number. Example: 1.5 × 3 shows "x5".
