@@ -64,10 +64,10 @@ namespace Mafia.App.Gameplay.View.City
             // Stairs are only ever added, never returned to the pool, when the wall gets shorter.
             for (var i = _stairs.Count; i < requiredStairsCount; i++)
             {
-                var obj = _stairsPool.Obtain();
+                var stairObject = _stairsPool.Obtain();
                 lastPosition -= shift;
-                obj.transform.position = lastPosition;
-                _stairs.Add(obj.GetComponent<StairsView>());
+                stairObject.transform.position = lastPosition;
+                _stairs.Add(stairObject.GetComponent<StairsView>());
             }
         }
 

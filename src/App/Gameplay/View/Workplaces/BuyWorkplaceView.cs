@@ -73,9 +73,9 @@ namespace Mafia.App.Gameplay.View.Workplaces
             }
         }
 
-        public void SetBuyClickForDiamondsHandler(Action diamondsPriceText)
+        public void SetBuyClickForDiamondsHandler(Action onBuyForDiamondsClicked)
         {
-            _onBuyForDiamondsClicked = diamondsPriceText;
+            _onBuyForDiamondsClicked = onBuyForDiamondsClicked;
         }
 
         public void SetPrices(double moneyPrice, long diamondsPrice)

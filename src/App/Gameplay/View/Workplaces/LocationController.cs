@@ -74,26 +74,26 @@ namespace Mafia.App.Gameplay.View.Workplaces
             _bonusesController = GetComponent<BonusesController>();
             _bonusesController.Init(_location);
 
-            var collector = MafiaContext.DataHelper.GetCollectingWorkplace(_locationType);
-            GameBalance.InitializeWorkplace(_locationData.CollectingSetup, collector);
-            _collectorController.Setup(_locationData, _location, _locationData.CollectingSetup, collector);
-            var manager = MafiaContext.DataHelper.GetManager(collector);
+            var collecting = MafiaContext.DataHelper.GetCollectingWorkplace(_locationType);
+            GameBalance.InitializeWorkplace(_locationData.CollectingSetup, collecting);
+            _collectorController.Setup(_locationData, _location, _locationData.CollectingSetup, collecting);
+            var collectingManager = MafiaContext.DataHelper.GetManager(collecting);
             _bonusesController.AddWorkplaceController(_collectorController);
 
             // Sorted by Number so each spawned floor sits below the previous one in purchase
             // order.
             var robberies = MafiaContext.DataHelper.GetRobberyWorkplaces(_locationType).OrderBy(robbery => robbery.Number).ToList();
 
-            foreach (var t in robberies)
+            foreach (var robbery in robberies)
             {
-                GameBalance.InitializeWorkplace(_locationData.RobberySetup, t);
-                var robberyManager = MafiaContext.DataHelper.GetManager(t);
-                SpawnRobbery(t, robberyManager);
+                GameBalance.InitializeWorkplace(_locationData.RobberySetup, robbery);
+                var robberyManager = MafiaContext.DataHelper.GetManager(robbery);
+                SpawnRobbery(robbery, robberyManager);
             }
 
             // The collector's manager is set only after all robbery floors have been added as its
             // waypoints.
-            _collectorController.SetManager(manager);
+            _collectorController.SetManager(collectingManager);
             _buyWorkplaceView.SetBuyClickForMoneyHandler(ShowBuyRobberyForMoneyDialog);
             _buyWorkplaceView.SetBuyClickForDiamondsHandler(ShowBuyRobberyForDiamondsDialog);
             UpdateBuyRobberyView();

@@ -23,12 +23,12 @@ namespace Mafia.App.Gameplay.View.Workplaces
         [SerializeField] private bool _isXScale;
         [SerializeField] private bool _isReverced;
 
-        public void MoveLayer(Camera _camera)
+        public void MoveLayer(Camera camera)
         {
             // t is 0 when the layer sits half the orthographic size below the camera, 1 when half
             // above, and 0.5 at camera level. Example: size 10, layer 5 below gives t = 0. Lerp
             // clamps t, so layers further off stay at the ends.
-            var t = (_layerTransform.position.y - _camera.transform.position.y) / _camera.orthographicSize * .5f + .5f;
+            var t = (_layerTransform.position.y - camera.transform.position.y) / camera.orthographicSize * .5f + .5f;
 
             var currPos = _layerTransform.localPosition;
 

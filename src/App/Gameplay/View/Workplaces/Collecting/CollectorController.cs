@@ -399,9 +399,9 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
                 return;
             }
 
-            var wayTruck = _moveWayPoints[pointIndex - 1];
+            var wayPoint = _moveWayPoints[pointIndex - 1];
             // Asks only for the room left; a full courier takes nothing and walks past.
-            var money = _moveCapacity > _load ? wayTruck.GiveMoney(_moveCapacity - _load) : 0;
+            var money = _moveCapacity > _load ? wayPoint.GiveMoney(_moveCapacity - _load) : 0;
 
             if (money <= 0)
             {
@@ -412,7 +412,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Collecting
             if (_workplace.LocationType == LocationType.Bank)
             {
                 // Bank couriers wear the skin of the floor they take money from.
-                _skeletonAnimation.skeleton.SetSkin(wayTruck.SkinName);
+                _skeletonAnimation.skeleton.SetSkin(wayPoint.SkinName);
             }
 
             _load += money;

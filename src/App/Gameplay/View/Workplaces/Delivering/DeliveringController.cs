@@ -59,16 +59,16 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
 
         protected override IWorkerController SpawnWorker()
         {
-            IWorkerController myWorker = base.SpawnWorker();
+            IWorkerController worker = base.SpawnWorker();
             // The worker prefab must carry DeliveryManController, or this cast throws.
-            DeliveryManController deliveryManController = (DeliveryManController)myWorker;
+            DeliveryManController deliveryManController = (DeliveryManController)worker;
 
             deliveryManController.transform.parent = _startAnchor.transform.parent;
 
             deliveryManController.SetPoints(_startAnchor, _endEndAnchor);
             deliveryManController.SetCollectingController(_collectingController);
 
-            return myWorker;
+            return worker;
         }
 
         public void SetCollectingController(CollectingController collectingController)

@@ -268,11 +268,11 @@ namespace Mafia.App.Gameplay.View.Workplaces.Delivering
 
             if (_load > 0)
             {
-                TrackEntry trackeEntry = _skeletonAnimation.AnimationState.SetAnimation(0, "grab_left", false);
+                TrackEntry trackEntry = _skeletonAnimation.AnimationState.SetAnimation(0, "grab_left", false);
                 // This stretches the clip to fit the grab time. A 0.5 s clip with a 0.25 s grab
                 // plays at a scale of 2.
-                float scale = trackeEntry.Animation.Duration / _dropGrabDuration;
-                trackeEntry.TimeScale = scale;
+                float scale = trackEntry.Animation.Duration / _dropGrabDuration;
+                trackEntry.TimeScale = scale;
 
                 PlaySoundInPosition("gold_up", .15f);
                 SetAttachmentBag();

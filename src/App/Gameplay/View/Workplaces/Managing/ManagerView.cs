@@ -52,13 +52,13 @@ namespace Mafia.App.Gameplay.View.Workplaces.Managing
                 _bonusIcon.gameObject.SetActive(true);
                 _bonusIcon.sprite = _managersViewSetup.GetBonusViewProperties(_manager.BonusType).BonusIcon;
 
-                ManagerViewProperties managerView = _managersViewSetup.GetViewProperties(_manager.ViewType);
+                ManagerViewProperties viewProperties = _managersViewSetup.GetViewProperties(_manager.ViewType);
 
                 foreach (SkeletonAnimation anim in _animations)
                 {
                     // Several skeletons can exist, but only those whose data hold the manager's
                     // skin are shown; more than one may match.
-                    if (anim.skeleton.Data.Skins.Any(skin => skin.Name.Equals(managerView.SkinName)))
+                    if (anim.skeleton.Data.Skins.Any(skin => skin.Name.Equals(viewProperties.SkinName)))
                     {
                         anim.gameObject.SetActive(true);
                         anim.AnimationState.ClearTracks();

@@ -297,14 +297,14 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
 
         private void StepOverBack()
         {
-            var onCompleteTrack = _skeletonAnimation.AnimationState.SetAnimation(0, "walk_bag_door_left", false);
+            var doorTrackEntry = _skeletonAnimation.AnimationState.SetAnimation(0, "walk_bag_door_left", false);
             // HoldPrevious keeps the bag-walk pose during the crossfade so the bag does not
             // flicker.
-            onCompleteTrack.HoldPrevious = true;
-            onCompleteTrack.Complete += trackEntry => { _skeletonAnimation.AnimationState.SetAnimation(0, "walk_bag_left", true); };
+            doorTrackEntry.HoldPrevious = true;
+            doorTrackEntry.Complete += trackEntry => { _skeletonAnimation.AnimationState.SetAnimation(0, "walk_bag_left", true); };
             // Covers half the door animation's length at the skeleton's speed, so the crossing
             // ends before the animation does.
-            transform.DOLocalMoveX(_doorAnchor.localPosition.x + 0.2f, onCompleteTrack.AnimationEnd * 0.5f / _skeletonAnimation.timeScale).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOLocalMoveX(_doorAnchor.localPosition.x + 0.2f, doorTrackEntry.AnimationEnd * 0.5f / _skeletonAnimation.timeScale).SetEase(Ease.Linear).OnComplete(() =>
             {
                 Return(false);
             });

@@ -62,9 +62,9 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
 
         protected override IWorkerController SpawnWorker()
         {
-            IWorkerController myWorker = base.SpawnWorker();
+            IWorkerController worker = base.SpawnWorker();
             // The worker prefab must carry RobberController, or this cast throws.
-            RobberController robberController = (RobberController)myWorker;
+            RobberController robberController = (RobberController)worker;
 
             robberController.transform.parent = _startAnchor.transform.parent;
 
@@ -80,7 +80,7 @@ namespace Mafia.App.Gameplay.View.Workplaces.Robbery
                 robberController.SetPoints(_startAnchor, _endEndAnchor);
             }
 
-            return myWorker;
+            return worker;
         }
 
         protected override void OnWorkerMoveCompleted(double moveValue)
