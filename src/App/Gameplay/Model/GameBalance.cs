@@ -246,8 +246,7 @@ namespace Mafia.App.Gameplay.Model
 			double startValue;
 			if (workplace.LocationType == LocationType.City)
 			{
-				var number = workplace.Number;
-				switch (number)
+				switch (workplace.Number)
 				{
 					case 1:
 						startValue = 1;

@@ -25,8 +25,7 @@ namespace Mafia.App.Gameplay.View.Workplaces
        public Sequence JumpBag()
        {
            // One jump 2 units high lasting half a second; the caller owns the returned sequence.
-           var sequence = transform.DOJump(endPoint.transform.position, 2, 1, 0.5f);
-           return sequence;
+           return transform.DOJump(endPoint.transform.position, 2, 1, 0.5f);
        }
        public void PutBag()
        {

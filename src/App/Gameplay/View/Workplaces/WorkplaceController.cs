@@ -325,8 +325,7 @@ namespace Mafia.App.Gameplay.View.Workplaces {
         {
             // The look is picked at random from every ManagerViewType value, together with a
             // random name and history key from the view setup.
-            var managerEnum = Enum.GetValues(typeof(ManagerViewType)).Cast<ManagerViewType>().ToList();
-            var managerTypes = managerEnum.ToList();
+            var managerTypes = Enum.GetValues(typeof(ManagerViewType)).Cast<ManagerViewType>().ToList();
 
             // The price is worked out when the dialog opens and passed back as the price argument
             // of HireNewManager.
