@@ -32,9 +32,9 @@ namespace Mafia.Library.Dialogs
 
             // Scale and position are reset after reparenting so the dialog sits centred at unit
             // scale in the container.
-            var scale = dialogObject.GetComponent<RectTransform>();
-            scale.localScale = new Vector3(1f, 1f, 1f);
-            scale.localPosition = new Vector3(0f, 0f, 0f);
+            var rectTransform = dialogObject.GetComponent<RectTransform>();
+            rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            rectTransform.localPosition = new Vector3(0f, 0f, 0f);
         }
 
         public List<Dialog> GetDialogs() => _activeDialogs.ConvertAll(d => d.GetComponent<Dialog>());

@@ -21,9 +21,9 @@ namespace Mafia.Library.Dialogs
             GetComponentInChildren<LocalizedText>().SetText(textKey);
             GetComponent<RectTransform>().SetParent(parentTransform);
 
-            var scale = GetComponent<RectTransform>();
-            scale.localScale = new Vector3(1f, 1f, 1f);
-            scale.localPosition = new Vector3(0f, 0f, 0f);
+            var rectTransform = GetComponent<RectTransform>();
+            rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            rectTransform.localPosition = new Vector3(0f, 0f, 0f);
             gameObject.SetActive(true);
             StartCoroutine(HideAfterDelay());
         }
@@ -33,9 +33,9 @@ namespace Mafia.Library.Dialogs
             _messageText.SetText(textKey, objects);
             GetComponent<RectTransform>().SetParent(parentTransform);
 
-            var scale = GetComponent<RectTransform>();
-            scale.localScale = new Vector3(1f, 1f, 1f);
-            scale.localPosition = new Vector3(0f, 0f, 0f);
+            var rectTransform = GetComponent<RectTransform>();
+            rectTransform.localScale = new Vector3(1f, 1f, 1f);
+            rectTransform.localPosition = new Vector3(0f, 0f, 0f);
             gameObject.SetActive(true);
 
             StartCoroutine(HideAfterDelay());
