@@ -89,13 +89,13 @@ namespace Mafia.Library.Common
 
         public string SerializeSavingData(Dictionary<Type, object[]> data)
         {
-            var tmp = new Dictionary<string, string>();
+            var values = new Dictionary<string, string>();
 
             foreach (var savingPair in data)
-                tmp[savingPair.Key.FullName] = JsonConvert.SerializeObject(savingPair.Value);
-            tmp[SAVING_DATA_TIME_KEY] = DateTime.UtcNow.Ticks.ToString();
+                values[savingPair.Key.FullName] = JsonConvert.SerializeObject(savingPair.Value);
+            values[SAVING_DATA_TIME_KEY] = DateTime.UtcNow.Ticks.ToString();
 
-            return JsonConvert.SerializeObject(tmp);
+            return JsonConvert.SerializeObject(values);
         }
 
         protected virtual void BeforeGameSaved(string savingData)

@@ -159,11 +159,11 @@ namespace Mafia.Library.Common
         {
             if (!_available || !IsSignedInServices()) return;
             Debug.Log("[ServicesHelper] SendUpAchiev : id='" + achievId + "'; v=" + value + "; sv=" + value + "; sc=" + NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(achievId));
-            var stepCompletion = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(achievId);
+            var stepCount = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(achievId);
             // Progress is the value as a percentage of the achievement's step count, capped at
             // 100; with 10 steps, a value of 3 reports 30, and a value of 15 gives 150, which is
             // clamped to 100.
-            var progress = (double) value / stepCompletion * 100.0;
+            var progress = (double) value / stepCount * 100.0;
             if (progress > 100) progress = 100; 
             NPBinding.GameServices.ReportProgressWithGlobalID(achievId, progress, (success, error) =>
                 Debug.Log("[ServicesHelper] SendAchiev: success='" + success + "'; error='" + error + "'"));
