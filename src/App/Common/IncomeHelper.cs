@@ -128,9 +128,9 @@ public class IncomeHelper : MonoBehaviour {
         GameObject x2Object = Instantiate(_x2Object, mainCanvas.transform);
         x2Object.transform.SetAsFirstSibling();
         PlayerState.AppendMoneyCount(income);
-        Ui.IncomeMoneyEffectController ui = FindObjectOfType<Ui.IncomeMoneyEffectController>();
-        if (ui != null) {
-          ui.Show(30, mainCanvas.transform.position, 400, 1, false);
+        Ui.IncomeMoneyEffectController effectController = FindObjectOfType<Ui.IncomeMoneyEffectController>();
+        if (effectController != null) {
+          effectController.Show(30, mainCanvas.transform.position, 400, 1, false);
         }
         yield return new WaitForSeconds(1.5f);
         if (x2Object != null) {

@@ -29,14 +29,14 @@ public class MafiaSavingHelper : SavingHelper {
     // The dialog appears only when the cloud string for DATA_KEY is non-empty.
     if (!string.IsNullOrEmpty(NPBinding.CloudServices.GetString(DATA_KEY))) {
       string data = NPBinding.CloudServices.GetString(DATA_KEY);
-      DeserializeData(data, out var dict, out long savedTime);
+      DeserializeData(data, out var readData, out long savedTime);
       double money = 0;
       long diamonds = 0;
       // If either pref is missing, First throws. The exception is written to the console, and the
       // dialog still opens, with zero for any value not read.
       try {
-        money = dict[typeof(HashedDouble)].Cast<HashedDouble>().First(l => l.PrefName.Equals("PlayerState_money")).Value;
-        diamonds = dict[typeof(HashedLong)].Cast<HashedLong>().First(l => l.PrefName.Equals("PlayerState_diamonds")).Value;
+        money = readData[typeof(HashedDouble)].Cast<HashedDouble>().First(l => l.PrefName.Equals("PlayerState_money")).Value;
+        diamonds = readData[typeof(HashedLong)].Cast<HashedLong>().First(l => l.PrefName.Equals("PlayerState_diamonds")).Value;
       } catch (Exception e) {
         Console.WriteLine(e);
       }

@@ -8,20 +8,20 @@ namespace Mafia.Library.Collections
 {
     public class GameObjectPool : Pool<GameObject>
     {
-        private readonly GameObject _gameObject;
+        private readonly GameObject _template;
         private readonly Transform _parentTransform;
 
         /// <summary>
         /// The defaults are an initial capacity of 16 and a maximum of int.MaxValue.
         /// </summary>
-        public GameObjectPool(GameObject gameObject, Transform parentTransform = null) : this(gameObject, 16, int.MaxValue, parentTransform) { }
+        public GameObjectPool(GameObject template, Transform parentTransform = null) : this(template, 16, int.MaxValue, parentTransform) { }
 
-        public GameObjectPool(GameObject gameObject, int initialCapacity, Transform parentTransform = null) : this(gameObject, initialCapacity, int.MaxValue, parentTransform) { }
+        public GameObjectPool(GameObject template, int initialCapacity, Transform parentTransform = null) : this(template, initialCapacity, int.MaxValue, parentTransform) { }
 
-        public GameObjectPool(GameObject gameObject, int initialCapacity, int max, Transform parentTransform = null)
+        public GameObjectPool(GameObject template, int initialCapacity, int max, Transform parentTransform = null)
             : base(initialCapacity, max)
         {
-            _gameObject = gameObject;
+            _template = template;
             _parentTransform = parentTransform;
         }
 
@@ -29,7 +29,7 @@ namespace Mafia.Library.Collections
         {
             // Passing true keeps the clone's world position when it is parented, and a null parent
             // leaves it at the scene root.
-            var newObject = Object.Instantiate(_gameObject, _parentTransform, true);
+            var newObject = Object.Instantiate(_template, _parentTransform, true);
             return newObject;
         }
 
