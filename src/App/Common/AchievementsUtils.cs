@@ -5,7 +5,6 @@
  * from PlayerState, so achievements are sent again from that state; the hooks with no condition
  * run only at their events.
  */
-using System.Linq;
 using Mafia.App.Gameplay;
 using Mafia.App.Gameplay.Model;
 using Mafia.App.Gameplay.Model.Locations;
@@ -62,7 +61,7 @@ namespace Mafia.App.Common
                 Context.ServicesHelper.SendAchiev(ACHIEVEMENT_PROFESSIONAL);
             }
 
-            Context.ServicesHelper.SendScore(LEADERBOARD_KEY, MafiaContext.DataHelper.Get<Robbery>().ToList().Count);
+            Context.ServicesHelper.SendScore(LEADERBOARD_KEY, MafiaContext.DataHelper.Get<Robbery>().Count);
         }
 
         public static void OnLocationPurchased()

@@ -29,8 +29,7 @@ namespace Mafia.Library.Collections
         {
             // Passing true keeps the clone's world position when it is parented, and a null parent
             // leaves it at the scene root.
-            var newObject = Object.Instantiate(_template, _parentTransform, true);
-            return newObject;
+            return Object.Instantiate(_template, _parentTransform, true);
         }
 
         protected virtual void Destroy(GameObject poolObject)
