@@ -90,7 +90,7 @@ public class IncomeHelper : MonoBehaviour {
     MafiaContext.DataHelper.SetLong(PAUSE_DURATION_PREF, 0);
     // The total has already been reset to zero above, so a gap shorter than 600000000 ticks (60
     // seconds) is dropped and not carried over to the next resume.
-    if (duration < 600000000L) {
+    if (duration < TimeSpan.TicksPerMinute) {
       return;
     }
     double income = IncomeUtils.GetPassiveIncome(duration, _locationDataContainer);
@@ -142,7 +142,7 @@ public class IncomeHelper : MonoBehaviour {
     // converted from ticks to seconds (10000000 ticks per second).
     Messenger.Broadcast(MessageKeys.PASSIVE_INCOME_COLLECTED, new Bundle()
       .Set(MessageKeys.PASSIVE_INCOME_VALUE, income)
-      .Set(MessageKeys.DURATION_VALUE, duration / 10000000d)
+      .Set(MessageKeys.DURATION_VALUE, duration / (double) TimeSpan.TicksPerSecond)
     );
   }
 

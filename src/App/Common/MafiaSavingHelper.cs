@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using Mafia.App.Dialogs;
+using Mafia.App.Gameplay.Model;
 using Mafia.Library.Common;
 using Mafia.Library.Data;
 using UnityEngine;
@@ -35,8 +36,8 @@ public class MafiaSavingHelper : SavingHelper {
       // If either pref is missing, First throws. The exception is written to the console, and the
       // dialog still opens, with zero for any value not read.
       try {
-        money = readData[typeof(HashedDouble)].Cast<HashedDouble>().First(l => l.PrefName.Equals("PlayerState_money")).Value;
-        diamonds = readData[typeof(HashedLong)].Cast<HashedLong>().First(l => l.PrefName.Equals("PlayerState_diamonds")).Value;
+        money = readData[typeof(HashedDouble)].Cast<HashedDouble>().First(l => l.PrefName.Equals(PlayerState.MONEY_PREF)).Value;
+        diamonds = readData[typeof(HashedLong)].Cast<HashedLong>().First(l => l.PrefName.Equals(PlayerState.DIAMONDS_PREF)).Value;
       } catch (Exception e) {
         Console.WriteLine(e);
       }
