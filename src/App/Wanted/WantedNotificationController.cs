@@ -17,13 +17,13 @@ namespace Mafia.App.Wanted
 
         private void OnEnable()
         {
-            Messenger.AddListener("MessageKeys_wanted_search_started", UpdateWantedState);
+            Messenger.AddListener(MessageKeys.WANTED_SEARCH_STARTED, UpdateWantedState);
             UpdateWantedState();
         }
 
         private void OnDisable()
         {
-            Messenger.RemoveListener("MessageKeys_wanted_search_started", UpdateWantedState);
+            Messenger.RemoveListener(MessageKeys.WANTED_SEARCH_STARTED, UpdateWantedState);
             CancelInvoke();
         }
 

@@ -109,7 +109,7 @@ namespace Mafia.App.Wanted
             SetNotificationShown(false);
 
             Mafia.Library.Messenger.Broadcast(
-                "MessageKeys_wanted_search_started",
+                MessageKeys.WANTED_SEARCH_STARTED,
                 new Bundle().Set("MessageKeys_wanted_person_value", person));
             Mafia.App.Common.AchievementsUtils.OnWantedSearchStarted();
         }
