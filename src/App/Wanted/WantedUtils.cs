@@ -25,7 +25,7 @@ namespace Mafia.App.Wanted
         /// <summary>
         /// Eight hours in ticks: the age after which an idle target expires.
         /// </summary>
-        private const long MAX_WAIT_TIME = (long) (TimeSpan.TicksPerHour * 8);
+        private const long MAX_WAIT_TIME = TimeSpan.TicksPerHour * 8;
         private const string NOTIFICATION_SHOWN_PREF = "WantedUtils_notification_shown";
 
         public static void UpdatePersonsIfNeed(LocationDataContainer locationDataContainer, WantedPersonsViewSetup viewSetup, BonusesSetup bonusesSetup)
