@@ -75,8 +75,8 @@ namespace Mafia.App.Wanted
             {
                 // Only bonuses whose capacity and speed ratios multiply to between 1.5 and 10 can
                 // be offered; ratios of 2 and 3 give 6, which qualifies.
-                var attitude = data.CapacityRatio * data.SpeedRatio;
-                return attitude >= 1.5 && attitude <= 10d;
+                var ratioProduct = data.CapacityRatio * data.SpeedRatio;
+                return ratioProduct >= 1.5 && ratioProduct <= 10d;
             }).ToList();
             // The int overload excludes the upper bound, so the reward is 1 to 19 diamonds.
             var reward = UnityEngine.Random.Range(1, 20);
