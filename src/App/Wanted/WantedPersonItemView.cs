@@ -34,7 +34,7 @@ namespace Mafia.App.Wanted
         private GameObject _selectedSign;
 
         private WantedPerson _person;
-        private System.Action<WantedPersonItemView, WantedPerson> _onStartSearchClicked;
+        private System.Action<WantedPersonItemView, WantedPerson> _onSelectClicked;
 
         private void Start()
         {
@@ -43,14 +43,14 @@ namespace Mafia.App.Wanted
             _selectButton.onClick.AddListener(() =>
             {
                 LocatorContext.SoundPlayer.PlaySound("manager", AudioMixerController.MasterMixerGroup.SFXCONST,0.4f);
-                _onStartSearchClicked(this, _person);
+                _onSelectClicked(this, _person);
             });
         }
 
-        public void Setup(WantedPerson person, WantedPersonsViewSetup viewSetup, System.Action<WantedPersonItemView, WantedPerson> onStartSearchClicked)
+        public void Setup(WantedPerson person, WantedPersonsViewSetup viewSetup, System.Action<WantedPersonItemView, WantedPerson> onSelectClicked)
         {
             _person = person;
-            _onStartSearchClicked = onStartSearchClicked;
+            _onSelectClicked = onSelectClicked;
             _faceImage.sprite = viewSetup.GetFaceSprite(person.ViewType);
             _nameText.SetText(person.Name);
             // The cost is shown as a debit: "-$" followed by the LargeNumber formatting of Price.
